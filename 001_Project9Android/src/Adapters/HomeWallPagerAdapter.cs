@@ -1,0 +1,102 @@
+using Android.App;
+using Android.Content;
+using Android.OS;
+using Android.Runtime;
+using Android.Util;
+using Android.Views;
+using Android.Widget;
+using Java.Lang;
+using Object = Java.Lang.Object;
+using System.Collections.Generic;
+using Android.Support.V4.View;
+using Project9Android.Fragments.HomeFragment;
+using Android.Support.V4.App;
+
+namespace Project9Android.Adapters
+{
+    /// <summary>
+    /// A state pager adapter may destroy and recreate page fragments; each tab title decides which
+    /// fragment type a page gets.
+    /// </summary>
+    public class HomeWallPagerAdapter : FragmentStatePagerAdapter
+    {
+        private BaseActivity activity;
+        private List<Android.Support.V4.App.Fragment> listOfFrag;
+        private List<string> tabStrings = new List<string>();
+
+        public HomeWallPagerAdapter(Android.Support.V4.App.FragmentManager fragMentMgr,
+        BaseActivity context, List<string> values ) : base(fragMentMgr)
+        {
+            this.activity = context;
+            this.tabStrings = values;
+        }
+
+        public override int Count
+        {
+            get
+            {
+				// One page per tab title, so the page count always follows the list given to the
+				// constructor.
+				return this.tabStrings.Count;
+            }
+        }
+
+        /// <summary>
+        /// Holds the fragment most recently built by GetItem.
+        /// </summary>
+        public Android.Support.V4.App.Fragment Fragment { set; get; }
+
+        public override int GetItemPosition(Object @object)
+        {
+            // PositionNone makes the pager drop and rebuild every page on NotifyDataSetChanged
+            // instead of keeping stale ones.
+            return PagerAdapter.PositionNone;
+        }
+
+        public Android.Support.V4.App.Fragment GetCurrentFragment(int position)
+        {
+            if (this.listOfFrag == null)
+                return null;
+            // Pages are appended in the order GetItem is called, so this index matches a position
+            // only when pages were created in position order.
+            var frag = this.listOfFrag[position];
+            return frag;
+        }
+
+        public override Android.Support.V4.App.Fragment GetItem(int position)
+        {
+            var homeCategory = tabStrings[position];
+            if (this.listOfFrag == null)
+            this.listOfFrag = new List<Android.Support.V4.App.Fragment>();
+            try
+            {
+                // Matching ignores case. A title matching no case leaves Fragment holding the
+                // previous fragment, which is then returned and added again.
+                switch (homeCategory.ToLower())
+                {
+                    case "walls":
+                        this.Fragment = new MainWallsFragment();
+                        break;
+                    case "third":
+                        this.Fragment = new ScheduleWallsFragment();
+                        break;
+                    case "fourth":
+                        this.Fragment = new FeedbackFragment();
+                        break;
+                    case "fifth":
+                        this.Fragment = new ProfileFragment();
+                        break;
+
+                }
+                // listOfFrag grows on every GetItem call, including when the pager recreates a
+                // page.
+                this.listOfFrag.Add(this.Fragment);
+            }
+            catch (System.Exception ex)
+            {
+                Log.Debug("ViewPager", ex.Message);
+            }
+            return Fragment;
+        }
+    }
+}
