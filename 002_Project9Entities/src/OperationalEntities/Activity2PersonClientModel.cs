@@ -314,5 +314,12 @@ namespace Project9Entities.OperationalEntities
 			get{ return _UpdatedByPersonName; }
 			set{ _UpdatedByPersonName = value; }
 		}
+
+		[SQLite.Ignore]
+		public System.Collections.Generic.List<OptionModel> Options { get; set; }
+
+		public string OptionType { get; set; }
+
+		public int SurveyQuestionsListSize { get; set; }
 	}
 }
