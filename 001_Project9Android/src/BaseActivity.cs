@@ -38,6 +38,7 @@ namespace Project9Android
     public class BaseActivity : AppCompatActivity
     {
         public static Android.Locations.Location CurrentLoc { get; set; }
+        public static string ACTIVITY2PERSON = "api/Activity2Person/GetActivity2PersonsByActivityId/";
         public static LocationManager LocManager { get; set; }
         Java.Lang.Runnable run;
         MenuDataAdapter adapter;
@@ -760,7 +761,7 @@ namespace Project9Android
 
 
         #region Push Notification through pnsocket code
-        public void OnPushnotificationviasocketCallBackResponse(Exception ex1,Activity2PersonClientModel notificationInfo, EventArgs e)
+        public void OnPushnotificationviasocketCallBackResponse(Exception ex1,Activity2PersonClientModel notificationInfo, Project9Entities.Entities.Message e)
         {
             try
             {

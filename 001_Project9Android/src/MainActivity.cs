@@ -118,10 +118,12 @@ namespace Project9Android
         {
             try
             {
-                LibraryConstants.SOCKETHUBURL = "http://app.community.example/";
-                LibraryConstants.SOCKETBASEURL = "ws://app.community.example/";
-                LibraryConstants.PROJECTSHARPBASEURL = "http://app.community.example/";
-                LibraryConstants.IMAGECDNPATH = "http://app.community.example/";
+                // The setting COMMUNITY_SERVER (host[:port]) points the app at another server.
+                string server = System.Environment.GetEnvironmentVariable("COMMUNITY_SERVER") ?? "app.community.example";
+                LibraryConstants.SOCKETHUBURL = "http://" + server + "/";
+                LibraryConstants.SOCKETBASEURL = "ws://" + server + "/";
+                LibraryConstants.PROJECTSHARPBASEURL = "http://" + server + "/";
+                LibraryConstants.IMAGECDNPATH = "http://" + server + "/";
                 CommunicationEngine.ISNETWORKAVAILABLE = Utility.IsNetworkAvailable;
                 CommunicationEngine.SetToken = TokenManager.SetToken;
                 CommunicationEngine.GetToken = TokenManager.GetToken;

@@ -23,6 +23,7 @@ using PCLServiceLib;
 using Newtonsoft.Json;
 using System.Security.Cryptography;
 using PCLServiceLib.Engines;
+using BILLogger;
 
 namespace Project9Android
 {
@@ -33,7 +34,7 @@ namespace Project9Android
 	[Activity(Label = "OTPActivity", Theme = "@style/AppTheme", ScreenOrientation = Android.Content.PM.ScreenOrientation.Portrait, WindowSoftInputMode = SoftInput.StateHidden)]
     public class OTPActivity : AppCompatActivity
     {
-        public static readonly byte[] InitVectorBytes = Encoding.ASCII.GetBytes("tu89geji340t89u2");
+        public static readonly byte[] InitVectorBytes = System.Text.Encoding.ASCII.GetBytes("tu89geji340t89u2");
 		 private System.Timers.Timer timer;
         private SMSBroadcastReceiver smsReceiver;
         /// <summary>
@@ -459,7 +460,7 @@ namespace Project9Android
         /// <summary>
         /// LoginCallback.
         /// </summary>
-        private void LoginCallback(System.Exception ex, ISCUser model, EventArgs e)
+        private void LoginCallback(System.Exception ex, ISCUser model, Project9Entities.Entities.Message e)
         {
             try
             {

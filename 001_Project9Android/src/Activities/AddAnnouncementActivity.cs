@@ -355,7 +355,7 @@ namespace Project9Android.Activities
                             // Content URIs usually have no extension, so the path is resolved
                             // through the helper; a URI that already has an extension is used as
                             // it is.
-                            filePath = string.IsNullOrEmpty(Path.GetExtension(data.Data.Path)) ? Utility.GetPathToImage(this.Activity, uri) : data.Data.Path;
+                            filePath = string.IsNullOrEmpty(System.IO.Path.GetExtension(data.Data.Path)) ? Utility.GetPathToImage(this.Activity, uri) : data.Data.Path;
                         }
                     }
                     else if (requestCode == 65537 || requestCode == 1 || requestCode == 3)
@@ -401,7 +401,7 @@ namespace Project9Android.Activities
                     }
                     if (!string.IsNullOrEmpty(filePath))
                     {
-                        var extensionFile = Path.GetExtension(filePath).ToLower();
+                        var extensionFile = System.IO.Path.GetExtension(filePath).ToLower();
                         // ".wav" appears in this list too, so this branch always catches it and
                         // the audio branch below never sees ".wav".
                         if (extensionFile == ".wav" || extensionFile == ".mp4" || extensionFile == ".mkv" || extensionFile == ".avi" || extensionFile == ".webm" || extensionFile == ".3gp")
@@ -1061,7 +1061,7 @@ namespace Project9Android.Activities
             /// Handles the server's single reply. Both handlers are unsubscribed first, so the
             /// reply and a later close event are each handled only once.
             /// </summary>
-            private void CreateOrUpdateAnnouncementResponse(Exception serverEx, ClientResponseHelper responseData, EventArgs e)
+            private void CreateOrUpdateAnnouncementResponse(Exception serverEx, ClientResponseHelper responseData, Project9Entities.Entities.Message e)
             {
                 try
                 {

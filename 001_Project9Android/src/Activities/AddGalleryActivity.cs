@@ -20,7 +20,6 @@ using Android.Views;
 using Java.Lang;
 using PCLServiceLib;
 using Project9Entities.Exceptions;
-using Project9Entities.Model;
 using String = System.String;
 using static Android.Views.View;
 using Newtonsoft.Json;
@@ -400,7 +399,7 @@ namespace Project9Android.Activities
             /// This may be raised off the UI thread, so every branch switches to the UI thread
             /// before touching views or dialogs. Each branch dismisses the progress dialog.
             /// </summary>
-            void CreateOrUpdateGalleryResponse(System.Exception serverEx, ClientResponseHelper responseData, EventArgs e)
+            void CreateOrUpdateGalleryResponse(System.Exception serverEx, ClientResponseHelper responseData, Project9Entities.Entities.Message e)
             {
                 try
                 {

@@ -23,7 +23,6 @@ using static Android.Views.View;
 using Project9Entities.Helpers;
 using Project9Android.Util;
 using PCLServiceLib.Engines;
-using Project9Entities.Business_Entities;
 using Project9Android.LocalDB;
 using Project9Android.Fragments;
 using Newtonsoft.Json;
@@ -270,8 +269,8 @@ namespace Project9Android.Activities
                         activity2PersonClientModel = JsonConvert.DeserializeObject<Activity2PersonClientModel>(activityHelperModelEdited);
                         // Both lookups are keyed by the game's Id as a string. The options found
                         // here later feed the delete list on submit.
-                        optionsSqlite = SQLiteDB.Instance.GetOptions(Id: activity2PersonClientModel.Id.ToString());
-                        questionsSqlite = SQLiteDB.Instance.GetQuestions(Id: activity2PersonClientModel.Id.ToString());
+                        optionsSqlite = SQLiteDB.Instance.GetOptions(activityId: activity2PersonClientModel.Id.ToString());
+                        questionsSqlite = SQLiteDB.Instance.GetQuestions(activityId: activity2PersonClientModel.Id.ToString());
                         PopulateGameDataEdit();
                     }
 
@@ -932,7 +931,7 @@ namespace Project9Android.Activities
             /// with RunOnUiThread. The handler unsubscribes first so that later responses for other
             /// screens do not reach this fragment.
             /// </summary>
-            void CreateOrUpdatePulseResponse(Exception serverEx, ClientResponseHelper responseData, EventArgs e)
+            void CreateOrUpdatePulseResponse(Exception serverEx, ClientResponseHelper responseData, Project9Entities.Entities.Message e)
             {
                 try
                 {

@@ -615,7 +615,7 @@ namespace Project9Android.Activities
                     // Removing the handler before adding it means repeated taps leave a single
                     // subscription, so one response is handled once.
                     VALSAVANSocketManager.OnCreateOrUpdateBenefitResponse -= this.CreateOrUpdateBenefitResponse;
-                    VALSAVANSocketManager.OnCreateOrUpdateBenefitResponse += new CreateOrUpdateBenefitDataCallBack(this.CreateOrUpdateBenefitResponse);
+                    VALSAVANSocketManager.OnCreateOrUpdateBenefitResponse += new VALSAVANSocketManager.CreateOrUpdateBenefitDataCallBack(this.CreateOrUpdateBenefitResponse);
 
                     // Fire and forget. The result comes back only through the
                     // OnCreateOrUpdateBenefitResponse event.
@@ -632,7 +632,7 @@ namespace Project9Android.Activities
             /// marshalled with RunOnUiThread. A non-null serverEx is rethrown so the typed catches
             /// below choose the message.
             /// </summary>
-            private void CreateOrUpdateBenefitResponse(Exception serverEx, ClientResponseHelper responseData, EventArgs e)
+            private void CreateOrUpdateBenefitResponse(Exception serverEx, ClientResponseHelper responseData, Project9Entities.Entities.Message e)
             {
                 try
                 {

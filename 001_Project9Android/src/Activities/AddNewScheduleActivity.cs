@@ -661,7 +661,7 @@ namespace Project9Android.Activities
             /// so the typed catch clauses below map each failure to a message. Every path dismisses
             /// the progress dialog opened before sending.
             /// </summary>
-            private void CreateOrUpdatePulseResponse(Exception serverEx, ClientResponseHelper responseData, EventArgs e)
+            private void CreateOrUpdatePulseResponse(Exception serverEx, ClientResponseHelper responseData, Project9Entities.Entities.Message e)
             {
 
                 try

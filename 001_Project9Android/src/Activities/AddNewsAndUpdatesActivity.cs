@@ -21,7 +21,6 @@ using Project9Android.Adapters;
 using Newtonsoft.Json;
 using Project9Entities.OperationalEntities;
 using Project9Entities.Exceptions;
-using Project9Android.Static_Resources;
 using static Android.Widget.AdapterView;
 using Project9Entities.Helpers;
 using Android.Media;
@@ -631,7 +630,7 @@ namespace Project9Android.Activities
             /// Handles the server reply. Exceptions passed in are rethrown so each type reaches its
             /// own catch below.
             /// </summary>
-            private void CreateOrUpdateNewsAndUpdateResponse(Exception serverEx, ClientResponseHelper responseData, EventArgs e)
+            private void CreateOrUpdateNewsAndUpdateResponse(Exception serverEx, ClientResponseHelper responseData, Project9Entities.Entities.Message e)
             {
                 try
                 {

@@ -10,7 +10,6 @@ using Project9Entities.Entities;
 using Android.Graphics;
 using Project9Android.Fragments;
 using Project9Android.Models;
-using Project9Android.Services;
 using Project9Android.Util;
 using Newtonsoft.Json;
 using Project9Entities.Helpers;
@@ -810,7 +809,7 @@ namespace Project9Android.Activities
                     Project9Android.Util.ExceptionHandler.Instance.HandleException(ex, Activity);
                 }
             }
-            private void CreateOrUpdatePulseResponse(Exception serverEx, ClientResponseHelper responseData, EventArgs e)
+            private void CreateOrUpdatePulseResponse(Exception serverEx, ClientResponseHelper responseData, Project9Entities.Entities.Message e)
             {
                 try
                 {

@@ -22,14 +22,12 @@ using Newtonsoft.Json;
 using PCLServiceLib.Engines;
 
 using Project9Android.Adapters;
-using Project9Android.Application;
 using Project9Android.Fragments;
 using Project9Android.LocalDB;
 using Project9Android.Models;
 using Project9Android.Util;
-using Project9Android.Util.EntityExtensions;
 
-using Project9Entities.CommonEnums;
+using static Project9Entities.CommonEnums;
 using Project9Entities.Entities;
 using Project9Entities.Exceptions;
 using Project9Entities.Helpers;
@@ -599,8 +597,8 @@ namespace Project9Android.Activities
                             }
 
                             // The activity type and content type are sent as enum names, for
-                            // example "Question" and "Video".
-                            var resultServer = CommunicationEngine.SaveMultMediaFile(ActivityType.Question.ToString(), ChatContentType.Video.ToString(), content);
+                            // example "Question" and "VIDEO".
+                            var resultServer = CommunicationEngine.SaveMultMediaFile(ActivityType.Question.ToString(), ChatContentType.VIDEO.ToString(), content);
 
                             Activity.RunOnUiThread(() =>
                             {
@@ -724,14 +722,14 @@ namespace Project9Android.Activities
                             // Removing before adding keeps exactly one subscription when publish
                             // is pressed more than once. Removing a handler that is not attached
                             // does nothing.
-                            VALSAVANSocketManager.OnCreateOrUpdateVideoResponse -= new CreateOrUpdateVideoDataCallBack(CreateOrUpdateVideoResponse);
-                            VALSAVANSocketManager.OnCreateOrUpdateVideoResponse += new CreateOrUpdateVideoDataCallBack(CreateOrUpdateVideoResponse);
+                            VALSAVANSocketManager.OnCreateOrUpdateVideoResponse -= new VALSAVANSocketManager.CreateOrUpdateVideoDataCallBack(CreateOrUpdateVideoResponse);
+                            VALSAVANSocketManager.OnCreateOrUpdateVideoResponse += new VALSAVANSocketManager.CreateOrUpdateVideoDataCallBack(CreateOrUpdateVideoResponse);
                             Utility.MainConnection.CreateOrUpdateVideoAsync(mymodel);
 
                             // This subscription is made after the send call, so an error or close
                             // raised before this line is not seen by this screen.
-                            Utility.MainConnection.OnErrorOrCloseResponse -= new OnErrorOrCloseCallBack(CreateOrUpdateVideoErrorOrCloseResponse);
-                            Utility.MainConnection.OnErrorOrCloseResponse += new OnErrorOrCloseCallBack(CreateOrUpdateVideoErrorOrCloseResponse);
+                            Utility.MainConnection.OnErrorOrCloseResponse -= new VALSAVANSocketManager.OnErrorOrCloseCallBack(CreateOrUpdateVideoErrorOrCloseResponse);
+                            Utility.MainConnection.OnErrorOrCloseResponse += new VALSAVANSocketManager.OnErrorOrCloseCallBack(CreateOrUpdateVideoErrorOrCloseResponse);
                         }
                         catch (Exception ex)
                         {
@@ -756,7 +754,7 @@ namespace Project9Android.Activities
             /// <param name="serverEx">The server ex.</param>
             /// <param name="responseData">The response data.</param>
             /// <param name="e">The System.EventArgs instance containing the event data.</param>
-            public void CreateOrUpdateVideoResponse(Exception serverEx, ClientResponseHelper responseData, EventArgs e)
+            public void CreateOrUpdateVideoResponse(Exception serverEx, ClientResponseHelper responseData, Project9Entities.Entities.Message e)
             {
                 try
                 {
@@ -805,7 +803,7 @@ namespace Project9Android.Activities
                                 SQLiteDB.Instance.InsertActivity2PersonClient(responseData.Activity);
                                 // The local favourite record always stores a duration of "0" and
                                 // the local file path as its URL.
-                                SQLiteDB.Instance.InsertOrUpdateOrDeleteFavOrImp(new MyImportants { ActivityId = responseData.Activity.Id, Type = ChatContentType.Video.ToString(), Url = files[0], Duration = "0" });
+                                SQLiteDB.Instance.InsertOrUpdateOrDeleteFavOrImp(new MyImportants { ActivityId = responseData.Activity.Id, Type = ChatContentType.VIDEO.ToString(), Url = files[0], Duration = "0" });
 
                                 Android.Widget.Toast.MakeText(Activity, "Your video sent successfully", ToastLength.Long).Show();
 

@@ -3,7 +3,6 @@ using Android.App;
 
 using Android.OS;
 using Android.Widget;
-using P9Entities;
 
 using Android.Views;
 using Android.Util;

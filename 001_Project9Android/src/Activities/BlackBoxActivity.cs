@@ -294,7 +294,7 @@ namespace Project9Android.Activities
             /// <summary>
             /// Callback for the socket's store-exception response; it runs off the UI thread.
             /// </summary>
-            public void StoreExceptionResponse(Exception serverEx, bool responseData, EventArgs e)
+            public void StoreExceptionResponse(Exception serverEx, bool responseData, System.Collections.Generic.List<Project9Entities.Entities.BlackBoxModel> e)
             {
                 try
                 {

@@ -16,7 +16,6 @@ using Project9Android.Fragments;
 using Project9Android.Util;
 
 using PCLServiceLib;
-using PCLServiceLib.PCLProvider;
 using Project9Entities.Entities;
 using Project9Entities.Helpers;
 

@@ -19,7 +19,6 @@ using Project9Android.Adapters;
 using Project9Android.Util;
 
 using PCLServiceLib;
-using PCLServiceLib.PCLProvider;
 using Project9Entities.Entities;
 using Project9Entities.Helpers;
 

@@ -25,8 +25,6 @@ using Android.Widget;
 using Android.Net;
 using Project9Entities.Exceptions;
 using System.Net.Sockets;
-using Project9Android.Interfaces;
-using Project9Android.Services;
 using System.Threading;
 using PCLServiceLib;
 using Android.Support.V4.App;
@@ -191,7 +189,7 @@ namespace Project9Android.Activities
             /// Raised by the socket manager, normally off the UI thread; every view change is
             /// therefore marshalled through RunOnUiThread.
             /// </summary>
-            public void GetEngagedDataFromServerResponse(Exception serverEx, Analytic2ActivityPagination responseData, EventArgs e)
+            public void GetEngagedDataFromServerResponse(Exception serverEx, Analytic2ActivityPagination responseData, Project9Entities.Entities.Message e)
             {
                 try
                 {
@@ -402,7 +400,7 @@ namespace Project9Android.Activities
             /// <param name="activityID">Activity identifiers.</param>
             /// <param name="activityType">Activity type.</param>
             /// <param name="e">E.</param>
-            public void LetMeEngageWithActivityResponse(Exception serverEx, string[] activityID, string activityType, EventArgs e)
+            public void LetMeEngageWithActivityResponse(Exception serverEx, string[] activityID, string activityType, Project9Entities.Entities.Message e)
             {
                 string activity2PersonID = string.Empty;
                 try

@@ -157,8 +157,8 @@ namespace Project9Android.Activities
             {
                 try
                 {
-                    VALSAVANSocketManager.OnGetEngagedDataByActivityResponse -= new GetEngagedDataByActivityDataCallBack(GetEngagedDataFromServerResponse);
-                    Utility.MainConnection.OnErrorOrCloseResponse -= new OnErrorOrCloseCallBack(EngagedDataErrorOrCloseResponse);
+                    VALSAVANSocketManager.OnGetEngagedDataByActivityResponse -= new VALSAVANSocketManager.GetEngagedDataByActivityDataCallBack(GetEngagedDataFromServerResponse);
+                    Utility.MainConnection.OnErrorOrCloseResponse -= new VALSAVANSocketManager.OnErrorOrCloseCallBack(EngagedDataErrorOrCloseResponse);
                     ((Activity)this.Activity).RunOnUiThread(new Action(() =>
                     {
                         try
@@ -193,11 +193,11 @@ namespace Project9Android.Activities
             /// GetVotedDataFromServer. It detaches itself first, so each subscription serves
             /// exactly one response.
             /// </summary>
-            public void GetEngagedDataFromServerResponse(Exception serverEx, Analytic2ActivityPagination responseData, EventArgs e)
+            public void GetEngagedDataFromServerResponse(Exception serverEx, Analytic2ActivityPagination responseData, Project9Entities.Entities.Message e)
             {
                 try
                 {
-                    VALSAVANSocketManager.OnGetEngagedDataByActivityResponse -= new GetEngagedDataByActivityDataCallBack(GetEngagedDataFromServerResponse);
+                    VALSAVANSocketManager.OnGetEngagedDataByActivityResponse -= new VALSAVANSocketManager.GetEngagedDataByActivityDataCallBack(GetEngagedDataFromServerResponse);
                     if (serverEx != null)
                         throw serverEx;
                     // An empty or missing list ends here, before anything is posted to the UI
@@ -477,8 +477,8 @@ namespace Project9Android.Activities
 
                         // Removing before adding keeps exactly one subscription if this runs more
                         // than once. In C#, removing a delegate that was never added does nothing.
-                        VALSAVANSocketManager.OnGetEngagedDataByActivityResponse -= new GetEngagedDataByActivityDataCallBack(GetEngagedDataFromServerResponse);
-                        VALSAVANSocketManager.OnGetEngagedDataByActivityResponse += new GetEngagedDataByActivityDataCallBack(GetEngagedDataFromServerResponse);
+                        VALSAVANSocketManager.OnGetEngagedDataByActivityResponse -= new VALSAVANSocketManager.GetEngagedDataByActivityDataCallBack(GetEngagedDataFromServerResponse);
+                        VALSAVANSocketManager.OnGetEngagedDataByActivityResponse += new VALSAVANSocketManager.GetEngagedDataByActivityDataCallBack(GetEngagedDataFromServerResponse);
                         ThreadPool.QueueUserWorkItem(delegate
                         {
                             ((Activity)this.Activity).RunOnUiThread(new Action(() =>
@@ -504,8 +504,8 @@ namespace Project9Android.Activities
 
                         // This is attached after the request is queued. A connection error raised
                         // before this line is not routed to EngagedDataErrorOrCloseResponse.
-                        Utility.MainConnection.OnErrorOrCloseResponse -= new OnErrorOrCloseCallBack(EngagedDataErrorOrCloseResponse);
-                        Utility.MainConnection.OnErrorOrCloseResponse += new OnErrorOrCloseCallBack(EngagedDataErrorOrCloseResponse);
+                        Utility.MainConnection.OnErrorOrCloseResponse -= new VALSAVANSocketManager.OnErrorOrCloseCallBack(EngagedDataErrorOrCloseResponse);
+                        Utility.MainConnection.OnErrorOrCloseResponse += new VALSAVANSocketManager.OnErrorOrCloseCallBack(EngagedDataErrorOrCloseResponse);
                     }
                     catch (Exception ex)
                     {
@@ -573,8 +573,8 @@ namespace Project9Android.Activities
                                 }
                                 // Detach, then attach, so that one handler instance stays
                                 // subscribed across repeated calls.
-                                VALSAVANSocketManager.OnGetEngagedDataByActivityResponse -= new GetEngagedDataByActivityDataCallBack(GetEngagedDataFromServerResponse);
-                                VALSAVANSocketManager.OnGetEngagedDataByActivityResponse += new GetEngagedDataByActivityDataCallBack(GetEngagedDataFromServerResponse);
+                                VALSAVANSocketManager.OnGetEngagedDataByActivityResponse -= new VALSAVANSocketManager.GetEngagedDataByActivityDataCallBack(GetEngagedDataFromServerResponse);
+                                VALSAVANSocketManager.OnGetEngagedDataByActivityResponse += new VALSAVANSocketManager.GetEngagedDataByActivityDataCallBack(GetEngagedDataFromServerResponse);
                                 ThreadPool.QueueUserWorkItem(delegate
                                 {
                                     ((Activity)this.Activity).RunOnUiThread(new Action(() =>
@@ -596,8 +596,8 @@ namespace Project9Android.Activities
                                 });
                                 // The error or close handler is shared with the engaged-data path.
                                 // It detaches the response handler that both paths use.
-                                Utility.MainConnection.OnErrorOrCloseResponse -= new OnErrorOrCloseCallBack(EngagedDataErrorOrCloseResponse);
-                                Utility.MainConnection.OnErrorOrCloseResponse += new OnErrorOrCloseCallBack(EngagedDataErrorOrCloseResponse);
+                                Utility.MainConnection.OnErrorOrCloseResponse -= new VALSAVANSocketManager.OnErrorOrCloseCallBack(EngagedDataErrorOrCloseResponse);
+                                Utility.MainConnection.OnErrorOrCloseResponse += new VALSAVANSocketManager.OnErrorOrCloseCallBack(EngagedDataErrorOrCloseResponse);
                             }
                             catch (Exception ex)
                             {

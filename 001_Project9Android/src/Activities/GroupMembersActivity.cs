@@ -191,7 +191,7 @@ namespace Project9Android.Activities
             /// <param name="serverEx"></param>
             /// <param name="membersInfo"></param>
             /// <param name="e"></param>
-            public void MembersDataResponse(Exception serverEx, ChatMemberPagination membersInfo, EventArgs e)
+            public void MembersDataResponse(Exception serverEx, ChatMemberPagination membersInfo, Project9Entities.Entities.Message e)
             {
                 try
                 {

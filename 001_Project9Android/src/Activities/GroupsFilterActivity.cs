@@ -15,15 +15,12 @@ using Android.Widget;
 using Newtonsoft.Json;
 using PCLServiceLib;
 using Project9Android.Adapters;
-using Project9Android.DataService;
 using Project9Android.Fragments;
 using Project9Android.LocalDB;
 using Project9Android.Models;
 using Project9Android.Util;
 using Project9Entities.Entities;
 using Project9Entities.Helpers;
-using Project9Entities.Request;
-using Project9Entities.Response;
 using Project9Entities.Exceptions;
 
 namespace Project9Android.Activities
@@ -351,7 +348,7 @@ namespace Project9Android.Activities
             /// one callback. Server errors are rethrown so that the typed catch blocks below can
             /// react to them.
             /// </summary>
-            public void GroupsDataResponse(Exception serverEx, GroupPaginationHelperModel groupsinfo, EventArgs e)
+            public void GroupsDataResponse(Exception serverEx, GroupPaginationHelperModel groupsinfo, System.Collections.Generic.List<string> e)
             {
                 try
                 {

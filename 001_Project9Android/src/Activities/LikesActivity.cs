@@ -136,11 +136,11 @@ namespace Project9Android.Activities
             /// is handled once even if the event fires again, then marshals UI work to the main
             /// thread.
             /// </summary>
-            public void GetEngagedDataFromServerResponse(Exception serverEx, Analytic2ActivityPagination responseData, EventArgs e)
+            public void GetEngagedDataFromServerResponse(Exception serverEx, Analytic2ActivityPagination responseData, Project9Entities.Entities.Message e)
             {
                 try
                 {
-                    VALSAVANSocketManager.OnGetEngagedDataByActivityResponse -= new GetEngagedDataByActivityDataCallBack(GetEngagedDataFromServerResponse);
+                    VALSAVANSocketManager.OnGetEngagedDataByActivityResponse -= new VALSAVANSocketManager.GetEngagedDataByActivityDataCallBack(GetEngagedDataFromServerResponse);
                     if (serverEx != null)
                     {
                         // Rethrowing routes the server error into the typed catch blocks below,
@@ -270,8 +270,8 @@ namespace Project9Android.Activities
             {
                 try
                 {
-                    VALSAVANSocketManager.OnGetEngagedDataByActivityResponse -= new GetEngagedDataByActivityDataCallBack(GetEngagedDataFromServerResponse);
-                    Utility.MainConnection.OnErrorOrCloseResponse -= new OnErrorOrCloseCallBack(EngagedDataErrorOrCloseResponse);
+                    VALSAVANSocketManager.OnGetEngagedDataByActivityResponse -= new VALSAVANSocketManager.GetEngagedDataByActivityDataCallBack(GetEngagedDataFromServerResponse);
+                    Utility.MainConnection.OnErrorOrCloseResponse -= new VALSAVANSocketManager.OnErrorOrCloseCallBack(EngagedDataErrorOrCloseResponse);
                     this.Activity.RunOnUiThread(() =>
                     {
                         try
@@ -402,8 +402,8 @@ namespace Project9Android.Activities
                         return;
                     }
 
-                    VALSAVANSocketManager.OnGetEngagedDataByActivityResponse -= new GetEngagedDataByActivityDataCallBack(GetEngagedDataFromServerResponse);
-                    VALSAVANSocketManager.OnGetEngagedDataByActivityResponse += new GetEngagedDataByActivityDataCallBack(GetEngagedDataFromServerResponse);
+                    VALSAVANSocketManager.OnGetEngagedDataByActivityResponse -= new VALSAVANSocketManager.GetEngagedDataByActivityDataCallBack(GetEngagedDataFromServerResponse);
+                    VALSAVANSocketManager.OnGetEngagedDataByActivityResponse += new VALSAVANSocketManager.GetEngagedDataByActivityDataCallBack(GetEngagedDataFromServerResponse);
                     Utility.ShowProgressDialogWithOutHeader(this.Activity, "Loading likes data...", "");
                     // The queued work posts straight back to the UI thread, so the async send
                     // itself starts on the main thread.
@@ -432,8 +432,8 @@ namespace Project9Android.Activities
                     // likes data..." dialog can be dismissed almost immediately.
                     Utility.DismissProgressDialogWithOutHeader();
                     // The error/close handler is attached only after the request has been queued.
-                    Utility.MainConnection.OnErrorOrCloseResponse -= new OnErrorOrCloseCallBack(EngagedDataErrorOrCloseResponse);
-                    Utility.MainConnection.OnErrorOrCloseResponse += new OnErrorOrCloseCallBack(EngagedDataErrorOrCloseResponse);
+                    Utility.MainConnection.OnErrorOrCloseResponse -= new VALSAVANSocketManager.OnErrorOrCloseCallBack(EngagedDataErrorOrCloseResponse);
+                    Utility.MainConnection.OnErrorOrCloseResponse += new VALSAVANSocketManager.OnErrorOrCloseCallBack(EngagedDataErrorOrCloseResponse);
                 }
                 catch (Exception ex)
                 {

@@ -389,7 +389,7 @@ namespace Project9Android.Activities
             /// Handles the server reply to CreateOrUpdatePersonAsync. The handlers are removed
             /// before anything else, so each update produces exactly one reply to this fragment.
             /// </summary>
-            public void CreateOrUpdatePersonResponse(Exception serverEx, ISCUser responseData, EventArgs e)
+            public void CreateOrUpdatePersonResponse(Exception serverEx, ISCUser responseData, Project9Entities.Entities.Message e)
             {
                 try
                 {

@@ -120,10 +120,10 @@ namespace Project9Android.Activities
                     string userDetailsJson = base.Activity.Intent.GetStringExtra("PersonDetails");
 
                     /* register Event for get person */
-                    VALSAVANSocketManager.OnGetPersonByIdResponse -=new GetPersonByIdDataCallBack(GetPersonIdFromServerResponse);
+                    VALSAVANSocketManager.OnGetPersonByIdResponse -=new VALSAVANSocketManager.GetPersonByIdDataCallBack(GetPersonIdFromServerResponse);
                     // Removing the handler before adding it keeps it registered only once when the
                     // fragment is recreated, so one response does not run the handler twice.
-                    VALSAVANSocketManager.OnGetPersonByIdResponse +=new GetPersonByIdDataCallBack(GetPersonIdFromServerResponse);
+                    VALSAVANSocketManager.OnGetPersonByIdResponse +=new VALSAVANSocketManager.GetPersonByIdDataCallBack(GetPersonIdFromServerResponse);
 
                     // Details passed by the caller take priority, and no server call is made. If
                     // neither JSON nor an id is given, the labels are left unfilled.
@@ -254,12 +254,12 @@ namespace Project9Android.Activities
             /// Socket callback for the get-person-by-id request. It first unsubscribes itself and
             /// the error handler, so each request is handled only once.
             /// </summary>
-            public void GetPersonIdFromServerResponse(Exception serverEx, ISCUser responseData, EventArgs e)
+            public void GetPersonIdFromServerResponse(Exception serverEx, ISCUser responseData, Project9Entities.Entities.Message e)
             {
                 try
                 {
-                    VALSAVANSocketManager.OnGetPersonByIdResponse -=new GetPersonByIdDataCallBack(GetPersonIdFromServerResponse);
-                    Utility.MainConnection.OnErrorOrCloseResponse -=new OnErrorOrCloseCallBack(GetPersonIdErrorOrCloseResponse);
+                    VALSAVANSocketManager.OnGetPersonByIdResponse -=new VALSAVANSocketManager.GetPersonByIdDataCallBack(GetPersonIdFromServerResponse);
+                    Utility.MainConnection.OnErrorOrCloseResponse -=new VALSAVANSocketManager.OnErrorOrCloseCallBack(GetPersonIdErrorOrCloseResponse);
 
                     this.Activity.RunOnUiThread(() =>
                     {
@@ -398,8 +398,8 @@ namespace Project9Android.Activities
             {
                 try
                 {
-                    VALSAVANSocketManager.OnGetPersonByIdResponse -=new GetPersonByIdDataCallBack(GetPersonIdFromServerResponse);
-                    Utility.MainConnection.OnErrorOrCloseResponse -=new OnErrorOrCloseCallBack(GetPersonIdErrorOrCloseResponse);
+                    VALSAVANSocketManager.OnGetPersonByIdResponse -=new VALSAVANSocketManager.GetPersonByIdDataCallBack(GetPersonIdFromServerResponse);
+                    Utility.MainConnection.OnErrorOrCloseResponse -=new VALSAVANSocketManager.OnErrorOrCloseCallBack(GetPersonIdErrorOrCloseResponse);
 
                     this.Activity.RunOnUiThread(() =>
                     {

@@ -10,6 +10,7 @@ namespace Project9Android.Activities
     using Android.Widget;
 
     using Project9Android.Util;
+    using Project9Android.Fragments;
     using PCLServiceLib;
 
     /// <summary>

@@ -358,7 +358,7 @@ namespace Project9Android.Activities
             /// <param name="serverEx">Server ex.</param>
             /// <param name="responseData">Rewards.</param>
             /// <param name="e">E.</param>
-            public void getRewardsDataResponse(Exception serverEx, RewardsHelper responseData, EventArgs e)
+            public void getRewardsDataResponse(Exception serverEx, RewardsHelper responseData, Project9Entities.Entities.Message e)
             {
                 try
                 {

@@ -11,7 +11,6 @@ using Project9Android.Fragments;
 using Project9Entities.Entities;
 using Project9Android.Util;
 using Project9Entities.OperationalEntities;
-using Project9Entities.Response;
 using Square.Picasso;
 using Java.IO;
 using Android.Util;

@@ -10,7 +10,6 @@ using Newtonsoft.Json;
 using Project9Entities.Entities;
 using Project9Android.Util;
 using Project9Entities.OperationalEntities;
-using Project9Entities.Response;
 using Square.Picasso;
 using Java.IO;
 using Android.Util;

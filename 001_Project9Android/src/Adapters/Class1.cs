@@ -17,7 +17,6 @@ using Android.Net;
 using Android.Telephony;
 using Project9Entities.Entities;
 using Project9Entities.OperationalEntities;
-using Project9Entities.ResponseEntities;
 
 using Task = System.Threading.Tasks.Task;
 

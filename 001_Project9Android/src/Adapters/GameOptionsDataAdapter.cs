@@ -18,7 +18,6 @@ using Java.IO;
 using Android.App;
 using Project9Android.Models;
 using Android.Net;
-using Project9Android.Helper;
 
 namespace Project9Android.Adapters
 {

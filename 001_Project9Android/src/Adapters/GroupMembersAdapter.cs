@@ -15,7 +15,6 @@ using Android.Runtime;
 using Project9Android.Activities;
 using Project9Android.Adapters;
 using Project9Android.Models;
-using Project9Android.Helper;
 
 namespace Project9Android.Adapters
 {

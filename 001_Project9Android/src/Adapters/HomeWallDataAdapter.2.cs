@@ -9,7 +9,6 @@ using Project9Android.Fragments;
 using Project9Android.Util;
 using Project9Entities.Entities;
 using Project9Entities.OperationalEntities;
-using Project9Entities.ReferenceEntities;
 using PCLServiceLib;
 using Square.Picasso;
 using System;

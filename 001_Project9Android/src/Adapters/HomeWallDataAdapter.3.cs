@@ -144,7 +144,7 @@ namespace Project9Android.Adapters
                 // The vote payload maps the question id to an array holding the single chosen
                 // option id.
                 status.Add(optionType.QuestionId.ToString(), new[] { optionType.Id.ToString() });
-                LetMeVote(model, optionType, status, word, view);
+                LetMeVote(model, status);
             }
             catch (Exception ex)
             {

@@ -17,7 +17,6 @@ using Project9Android.Fragments;
 using Project9Android.LocalDB;
 using Project9Android.Models;
 using Project9Android.Util;
-using Project9Entities.ClientModels;
 using Project9Entities.Entities;
 using Project9Entities.Exceptions;
 using Project9Entities.OperationalEntities;
@@ -268,7 +267,7 @@ namespace Project9Android.Adapters
         /// Handles the server reply to a delete. responseData is compared as a string with each
         /// item's Id.
         /// </summary>
-        public void DeleteDataByActivityResponse(Exception serverEx, string responseData, EventArgs e)
+        public void DeleteDataByActivityResponse(Exception serverEx, string responseData, bool? e)
         {
             try
             {

@@ -23,9 +23,6 @@ using PCLServiceLib;
 using Square.Picasso;
 using Android.Support.V7.Widget;
 using Project9Android.Webservices.ServiceRequestors;
-using Project9Android.PlaylistsMusic;
-using Project9Android.LocalDB.Repositories;
-using Project9Android.Jobs;
 using Android.Media;
 using Org.Json;
 using Android.Text;
@@ -502,15 +499,15 @@ namespace Project9Android.Adapters
         /// question. Results are cached in surveyQuestListGlobal by question id, so later calls for
         /// the same model reuse the cached rows and never rebuild them.
         /// </summary>
-        private List<Object> GetItemsFrom(Activity2PersonClientModel model)
+        private List<CustomSurveyModel> GetItemsFrom(Activity2PersonClientModel model)
         {
-            List<Object> dataList = new List<Object>();
+            List<CustomSurveyModel> dataList = new List<CustomSurveyModel>();
 
             // Cache hit: the cached rows are returned and then appended to the cache again below,
             // so repeated calls grow surveyQuestListGlobal with duplicates.
-            if(this.surveyQuestListGlobal.Any(m => m.QuetionId == model.Id))
+            if(this.surveyQuestListGlobal.Any(m => m.QuetionId == model.Id.ToString()))
             {
-                dataList = this.surveyQuestListGlobal.Where(m => m.QuetionId == model.Id).ToList<Object>();
+                dataList = this.surveyQuestListGlobal.Where(m => m.QuetionId == model.Id.ToString()).ToList();
             }
             else
             {
@@ -578,7 +575,7 @@ namespace Project9Android.Adapters
                 }
                 );
 
-                dataList = surveyHeaders.ToList<Object>();
+                dataList = surveyHeaders.ToList();
             }
             this.surveyQuestListGlobal.AddRange(dataList);
             // Stored so the row layout can size its question list to the number of rows built
@@ -629,13 +626,13 @@ namespace Project9Android.Adapters
                         }
                     }
                     activityModel.F2 = "Survey_Game";
-                    activityModel.FV8 = Analytic2ActionType.Answered.ToString();
+                    activityModel.F8 = Analytic2ActionType.Answered.ToString();
                     // Copies the answered state to every list item equal to the model, so other
                     // rows for the same activity redraw as answered.
                     foreach (var item in Items.Where(i => i.Equals(activityModel)))
                     {
                         item.Options = activityModel.Options;
-                        item.FV8 = Analytic2ActionType.Answered.ToString();
+                        item.F8 = Analytic2ActionType.Answered.ToString();
                     }
                     // Local storage is written before the result option is removed below, so the
                     // stored row still holds the result; the server call after the removal does

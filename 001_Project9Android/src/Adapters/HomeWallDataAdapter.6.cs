@@ -11,7 +11,6 @@ using Android.Views;
 using Android.Widget;
 using Project9Entities.OperationalEntities;
 using Project9Android.Util;
-using Project9Entities.Enum;
 using System.Net.Http.Headers;
 using Project9Android.LocalDB;
 using Project9Entities.Entities;
@@ -28,8 +27,8 @@ namespace Project9Android.Adapters
 			try {
 				// Removing before adding keeps exactly one subscription, so repeated votes do not
 				// fire LetMeVoteResponse more than once per reply.
-				VALSAVANSocketManager.OnLetMeVoteResponse -= new LetMeVoteCallBack (LetMeVoteResponse);
-				VALSAVANSocketManager.OnLetMeVoteResponse += new LetMeVoteCallBack (LetMeVoteResponse);
+				VALSAVANSocketManager.OnLetMeVoteResponse -= new VALSAVANSocketManager.LetMeVoteCallBack (LetMeVoteResponse);
+				VALSAVANSocketManager.OnLetMeVoteResponse += new VALSAVANSocketManager.LetMeVoteCallBack (LetMeVoteResponse);
 
 				// The call is not awaited, so the local update below runs without waiting for the
 				// server's answer.
@@ -37,8 +36,8 @@ namespace Project9Android.Adapters
 
 				// Same remove-then-add pattern as above, so the error/close handler is attached
 				// only once.
-				Utility.MainConnection.OnErrorOrCloseResponse -= new OnErrorOrCloseCallBack (LetMeVoteErrorOrCloseResponse);
-				Utility.MainConnection.OnErrorOrCloseResponse += new OnErrorOrCloseCallBack (LetMeVoteErrorOrCloseResponse);
+				Utility.MainConnection.OnErrorOrCloseResponse -= new VALSAVANSocketManager.OnErrorOrCloseCallBack (LetMeVoteErrorOrCloseResponse);
+				Utility.MainConnection.OnErrorOrCloseResponse += new VALSAVANSocketManager.OnErrorOrCloseCallBack (LetMeVoteErrorOrCloseResponse);
 				 
 				((Activity)this.context).RunOnUiThread (() => {
 					try {

@@ -9,7 +9,7 @@ using Java.Lang;
 using Object = Java.Lang.Object;
 using System.Collections.Generic;
 using Android.Support.V4.View;
-using Project9Android.Fragments.HomeFragment;
+using static Project9Android.Fragments.HomeFragment;
 using Android.Support.V4.App;
 
 namespace Project9Android.Adapters

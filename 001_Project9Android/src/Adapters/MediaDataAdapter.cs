@@ -16,7 +16,7 @@ using Android.Media;
 using System.Timers;
 using Java.IO;
 using Square.Picasso;
-using Project9Android.Util.Utility;
+using static Project9Android.Util.Utility;
 using Android.Text;
 using PCLServiceLib;
 

@@ -9,11 +9,9 @@ using Android.Content;
 using Android.Views;
 using Android.Widget;
 using Java.Lang;
-using SharedLocations.Helpers;
 
 using Project9.Models;
 using Project9Android.Util;
-using PCLServiceLib.Extensions;
 using Project9Entities.Entities;
 using Android.Text.Style;
 using Android.App;

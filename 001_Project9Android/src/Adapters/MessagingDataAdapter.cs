@@ -10,13 +10,9 @@ using Android.OS;
 using Android.Views;
 using Android.Widget;
 using Java.Lang;
-using PCLServiceLib.Services;
-using SharedLocations.Helpers;
 
 using Project9.Models;
-using Project9.AsyncOperations;
 using Project9Android.Util;
-using PCLServiceLib.Extensions;
 using Project9Entities.Entities;
 using Android.Text.Style;
 using Android.Util;

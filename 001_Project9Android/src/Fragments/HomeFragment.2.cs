@@ -14,7 +14,6 @@ using Project9Entities.Entities;
 using Project9Entities.Exceptions;
 using Project9Entities.Helpers;
 using Project9Entities.OperationalEntities;
-using Project9Entities.Responses;
 using PCLServiceLib;
 using Debug = System.Diagnostics.Debug;
 using File = System.IO.File;
@@ -205,7 +204,7 @@ namespace Project9Android.Fragments
             /// finally block always clears isWallServiceCallGoingOn so the next refresh is not
             /// blocked.
             /// </summary>
-            public void GetWallDataResponse(Exception serverEx, WallDataHelper walldatainfo, List<Question> questionsList, List<OptionModel> optionsList, EventArgs e)
+            public void GetWallDataResponse(Exception serverEx, WallDataHelper walldatainfo, List<Question> questionsList, List<OptionModel> optionsList, Project9Entities.Entities.Message e)
             {
                 try
                 {

@@ -14,12 +14,9 @@ using Android.Widget;
 using Project9Android.Adapters;
 using Project9Android.LocalDB;
 using Project9Android.Models;
-using Project9Android.Popups;
 using Project9Android.Util;
-using Project9Entities.ActionLogEntities;
 using Project9Entities.Entities;
 using Project9Entities.OperationalEntities;
-using Project9Entities.ServiceEntities;
 
 namespace Project9Android.Fragments
 {

@@ -12,7 +12,6 @@ using Newtonsoft.Json;
 using PCLServiceLib;
 using Project9Android.Activities;
 using Project9Android.Adapters;
-using Project9Android.Helpers;
 using Project9Android.LocalDB;
 using Project9Android.Util;
 using Project9Entities.Entities;

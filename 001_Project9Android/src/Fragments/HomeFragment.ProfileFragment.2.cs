@@ -16,10 +16,8 @@ using Project9Android.Util;
 using Project9Android.Activities;
 using PCLServiceLib.Engines;
 using Project9Android.Fragments;
-using Project9Android.WSMessageProtocols;
 using Project9Entities.Helpers;
 using Project9Entities.Entities;
-using Project9Android.Dialogs;
 using Project9Entities.Exceptions;
 using System.Collections.Generic;
 using Android;
@@ -314,7 +312,7 @@ namespace Project9Android.Fragments
             /// error or close event cannot run after a reply. A non-null serverEx is rethrown so
             /// the typed catch blocks below can map it to the right UI.
             /// </summary>
-            public void CreateOrUpdatePersonResponse(Exception serverEx, ISCUser responseData, EventArgs e)
+            public void CreateOrUpdatePersonResponse(Exception serverEx, ISCUser responseData, Project9Entities.Entities.Message e)
             {
                 try
                 {

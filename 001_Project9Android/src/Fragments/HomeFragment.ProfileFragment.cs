@@ -19,7 +19,6 @@ using Project9Entities.Entities;
 using PCLServiceLib;
 using Android.Webkit;
 using System.IO;
-using Project9Android.Filters;
 using System.Linq;
 using Android.Text;
 using Android.Locations;

@@ -6,7 +6,6 @@ using Project9Android.Adapters;
 using Project9Android.Models;
 using Project9Android.Util;
 using Project9Entities.OperationalEntities;
-using Project9Entities.SupportEntities;
 using System;
 using System.Collections.Generic;
 using System.Linq;

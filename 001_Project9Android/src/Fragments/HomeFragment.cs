@@ -17,20 +17,15 @@ using Android.Graphics;
 using Newtonsoft.Json;
 using Project9Entities.Entities;
 using Project9Entities.Helpers;
-using Project9Entities.Constants;
 using Project9Android.Util;
 using Android.Support.V7.App;
 using Project9Android.LocalDB;
 using Java.Lang;
-using Project9Entities.Models;
 using Project9Entities.OperationalEntities;
 using Android.Text;
-using Project9Android.TransitionEffects;
 using Android.Media;
-using Project9Android.CustomWidgets;
 using PCLServiceLib;
 using Square.Picasso;
-using Project9Entities.Common;
 
 /// <summary>
 /// Home fragment

@@ -11,9 +11,7 @@ using Android.Text.Method;
 using Android.Views;
 using Android.Widget;
 using ZXing.Mobile;
-using Project9Entities.DomainEntities;
 using Project9Entities.OperationalEntities;
-using Project9Entities.ModelEntities;
 using Project9Entities;
 using Newtonsoft.Json;
 

@@ -32,7 +32,7 @@ namespace Project9Android.Fragments
             /// means the logs were accepted, so they can be marked and cleared locally; any failure
             /// leaves the local logs untouched for a later attempt.
             /// </summary>
-            public void StoreExceptionResponse(Exception serverEx, bool responseData, EventArgs e)
+            public void StoreExceptionResponse(Exception serverEx, bool responseData, System.Collections.Generic.List<Project9Entities.Entities.BlackBoxModel> e)
             {
                 try
                 {

@@ -12,15 +12,11 @@ using Project9Android.Adapters;
 using Project9Android.LocalDB;
 using Project9Android.Util;
 using Project9Entities.OperationalEntities;
-using Project9Entities.Requests;
-using Project9Entities.Response;
-using Project9Library.Business;
 using Square.Picasso;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using Android.Content;
-using Project9Android.Util.CustomControls;
 using Android.Net;
 
 namespace Project9Android.Fragments

@@ -91,7 +91,7 @@ namespace Project9Android.LocalDB
                 }
                 else
                 {//for receiver,he can get same message again via socket
-                    int fileStatus = (int)ChatMessageFileStatus.DeafultOrDownloaded;
+                    int fileStatus = (int)ChatFileStatusEnum.DeafultOrDownloaded;
                     // F6 and F7 are cleared and FileStatus is reset to the default state, which
                     // takes the message out of the media queries that filter on FileStatus.
                     string sql = "Update Chat2Person set F6='" + string.Empty + "',F7='" + string.Empty + "', FileStatus=" + fileStatus +
@@ -128,7 +128,7 @@ namespace Project9Android.LocalDB
                 int imageType = (int)ViewType.Image;
                 int videoType = (int)ViewType.Video;
                 int audioType = (int)ViewType.Audio;
-                int fileStatus = (int)ChatMessageFileStatus.DeafultOrDownloaded;
+                int fileStatus = (int)ChatFileStatusEnum.DeafultOrDownloaded;
                 // Only image, video and audio messages whose FileStatus is not the default state
                 // are returned, paged by skipCount and takeCount.
                 List<Chat2Person> chatMsgs = conn.Table<Chat2Person>().Where(m =>
@@ -157,7 +157,7 @@ namespace Project9Android.LocalDB
                 int imageType = (int)ViewType.Image; 
                 int videoType = (int)ViewType.Video; 
                 int audioType = (int)ViewType.Audio;
-                int fileStatus = (int)ChatMessageFileStatus.DeafultOrDownloaded;
+                int fileStatus = (int)ChatFileStatusEnum.DeafultOrDownloaded;
 
                 if (!string.IsNullOrEmpty(personId))
                 {
@@ -192,7 +192,7 @@ namespace Project9Android.LocalDB
             {
                 // The shared pool is reset and both fields are nulled before the file is deleted,
                 // so no open connection still holds the database.
-                SQLite.SQLiteConnectionPool.Shared.Reset();
+                SQLite.SQLiteAsyncConnection.ResetPool();
                 sqliteDb = null;
                 conn = null;
                 string folder = System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal);

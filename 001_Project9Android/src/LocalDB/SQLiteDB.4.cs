@@ -1,9 +1,7 @@
-using Project9Entities.Enums;
 using Project9Entities.Entities;
 using Project9Entities.OperationalEntities;
-using Project9Entities.Models;
 using Project9Android.Util;
-using Project9Entities.CommonEnums;
+using static Project9Entities.CommonEnums;
 using System;
 using System.Collections.Generic;
 using System.Linq;

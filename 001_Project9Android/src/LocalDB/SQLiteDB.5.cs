@@ -23,7 +23,7 @@ namespace Project9Android.LocalDB
             catch (Exception ex)
             {
                 Console.WriteLine("SQLITE ERROR in GetGroupsDataByIds" + ex.Message);
-                Project9Android.Util.ExceptionHandler.Instance.HandleException(ex);
+                Project9Android.Util.ExceptionHandler.Instance.HandleException(ex, null);
             }
             return groups;
         }
@@ -77,7 +77,7 @@ namespace Project9Android.LocalDB
             }
             catch (Exception ex)
             {                                
-                Project9Android.Util.ExceptionHandler.Instance.HandleException(ex);
+                Project9Android.Util.ExceptionHandler.Instance.HandleException(ex, null);
             }
                 // Callers cannot tell success from a handled failure by this value.
                 return true;
@@ -119,7 +119,7 @@ namespace Project9Android.LocalDB
             catch (Exception ex)
             {
                 Console.WriteLine("SQLITE ERROR in InsertTestData" + ex.Message);
-                Project9Android.Util.ExceptionHandler.Instance.HandleException(ex);
+                Project9Android.Util.ExceptionHandler.Instance.HandleException(ex, null);
             }
         }
         #endregion

@@ -11,11 +11,12 @@ namespace Project9Android.LocalDB
     /// Process-wide singleton over one shared sqlite-net async connection; every method blocks on
     /// .Result, so calls run synchronously on the caller's thread.
     /// </summary>
-    public class SQLiteDB
+    public partial class SQLiteDB
     {
         private static SQLiteDB sqliteDb;
         private static SQLite.SQLiteAsyncConnection conn;
-        private static string databasePath;
+        // the database that SQLiteHelper copies from the assets
+        private static string databasePath = System.IO.Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal), "Project9DB.db");
 
         internal static SQLiteDB Instance
         {
@@ -187,7 +188,7 @@ namespace Project9Android.LocalDB
             catch (Exception ex)
             {
                 Console.WriteLine("SQLITE ERROR in InsertChat2Person" + ex.Message);
-                ExceptionHandler.Instance.HandleException(ex);
+                ExceptionHandler.Instance.HandleException(ex, null);
             }
         }
 

@@ -192,6 +192,24 @@ namespace Project9Android.Models
         /// Kept as a string, so callers compare text, not a boolean.
         /// </summary>
         public string IsSelectedAsAnswer { get; set; }
+        public List<Project9Entities.Entities.OptionModel> SurveyImagesList { get; set; }
+        public string Answer { get; set; }
+        public bool IsCorrectAnswer { get; set; }
+        public string QuestionType { get; set; }
+    }
+
+    /// <summary>
+    /// The survey rows built for a post belong to the app, not to the entity, so they are kept
+    /// beside the post for as long as it lives.
+    /// </summary>
+    public static class SurveyRowsOfPost
+    {
+        static readonly System.Runtime.CompilerServices.ConditionalWeakTable<Project9Entities.OperationalEntities.Activity2PersonClientModel, List<CustomSurveyModel>> rows = new();
+
+        extension(Project9Entities.OperationalEntities.Activity2PersonClientModel model)
+        {
+            public List<CustomSurveyModel> CustomSurveyModel => rows.GetValue(model, m => new List<CustomSurveyModel>());
+        }
     }
 
     public class CustomGalleryModel

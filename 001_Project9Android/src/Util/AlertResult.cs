@@ -7,6 +7,9 @@ namespace Project9Android.Util
     {
         OK=0,
         CANCEL=1,
-        RETRY=5
+        RETRY=5,
+        // Names the callers use for the first button (OK) and the second (CANCEL).
+        Yes = OK, YES = OK, Positive = OK, POSITIVE = OK, Negative = OK, Button1 = OK, BTN_ONE = OK, FIRST_BUTTON = OK, LEFT = OK,
+        NEUTRAL = CANCEL, REJECT = CANCEL
     }
 }

@@ -1,7 +1,7 @@
 namespace Project9Android.Util
 {
     /// <summary>
-    /// Values run 0 to 14 with no gaps; reordering changes the stored numbers.
+    /// Values run 0 to 15 with no gaps; reordering changes the stored numbers.
     /// </summary>
     public enum Analytic2ActionType
     { 
@@ -19,6 +19,7 @@ namespace Project9Android.Util
         Close = 11,
         Favourites = 12,
         RemoveFavourite = 13,
-        Engaged=14
+        Engaged=14,
+        Answered=15
     }
 }

@@ -191,6 +191,24 @@ namespace Project9Android.Util
         public const string SELECTEDSETTINGMENU = "SELECTED_SETTING_MENU";
 
         public const string USERNAME = "UserName";
+        public const string UserName = "UserName";
+        public const string Announcement = "Announcement";
+        public const string ERROR = "ERROR";
+        public const string LANTATOR = "LANTATOR";
+        public const string WriteAudioDataToFile = "WriteAudioDataToFile";
+        public const string FILE_SENDING_CANCELLED = "FILE SENDING CANCELLED";
+        public const string SAVING = "Saving...";
+        public const string Recorded = "Recorded";
+        public const string YouCouldnTSelectGroup = "You couldn't select group/team without internet connection.";
+        public const string PleaseenterVideoAnnouncementTitle = "Please enter video announcement title";
+        public const string PleaseenterAnnouncementtitle = "Please enter announcement title";
+        public const string PleaseenterTextAnnouncement = "Please enter text announcement";
+        public const string YourAnnouncementsentSuccessfully = "Your announcement sent successfully";
+        public const string YourAnnouncementupdatedsuccessfully = "Your announcement updated successfully";
+        public const string ThisItemHasBeenDeletedYoucan = "This item has been deleted. You can not perform any operation on this";
+        public const string InvalidToken = "Invalid Token.";
+        public const string Areyousureyouwanttoremove = "Are you sure you want to remove?";
+        public const string BadInvalidRequestServerPleaseCheckAlltheparameters = "Bad/Invalid request to server, please check all the parameters.";
 
         public const string CURRENTPERSONIMAGE = "CURRENTPERSONIMAGE";
 

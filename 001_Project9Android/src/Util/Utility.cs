@@ -18,7 +18,6 @@ using Android.Accounts;
 using System.Text.RegularExpressions;
 using Java.Util.Regex;
 using Newtonsoft.Json;
-using Project9Android.UIFunctionality;
 using Project9Android.LocalDB;
 using Android.Text.Style;
 using Android.Text;
@@ -1002,6 +1001,20 @@ namespace Project9Android.Util
             {
                 progressDialogMsg.Dismiss();
             }
+        }
+
+        /// <summary>
+        /// Preference key of the multi-select setting of knowledge games.
+        /// </summary>
+        public const string VersionIdMultiSelectEnabled = "VersionIdMultiSelectEnabled";
+
+        /// <summary>
+        /// A REST address: the route under PROJECTSHARPBASEURL, the record id, then the application
+        /// and tenant.
+        /// </summary>
+        public static string GetRestApi(string route, string id, string applicationId, string tenantId)
+        {
+            return LibraryConstants.PROJECTSHARPBASEURL + route + System.Uri.EscapeDataString(id) + "?applicationId=" + System.Uri.EscapeDataString(applicationId) + "&tenantId=" + System.Uri.EscapeDataString(tenantId);
         }
 
         public static bool IsNetworkAvailable()

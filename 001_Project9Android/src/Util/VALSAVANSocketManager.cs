@@ -9,7 +9,7 @@ using Newtonsoft.Json.Linq;
 using PCLServiceLib;
 using Project9Android.LocalDB;
 using Project9Entities.OperationalEntities;
-using Project9Entities.CommonEnums;
+using static Project9Entities.CommonEnums;
 using Project9Web.Entities;
 
 
@@ -407,12 +407,12 @@ namespace Project9Android.Util
             {
                 if (!webSocket.IsAlive)
                     return;
-                DataCarrier payLoad = new DataCarrier() { H = "VALSAVANCommEngine", M = "RegisterOrUpdateDeviceTokenAsync", A = new string[] { DeviceInfo.Android.ToString(), Utility.GetDeviceUniqueId(Android.App.Application.Context), deviceToken } };
+                DataCarrier payLoad = new DataCarrier() { H = "VALSAVANCommEngine", M = "RegisterOrUpdateDeviceTokenAsync", A = new string[] { DeviceInfo.ANDROID.ToString(), Utility.GetDeviceUniqueId(Android.App.Application.Context), deviceToken } };
                 MakeServerCall(payLoad);
             }
             catch (Exception ex)
             {
-                ExceptionHandler.Instance.HandleException(ex);
+                ExceptionHandler.Instance.HandleException(ex, null);
             }
         }
 
@@ -733,7 +733,7 @@ namespace Project9Android.Util
             }
             catch (Exception ex)
             {
-                ExceptionHandler.Instance.HandleException(ex);
+                ExceptionHandler.Instance.HandleException(ex, null);
             }
 
         }
@@ -1678,7 +1678,7 @@ namespace Project9Android.Util
                                  {
                                      aa.F9 = m.Type.ToLower() == LandingPageContentTypes.FAVOURITES.ToString().ToLower() ? LandingPageContentTypes.FAVOURITES.ToString() : string.Empty;
                                      aa.F11 = m.Type.ToLower() == LandingPageContentTypes.IMPORTANT.ToString().ToLower() ? LandingPageContentTypes.IMPORTANT.ToString() : string.Empty;
-                                     aa.F3 = m.Type.ToLower() == ChatContentType.Imgae.ToString().ToLower() || m.Type.ToLower() == ChatContentType.Audio.ToString().ToLower() ? m.Url : string.Empty;
+                                     aa.F3 = m.Type.ToLower() == ChatContentType.IMAGE.ToString().ToLower() || m.Type.ToLower() == ChatContentType.AUDIO.ToString().ToLower() ? m.Url : string.Empty;
                                      return true;
                                  });
                             return true;
@@ -2000,7 +2000,7 @@ namespace Project9Android.Util
                 try { Utility.MainConnection.SendAcknowledgementOfChatAsync(new List<Guid>() { chat.Id }, 2); }
                 catch (Exception er)
                 {
-                    ExceptionHandler.Instance.HandleException(er);
+                    ExceptionHandler.Instance.HandleException(er, null);
                 }
                 chat.CreatedDateTime = chat.CreatedDateTime.ToLocalTime();
                 chat.Status = 2;chat.FileStatus = 0;
@@ -2447,7 +2447,7 @@ namespace Project9Android.Util
 
                 if (message != null)
                 {
-                    if (message.ContentTypeId == (int)MessageContentType.Image)
+                    if (message.ContentTypeId == (int)MessageContentTypeEnum.Image)
                         SQLiteDB.Instance.InsertConversation(message);
                     else
                         SQLiteDB.Instance.UpdateMessage(tempMessageId, message, (int)MessageStatus.Success);

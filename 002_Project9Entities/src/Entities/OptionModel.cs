@@ -10,6 +10,7 @@ namespace Project9Entities.Entities
         public string Name { get; set; }
         public bool isAnswer { get; set; }
         public long TotalVotesCount { get; set; }
+        public long Votes { get; set; }
         public string ImageUrl { get; set; }
         public string GameResult { get; set; }
         public string QueId { get; set; }

@@ -1,0 +1,11 @@
+using System;
+
+namespace PCLServiceLib
+{
+    public class ConnectivityException : Exception
+    {
+        public ConnectivityException(string message) : base(message)
+        {
+        }
+    }
+}

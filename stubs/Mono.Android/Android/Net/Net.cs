@@ -1,0 +1,43 @@
+// Stand-in for Mono.Android's Android.Net: Uri, and a connectivity manager whose network the host can switch off.
+using System;
+
+namespace Android.Net
+{
+    public class Uri : Java.Lang.Object, Android.OS.IParcelable, Java.Lang.IComparable
+    {
+        readonly string text, path;
+        Uri(string text, string path) { this.text = text; this.path = path; }
+        public static Uri Parse(string uriString)
+        {
+            string path = null;
+            if (System.Uri.TryCreate(uriString, UriKind.Absolute, out var u) && uriString.Contains("://")) path = System.Uri.UnescapeDataString(u.AbsolutePath);
+            else if (!uriString.Contains(':')) path = uriString;
+            return new Uri(uriString, path);
+        }
+        public static Uri FromFile(Java.IO.File file) => new Uri("file://" + System.Uri.EscapeUriString(file.AbsolutePath), file.AbsolutePath);
+        public virtual string Path => path;
+        public virtual string Scheme { get { int i = text.IndexOf(':'); return i > 0 ? text.Substring(0, i) : null; } }
+        public override string ToString() => text;
+        public override bool Equals(object obj) => obj is Uri u && u.text == text;
+        public override int GetHashCode() => text.GetHashCode();
+    }
+
+    public class ConnectivityManager : Java.Lang.Object
+    {
+        // the host's network switch
+        internal static bool Connected = true;
+        public virtual NetworkInfo ActiveNetworkInfo => Connected ? new NetworkInfo() : null;
+    }
+
+    public class NetworkInfo : Java.Lang.Object
+    {
+        public virtual State GetState() => ConnectivityManager.Connected ? State.Connected : State.Disconnected;
+        public virtual bool IsConnected => ConnectivityManager.Connected;
+
+        public sealed class State : Java.Lang.Object
+        {
+            public static State Connected { get; } = new State();
+            public static State Disconnected { get; } = new State();
+        }
+    }
+}

@@ -1,0 +1,91 @@
+// Stand-in for Mono.Android's Java.Lang types (Object with boxing conversions, String, Runnable, Class, exceptions).
+using System;
+using System.Collections;
+using System.Collections.Generic;
+
+namespace Java.Lang
+{
+    public interface IJavaObject : IDisposable { nint Handle { get; } }
+    public interface ICharSequence : IJavaObject, IEnumerable<char> { string ToString(); }
+    public interface IRunnable : IJavaObject { void Run(); }
+    public interface ICloneable : IJavaObject { }
+    public interface IComparable : IJavaObject { }
+
+    public class Object : IJavaObject
+    {
+        static long next;
+        static readonly Dictionary<nint, Object> handles = new Dictionary<nint, Object>();
+        nint handle;
+        internal object Value;
+
+        public Object() { }
+        internal Object(object value) { Value = value; }
+
+        // a fake JNI handle: registered so that JNIEnv can find the object again
+        public virtual nint Handle
+        {
+            get
+            {
+                lock (handles)
+                {
+                    if (handle == 0) { handle = (nint)(++next); handles[handle] = this; }
+                    return handle;
+                }
+            }
+        }
+        internal static Object FromHandle(nint h) { lock (handles) return handles.TryGetValue(h, out var o) ? o : null; }
+
+        internal static Object Box(object v) => v == null ? null : v as Object ?? new Object(v);
+        internal static object Unbox(object v) => v is Object o && o.Value != null ? o.Value : v;
+
+        public virtual bool Equals(Object obj) => Equals((object)obj);
+        public override bool Equals(object obj)
+        {
+            if (Value != null) return Equals(Value, Unbox(obj));
+            return ReferenceEquals(this, obj);
+        }
+        public override int GetHashCode() => Value?.GetHashCode() ?? base.GetHashCode();
+        public override string ToString() => Value != null ? Convert.ToString(Value, System.Globalization.CultureInfo.InvariantCulture) : GetType().FullName + "@" + base.GetHashCode().ToString("x");
+        public void Dispose() { Dispose(true); }
+        protected virtual void Dispose(bool disposing) { }
+
+        public static implicit operator Object(string v) => v == null ? null : new String(v);
+        public static implicit operator Object(int v) => new Object(v);
+        public static implicit operator Object(long v) => new Object(v);
+        public static implicit operator Object(bool v) => new Object(v);
+        public static implicit operator Object(double v) => new Object(v);
+        public static implicit operator Object(float v) => new Object(v);
+        public static implicit operator Object(char v) => new Object(v);
+        public static explicit operator string(Object o) => o?.ToString();
+        public static explicit operator int(Object o) => Convert.ToInt32(o.Value);
+    }
+
+    public sealed class String : Object, ICharSequence
+    {
+        public String(string s) : base(s) { }
+        public IEnumerator<char> GetEnumerator() => ((string)Value).GetEnumerator();
+        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
+    }
+
+    public class Runnable : Object, IRunnable
+    {
+        readonly Action action;
+        public Runnable(Action handler) { action = handler; }
+        public void Run() => action?.Invoke();
+    }
+
+    public class Class : Object
+    {
+        public Type Type { get; private set; }
+        public static Class FromType(Type type) => new Class { Type = type };
+    }
+
+    public class Throwable : System.Exception
+    {
+        public Throwable() { }
+        public Throwable(string message) : base(message) { }
+        public virtual void PrintStackTrace() => Console.Error.WriteLine(this);
+    }
+    public class Exception : Throwable { public Exception() { } public Exception(string message) : base(message) { } }
+    public class RuntimeException : Exception { public RuntimeException() { } public RuntimeException(string message) : base(message) { } }
+}
