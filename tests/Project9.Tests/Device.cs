@@ -16,8 +16,11 @@ namespace Project9.Tests
     {
         public static string Dll(string project)
         {
+            // built with --artifacts-path: <artifacts>/bin/Project9.Tests/<config> -> <artifacts>/bin/<project>/<config>
+            var dir = AppContext.BaseDirectory;
+            if (dir.Contains("/bin/Project9.Tests/")) return Path.Combine(dir.Replace("/bin/Project9.Tests/", "/bin/" + project + "/"), project + ".dll");
             // tests/Project9.Tests/bin/<Configuration>/net10.0 -> stubs/<project>/bin/<Configuration>/net10.0
-            var bin = new DirectoryInfo(AppContext.BaseDirectory.TrimEnd('/'));
+            var bin = new DirectoryInfo(dir.TrimEnd('/'));
             var root = bin.Parent.Parent.Parent.Parent.Parent.FullName;
             return Path.Combine(root, "stubs", project, "bin", bin.Parent.Name, bin.Name, project + ".dll");
         }
