@@ -3,6 +3,8 @@
 using System;
 using System.Globalization;
 using System.IO;
+using System.Linq;
+using System.Collections.Generic;
 using System.Reflection;
 using System.Threading;
 using Android.Runtime;
@@ -21,6 +23,8 @@ namespace AndroidHost
                 : Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".community-device");
             Directory.CreateDirectory(data);
             Environment.SetEnvironmentVariable("HOME", data);
+            // .NET gives SpecialFolder.Personal (the app's local database) as $HOME/Documents, and "" while that is missing
+            Directory.CreateDirectory(Path.Combine(data, "Documents"));
             HostBridge.DataDirectory = data;
             HostBridge.AttachUiThread();
 
@@ -66,6 +70,7 @@ namespace AndroidHost
                 case "scan": return HostBridge.Scan(line.Substring(5).Trim());
                 case "gps": HostBridge.Gps(double.Parse(Arg(1), CultureInfo.InvariantCulture), double.Parse(Arg(2), CultureInfo.InvariantCulture)); return true;
                 case "wait": HostBridge.Wait(w.Length > 1 ? double.Parse(w[1], CultureInfo.InvariantCulture) : 1); return true;
+                case "start": return HostBridge.Launch(Arg(1), line.Split(' ', StringSplitOptions.RemoveEmptyEntries).Skip(2).Select(x => x.Split('=', 2)).Select(x => new KeyValuePair<string, string>(x[0], x.Length > 1 ? x[1] : "")));
                 case "screen": return true;
                 default: throw new ArgumentException("unknown command '" + w[0] + "'");
             }

@@ -18,6 +18,7 @@ namespace Project9Android.Activities
             base.OnCreate(savedInstanceState);
             Title = "About Us";
             SupportActionBar.SetDisplayHomeAsUpEnabled(true);
+            FindViewById<Android.Widget.FrameLayout>(Resource.Id.MyFrame).AddView(LayoutInflater.Inflate(Resource.Layout.aboutus, null, false));
         }
 
         public override bool OnOptionsItemSelected(IMenuItem item)

@@ -294,10 +294,10 @@ namespace Project9Android.Activities
                 base.OnActivityResult(requestCode, resultCode, data);
                 try
                 {
-                    // A non-null static selection wins regardless of requestCode or resultCode,
-                    // and the method returns after handling it. AddSelectOrTeam_Click clears this
-                    // static before each launch so a stale selection is not reused.
-                    if (GroupsFilterActivity.FilterGroupsMainActivity.SelectedGroupsList != null)
+                    // For the group picker's result a non-null static selection wins regardless of
+                    // resultCode, and the method returns after handling it. AddSelectOrTeam_Click
+                    // clears this static before each launch so a stale selection is not reused.
+                    if (requestCode == 10021 && GroupsFilterActivity.FilterGroupsMainActivity.SelectedGroupsList != null)
                     {
                         // Keeps only the groups whose F5 flag equals the string "true". If none
                         // remain, the current team list is left untouched.

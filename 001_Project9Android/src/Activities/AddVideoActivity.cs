@@ -501,6 +501,7 @@ namespace Project9Android.Activities
                         audioUrlPath = Utility.CreateFilePathsForImageOrVideo.File.ToString();
 
                         videoUrl = audioUrlPath = Utility.CreateFilePathsForImageOrVideo.File.AbsolutePath;
+                        files.Add(audioUrlPath);
                         Bitmap thumbnail = null;
                         // A missing capture file falls back to a bundled icon, so a thumbnail is
                         // still shown.
@@ -998,6 +999,7 @@ namespace Project9Android.Activities
                                 Activity.FindViewById<ImageView>(Resource.Id.actionBarBackimageview).SetImageResource(Resource.Drawable.menu3rdlevelicon);
                                 Activity.FindViewById<ImageView>(Resource.Id.actionBarBackimageview).Tag = "video";
                                 Activity.FindViewById<TextView>(Resource.Id.PlayvideoRecordTv).Text = "Record/Pick Video";
+                                files.Remove(audioUrlPath);
                             }
                         }
                         catch (Exception ex)
@@ -1163,6 +1165,8 @@ namespace Project9Android.Activities
                     // The file path is stored in a static field that OnActivityResult reads back,
                     // so it has to be set before the camera starts. The GUID gives every capture
                     // its own file name.
+                    if (Utility.CreateFilePathsForImageOrVideo.Dir == null)
+                        Utility.CreateFilePathsForImageOrVideo.CreateDirectoryForPictures("COMMUNITY APP");
                     Utility.CreateFilePathsForImageOrVideo.File = new Java.IO.File(Utility.CreateFilePathsForImageOrVideo.Dir, System.Guid.NewGuid().ToString() + "_temp.mp4");
                     Android.Net.Uri cameravideoUri = Android.Net.Uri.FromFile(Utility.CreateFilePathsForImageOrVideo.File);
                     intent.PutExtra(Android.Provider.MediaStore.ExtraOutput, cameravideoUri);

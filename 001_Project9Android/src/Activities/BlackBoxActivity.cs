@@ -525,6 +525,7 @@ namespace Project9Android.Activities
                             {
                                 if (temp.Count <= 0)
                                 {
+                                    Utility.DismissProgressDialogWithOutHeader();
                                     Toast.MakeText(Activity, "There is no pending items sync.", ToastLength.Long).Show();
                                     return;
                                 }

@@ -3,7 +3,10 @@ using Android.App;
 using Android.Content.PM;
 using Android.OS;
 using Android.Views;
+using Android.Widget;
+using Newtonsoft.Json;
 using Project9Android.Util;
+using Project9Entities.Entities;
 
 namespace Project9Android.Activities
 {
@@ -18,6 +21,21 @@ namespace Project9Android.Activities
             base.OnCreate(savedInstanceState);
             Title = "Logger";
             SupportActionBar.SetDisplayHomeAsUpEnabled(true);
+            try
+            {
+                // The entry is shown in full, with the fields of its row in the list.
+                var item = JsonConvert.DeserializeObject<BlackBoxModel>(Intent.GetStringExtra("LoggerDetails"));
+                var view = LayoutInflater.Inflate(Resource.Layout.BlackBoxRow, null, false);
+                FindViewById<FrameLayout>(Resource.Id.MyFrame).AddView(view);
+                view.FindViewById<TextView>(Resource.Id.blackboxrow_txtCreatedDateTime).Text = item.CreatedDateTime.ToString();
+                view.FindViewById<TextView>(Resource.Id.blackboxrow_txtScreenNameValue).Text = item.ScreenName;
+                view.FindViewById<TextView>(Resource.Id.blackboxrow_txtMethodNameValue).Text = item.MethodName;
+                view.FindViewById<TextView>(Resource.Id.blackboxrow_txtMessageValue).Text = item.Message;
+            }
+            catch (Exception ex)
+            {
+                ExceptionHandler.Instance.HandleException(ex, this);
+            }
         }
 
         public override bool OnOptionsItemSelected(IMenuItem item)

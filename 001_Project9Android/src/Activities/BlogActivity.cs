@@ -5,6 +5,7 @@ using Android.Content.PM;
 using Android.OS;
 using Android.Views;
 using Android.Webkit;
+using PCLServiceLib;
 using Project9Android.Util;
 
 namespace Project9Android.Activities
@@ -20,6 +21,7 @@ namespace Project9Android.Activities
             base.OnCreate(savedInstanceState);
             Title = "Blog";
             SupportActionBar.SetDisplayHomeAsUpEnabled(true);
+            SetFragmentToParentContainer(new BlogFrament());
         }
 
         public override bool OnOptionsItemSelected(IMenuItem item)
@@ -41,6 +43,34 @@ namespace Project9Android.Activities
 
         public class BlogFrament : Fragments.BaseFragment
         {
+            public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
+            {
+                return inflater.Inflate(Resource.Layout.blogwebview, container, false);
+            }
+
+            /// <summary>
+            /// Shows the post's page, a path under the base URL; without one, the mobile blog.
+            /// </summary>
+            public override void OnActivityCreated(Bundle p0)
+            {
+                try
+                {
+                    base.OnActivityCreated(p0);
+                    CurrentActivity = Activity;
+                    string blogURL = Activity.Intent.GetStringExtra("BLOGERURL");
+                    var webView = Activity.FindViewById<WebView>(Resource.Id.blogWebView);
+                    webView.Settings.JavaScriptEnabled = true;
+                    webView.Settings.DomStorageEnabled = true;
+                    webView.SetWebChromeClient(new WebChromeClient());
+                    webView.SetWebViewClient(new CustomWebViewClient(Activity));
+                    webView.LoadUrl(LibraryConstants.PROJECTSHARPBASEURL + (string.IsNullOrEmpty(blogURL) ? "blog/mobileblog" : blogURL));
+                }
+                catch (Exception ex)
+                {
+                    ExceptionHandler.Instance.HandleException(ex, Activity);
+                }
+            }
+
             /// <summary>
             /// Keeps web links inside the web view and hands other links (tel:, mailto:) to their
             /// apps.

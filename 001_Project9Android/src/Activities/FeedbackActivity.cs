@@ -3,12 +3,13 @@ using Android.App;
 using Android.Content.PM;
 using Android.OS;
 using Android.Views;
+using Project9Android.Fragments;
 using Project9Android.Util;
 
 namespace Project9Android.Activities
 {
     /// <summary>
-    /// Opened from the "+" menu's feedback item.
+    /// Opened from the "+" menu's feedback item: the person's feedback, as on the home Feedback tab.
     /// </summary>
     [Activity(Label = "FeedbackActivity", Theme = "@style/AppTheme", ScreenOrientation = ScreenOrientation.Portrait)]
     public class FeedbackActivity : BaseActivity
@@ -18,6 +19,7 @@ namespace Project9Android.Activities
             base.OnCreate(savedInstanceState);
             Title = "Feedback";
             SupportActionBar.SetDisplayHomeAsUpEnabled(true);
+            SetFragmentToParentContainer(new HomeFragment.FeedbackFragment());
         }
 
         public override bool OnOptionsItemSelected(IMenuItem item)

@@ -1,8 +1,13 @@
 using System;
+using System.Collections.Generic;
 using Android.App;
 using Android.Content.PM;
 using Android.OS;
+using Android.Support.V4.View;
 using Android.Views;
+using Android.Widget;
+using Newtonsoft.Json;
+using Project9Android.Adapters;
 using Project9Android.Util;
 
 namespace Project9Android.Activities
@@ -18,6 +23,18 @@ namespace Project9Android.Activities
             base.OnCreate(savedInstanceState);
             Title = "Gallery";
             SupportActionBar.SetDisplayHomeAsUpEnabled(true);
+            try
+            {
+                // One page of the pager for each image of the post.
+                var images = JsonConvert.DeserializeObject<List<string>>(Intent.GetStringExtra("ProductDetails") ?? "[]");
+                var view = LayoutInflater.Inflate(Resource.Layout.gallery_pager, null, false);
+                FindViewById<FrameLayout>(Resource.Id.MyFrame).AddView(view);
+                view.FindViewById<ViewPager>(Resource.Id.galleryViewPager).Adapter = new GalleryViewPagerAdepater(this, images, null);
+            }
+            catch (Exception ex)
+            {
+                ExceptionHandler.Instance.HandleException(ex, this);
+            }
         }
 
         public override bool OnOptionsItemSelected(IMenuItem item)

@@ -248,7 +248,7 @@ namespace Project9Android.Activities
                                 {
                                     totalMembersResultMsg = string.Empty;
                                     TokenManager.SetToken(0, "MembersPaginCount");
-                                    membersList = SQLiteDB.Instance.GetMembersData(100, 0);
+                                    membersList = SQLiteDB.Instance.GetPeopleBasedOnGroupId(groupData.Id.ToString(), 0, 200);
                                     PopulateMembersData(membersList);
                                     StoreMembersLastTriedDateTime(true);
                                     isMembersServiceCallGoingOn = false;
@@ -710,7 +710,7 @@ namespace Project9Android.Activities
                         {
                             // Matching ignores case and accepts a hit in name, address or mobile
                             // number.
-                            result = membersTableSource.MembersDataList.Where(m => {
+                            result = membersList.Where(m => {
                                 if (!string.IsNullOrEmpty(m.Name) && m.Name.ToLower().Contains(searchPlateView.Text.ToLower()))
                                 {
                                     return true;

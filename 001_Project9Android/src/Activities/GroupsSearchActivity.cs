@@ -85,10 +85,9 @@ namespace Project9Android.Activities
                 };
 
                 FindViewById<ImageView>(Resource.Id.clearSearchText).Click += ClearSearchText_Click;
-                // Any non-empty extra turns hierarchy on, including "False" as sent by the filter
-                // screen's bool.ToString().
+                // The filter screen sends its bool as text ("True" / "False").
                 string hierarchyValue = Intent.GetStringExtra("IsEntireHierarchy");
-                if (!string.IsNullOrEmpty(hierarchyValue)) { hierarchy = true; }
+                bool.TryParse(hierarchyValue, out hierarchy);
                 Utility.SetTypeFacePoppinsLight(this, FindViewById<TextView>(Resource.Id.txtRecentSearch));
                 Utility.SetTypeFacePoppinsLight(this, FindViewById<EditText>(Resource.Id.txtSearchQuestions));
                 Utility.SetTypeFacePoppinsLight(this, FindViewById<TextView>(Resource.Id.txtQandA));

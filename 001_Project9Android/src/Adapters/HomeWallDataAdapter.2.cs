@@ -1226,8 +1226,7 @@ namespace Project9Android.Adapters
                             //Images
                             announcementViewHolder.ImageItem = row.FindViewById<ImageView>(Resource.Id.imgAnnouncement);
                             // AudioImagePayl and VideoPlayIcon are bound to the same videoPlayIcon
-                            // view. Any visibility or image set through one also changes the
-                            // other, so the later branches decide the final state of that icon.
+                            // view: the audio branch shows it as the play button.
                             announcementViewHolder.AudioImagePayl = row.FindViewById<ImageView>(Resource.Id.videoPlayIcon);
                             announcementViewHolder.VideoPlayIcon = row.FindViewById<ImageView>(Resource.Id.videoPlayIcon);
                             announcementViewHolder.VideoAnnouncement = row.FindViewById<ImageView>(Resource.Id.videoAnnouncement);
@@ -1354,7 +1353,6 @@ namespace Project9Android.Adapters
                             announcementViewHolder.AudioImagePayl.Visibility = ViewStates.Visible;
                             announcementViewHolder.AudiloAnnouncemetBlock.Visibility = ViewStates.Visible;
                             announcementViewHolder.ImageItem.Visibility = ViewStates.Gone;
-                            announcementViewHolder.VideoPlayIcon.Visibility = ViewStates.Gone;
                             announcementViewHolder.VideoAnnouncement.Visibility = ViewStates.Gone;
                             // An empty F3 means the audio has not been fetched yet. The row shows
                             // the waiting icon and starts DownloadFile for this position and row.

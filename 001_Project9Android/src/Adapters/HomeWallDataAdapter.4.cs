@@ -306,9 +306,9 @@ namespace Project9Android.Adapters
                         {
                             System.IO.File.Delete(selectedListOfActivity2person.F3);
                         }
-                        // The toast reports success only when an item with the returned id was
-                        // still in the adapter list at this point.
-                        Toast.MakeText(context, selectedListOfActivity2person == null ? "Something went wrong. Please try again later." : "Successfully deleted.",ToastLength.Short).Show();
+                        // DeleteMyPost has already taken the row off the list, so success is the
+                        // server returning the id.
+                        Toast.MakeText(context, string.IsNullOrEmpty(responseData) ? "Something went wrong. Please try again later." : "Successfully deleted.",ToastLength.Short).Show();
                     }
                     catch (Exception ex)
                     {
@@ -687,9 +687,9 @@ namespace Project9Android.Adapters
                 Utility.VibrateMe(context);
                 var a2CLikedPersonsmodel = AdapterWallsList[position];
 
-                // An empty F4 means the user has not liked the post yet, so the tap sends Like.
-                // Any value sends UnLike.
-                string analytic2ActionType = string.IsNullOrEmpty(a2CLikedPersonsmodel.F4) ? Analytic2ActionType.Like.ToString() : Analytic2ActionType.UnLike.ToString();
+                // F4 "like" (any case) means the user likes the post, so the tap sends UnLike;
+                // empty or "UnLike" sends Like.
+                string analytic2ActionType = Analytic2ActionType.Like.ToString().Equals(a2CLikedPersonsmodel.F4, StringComparison.OrdinalIgnoreCase) ? Analytic2ActionType.UnLike.ToString() : Analytic2ActionType.Like.ToString();
                 PerformEngageOperation(a2CLikedPersonsmodel, analytic2ActionType, string.Empty);
             }
             catch (Exception ex)

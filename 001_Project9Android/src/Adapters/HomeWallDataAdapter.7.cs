@@ -145,7 +145,7 @@ namespace Project9Android.Adapters
                 var model = AdapterWallsList[position];
                 bool isFavourite = LandingPageContentTypes.FAVOURITES.ToString().Equals(model.F9, StringComparison.OrdinalIgnoreCase);
                 string type = isFavourite ? LandingPageContentTypes.REMOVEFAVOURITE.ToString() : LandingPageContentTypes.FAVOURITES.ToString();
-                model.F9 = isFavourite ? string.Empty : LandingPageContentTypes.FAVOURITES.ToString();
+                model.F9 = isFavourite ? string.Empty : LandingPageContentTypes.FAVOURITES.ToString().ToLower();
                 SQLiteDB.Instance.UpdateActivity2Person(model, type);
                 SQLiteDB.Instance.InsertOrUpdateOrDeleteFavOrImp(new MyImportants { ActivityId = model.Id, Type = type });
                 ApplyFavouriteAndLikesColor(row, model);
@@ -317,6 +317,10 @@ namespace Project9Android.Adapters
                 Utility.DismissProgressDialogWithOutHeader();
                 if (serverEx != null)
                 {
+                    if (serverEx is Project9Entities.Exceptions.TokenException)
+                        Utility.ShowInvalidTokenException(context);
+                    else if (serverEx is Project9Entities.Exceptions.ForbiddenException)
+                        Utility.ShowForbiddenException(context);
                     ExceptionHandler.Instance.HandleException(serverEx, context);
                     return;
                 }

@@ -163,7 +163,8 @@ namespace Project9Android.Adapters
                         headerHolder.MutipuleAnswerType.Tag = position;
                         headerHolder.SenderName.Text = item.Name;
 
-                        headerHolder.MutipuleAnswerType.Visibility = ViewStates.Gone;
+                        headerHolder.MutipuleAnswerType.Visibility = string.IsNullOrEmpty(isSelectable) ? ViewStates.Gone : ViewStates.Visible;
+                        headerHolder.MutipuleAnswerType.Checked = item.F5 == "true";
                         return view;
                     case 1:
                         ScheduleViewHolder scheduleViewHolder = null;
@@ -196,7 +197,8 @@ namespace Project9Android.Adapters
 
                             scheduleViewHolder.LevelInfo.Text = Levnm != null ? Levnm.Name : string.Empty;
                         }
-                        scheduleViewHolder.MutipuleAnswerType.Visibility = ViewStates.Gone;
+                        scheduleViewHolder.MutipuleAnswerType.Visibility = string.IsNullOrEmpty(isSelectable) ? ViewStates.Gone : ViewStates.Visible;
+                        scheduleViewHolder.MutipuleAnswerType.Checked = item.F5 == "true";
                         scheduleViewHolder.MutipuleAnswerType.Tag = position;
                         scheduleViewHolder.GroupName.Text = item.Name;
                         return view;
@@ -294,6 +296,7 @@ namespace Project9Android.Adapters
                 var newActivity = new Intent(context, typeof(GroupsFilterActivity));
                 newActivity.PutExtra("GroupsDataDetails", groupInfo.Id.ToString());
                 newActivity.PutExtra("RelevantDataTitle", groupInfo.Name);
+                newActivity.PutExtra("ShowSelectionInGroups", isSelectable);
                 // ClearTop brings an existing GroupsFilterActivity on the stack back to the front
                 // instead of stacking another copy, and passes it the new group id and title.
                 newActivity.AddFlags(ActivityFlags.ClearTop);

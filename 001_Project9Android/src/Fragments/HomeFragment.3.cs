@@ -169,7 +169,7 @@ namespace Project9Android.Fragments
 					if (adapter == null)
 					{
 						adapter = new HomeWallDataAdapter(Activity as BaseActivity, data, view, wallPager, false);
-						view.FindViewById<ListView>(Resource.Id.wallListView).Adapter = adapter;
+						view.FindViewById<ListView>(Resource.Id.wallList).Adapter = adapter;
 					}
 					else
 					{

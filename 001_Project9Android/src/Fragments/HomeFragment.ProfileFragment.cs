@@ -201,6 +201,7 @@ namespace Project9Android.Fragments
                                     }
                                     else
                                     {
+                                        imageBytes = Utility.GetImageBytesFromBitmap(bitmap);
                                         image.SetImageBitmap(bitmap);
                                         image.SetImageBitmap(Utility.GetRoundedShape(bitmap));
                                     }

@@ -218,7 +218,7 @@ namespace Project9Android.Fragments
                     TabClick(sender, tab, pager);
                 };
 
-                (Activity.FindViewById<LinearLayout>(Resource.Id.second_abtus_home_tab_tab_layout)).Click += delegate (object sender, EventArgs tab)
+                (Activity.FindViewById<TextView>(Resource.Id.second_abtus_home_tab_tab_layout)).Click += delegate (object sender, EventArgs tab)
                 {
                     TabClick(sender, tab, pager);
                 };
@@ -228,12 +228,12 @@ namespace Project9Android.Fragments
                     TabClick(sender, tab, pager);
                 };
 
-                (Activity.FindViewById<LinearLayout>(Resource.Id.fourth_home_tab_tab_layout)).Click += delegate (object sender, EventArgs tab)
+                (Activity.FindViewById<TextView>(Resource.Id.fourth_home_tab_tab_layout)).Click += delegate (object sender, EventArgs tab)
                 {
                     TabClick(sender, tab, pager);
                 };
 
-                (Activity.FindViewById<LinearLayout>(Resource.Id.fifth_home_tab_tab_layout)).Click += delegate (object sender, EventArgs tab)
+                (Activity.FindViewById<TextView>(Resource.Id.fifth_home_tab_tab_layout)).Click += delegate (object sender, EventArgs tab)
                 {
                     TabClick(sender, tab, pager);
                 };

@@ -312,7 +312,7 @@ namespace Project9Android.Fragments
                     if (wallData == null || wallData.Count <= 0)
                     {
                         view.FindViewById<RelativeLayout>(Resource.Id.walldataemptyView).Visibility = ViewStates.Visible;
-                        view.FindViewById<TextView>(Resource.Id.emptyWallText).Text = filter.ToString() + " data not available";
+                        view.FindViewById<TextView>(Resource.Id.emptyWallText).Text = filter.Title + " data not available";
                     }
                     else
                     {
@@ -340,7 +340,7 @@ namespace Project9Android.Fragments
                 {
                     if (adapter != null)
                     {
-                        var searchField = view.FindViewById<SearchView>(Resource.Id.walldataListSearch);
+                        var searchField = view.FindViewById<SearchView>(Resource.Id.search_home_walls);
                         // The SearchView's internal close button and text field are looked up
                         // through framework resource ids, because SearchView exposes no direct
                         // accessor for them.

@@ -1621,7 +1621,7 @@ namespace Project9Android.Util
                         Utility.SetUserPreferences("PeopleCategory", JsonConvert.SerializeObject(walldatainfo.PeopleCategory));
 
                     if (walldatainfo.BlogCategories != null && walldatainfo.BlogCategories.Count > 0)
-                        Utility.SetUserPreferences("BlogArticles", JsonConvert.SerializeObject(walldatainfo.BlogCategories));
+                        Utility.SetUserPreferences("BlogCategories", JsonConvert.SerializeObject(walldatainfo.BlogCategories));
 
                     //Update or Insert Analytics
                     if (walldatainfo.Analytics != null && walldatainfo.Analytics.Count > 0)
@@ -1676,7 +1676,7 @@ namespace Project9Android.Util
                         {
                             walldatainfo.Activity2Person.Where(a => a.Id.Equals(m.ActivityId)).All(aa =>
                                  {
-                                     aa.F9 = m.Type.ToLower() == LandingPageContentTypes.FAVOURITES.ToString().ToLower() ? LandingPageContentTypes.FAVOURITES.ToString() : string.Empty;
+                                     aa.F9 = m.Type.ToLower() == LandingPageContentTypes.FAVOURITES.ToString().ToLower() ? LandingPageContentTypes.FAVOURITES.ToString().ToLower() : string.Empty;
                                      aa.F11 = m.Type.ToLower() == LandingPageContentTypes.IMPORTANT.ToString().ToLower() ? LandingPageContentTypes.IMPORTANT.ToString() : string.Empty;
                                      aa.F3 = m.Type.ToLower() == ChatContentType.IMAGE.ToString().ToLower() || m.Type.ToLower() == ChatContentType.AUDIO.ToString().ToLower() ? m.Url : string.Empty;
                                      return true;

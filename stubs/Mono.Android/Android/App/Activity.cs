@@ -85,7 +85,10 @@ namespace Android.App
         {
             foreach (var r in Results.ToList()) { Results.Remove(r); DeliverResult(r.code, r.result, r.data, r.fragment); }
             Resumed = true; OnResume(); OnPostResume();
+            // as on devices before Android 9, the window's first text field takes the focus when it is shown
+            if (Focus == null || Focus.RootView != Content) Focus = FirstField(Content);
         }
+        static View FirstField(View v) => v.Visibility != ViewStates.Visible ? null : v is EditText e && e.Enabled && e.Focusable ? e : v.ShownChildren.Select(FirstField).FirstOrDefault(f => f != null);
         internal virtual void DoPause() { Resumed = false; OnPause(); }
         internal virtual void DoStop() { Started = false; OnStop(); }
         internal virtual void DoDestroy() { Destroyed = true; OnDestroy(); }

@@ -17,8 +17,9 @@ namespace Android.Content
             projection ??= new[] { "_data" };
             var cursor = new MatrixCursor(projection);
             string s = uri.ToString();
+            // the media store: the sd card's pictures or videos (a picture stands for its own thumbnail); the internal store is empty
             var files = s.StartsWith("content://media/")
-                ? (s.Contains("/thumbnails") ? new string[0] : Directory.EnumerateFiles(Android.OS.Environment.ExternalStorageDirectory.Path, "*", SearchOption.AllDirectories)
+                ? (s.StartsWith("content://media/internal/") ? new string[0] : Directory.EnumerateFiles(Android.OS.Environment.ExternalStorageDirectory.Path, "*", SearchOption.AllDirectories)
                     .Where(f => (s.Contains("/video/") ? videos : images).Contains(Path.GetExtension(f).ToLowerInvariant())).OrderBy(f => f).ToArray())
                 : new[] { uri.Path };
             foreach (var f in files) cursor.AddRow(projection.Select(c => c == "_data" ? f : null).ToArray());

@@ -44,9 +44,11 @@ namespace Android.Media
         public virtual void SetDataSource(Java.IO.FileDescriptor fd, long offset, long length) { DataSource = "fd"; }
         public virtual void SetDisplay(ISurfaceHolder sh) { }
         public virtual void Prepare() { duration = MediaInfo.DurationMs(DataSource); }
-        public virtual void Start() { clock.Restart(); }
-        public virtual void Stop() { clock.Reset(); }
-        public virtual void Reset() { clock.Reset(); DataSource = null; duration = 0; }
+        // what players were told, for the screen: "play SOURCE", "stop SOURCE"
+        internal static readonly System.Collections.Generic.List<string> Events = new System.Collections.Generic.List<string>();
+        public virtual void Start() { clock.Restart(); lock (Events) Events.Add("play " + DataSource); }
+        public virtual void Stop() { if (IsPlaying) lock (Events) Events.Add("stop " + DataSource); clock.Reset(); }
+        public virtual void Reset() { Stop(); DataSource = null; duration = 0; }
         public virtual void Release() => Reset();
         public virtual int Duration => duration;
         // plays until stopped or, when the length is known, until the end

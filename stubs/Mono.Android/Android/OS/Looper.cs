@@ -79,7 +79,8 @@ namespace Android.OS
         public Handler() { }
         public Handler(Looper looper) { }
         public bool Post(Action action) { Looper.Post(action); return true; }
-        public bool Post(Java.Lang.IRunnable r) { Looper.Post(r.Run); return true; }
+        // a null runnable posts a message with no callback: it does nothing when it runs
+        public bool Post(Java.Lang.IRunnable r) { if (r != null) Looper.Post(r.Run); return true; }
         public bool PostDelayed(Action action, long delayMillis) { Looper.Post(action, delayMillis); return true; }
         public bool PostDelayed(Java.Lang.IRunnable r, long delayMillis) { Looper.Post(r.Run, delayMillis); return true; }
     }

@@ -48,6 +48,16 @@ namespace Android.Runtime
             RunPending();
         }
 
+        // starts a registered screen of the app by class name with string extras, as "am start -n PKG/.NAME --es KEY VALUE" does
+        public static bool Launch(string name, IEnumerable<KeyValuePair<string, string>> extras) => Act(() =>
+        {
+            var type = Top?.GetType().Assembly.GetTypes().FirstOrDefault(t => t.Name == name && typeof(Activity).IsAssignableFrom(t)) ?? throw new ArgumentException("no activity '" + name + "'");
+            var intent = new Intent(Application.Context, type);
+            foreach (var e in extras) intent.PutExtra(e.Key, e.Value);
+            ActivityStack.Start(Top, null, intent, -1);
+            return true;
+        });
+
         public static Activity Top => ActivityStack.Top;
         public static IReadOnlyList<Activity> Activities => ActivityStack.Stack.ToList();
 
@@ -68,13 +78,14 @@ namespace Android.Runtime
             Looper.RunDue();
         }
 
-        // lines since the last call: "toast: TEXT", "external: ACTION DATA", "notification: TITLE: TEXT", "crash: TYPE: MESSAGE"
+        // lines since the last call: "toast: TEXT", "external: ACTION DATA", "notification: TITLE: TEXT", "media: play/stop SOURCE", "crash: TYPE: MESSAGE"
         public static List<string> TakeMessages()
         {
             var lines = new List<string>();
             lock (Toast.Shown) { lines.AddRange(Toast.Shown.Select(t => "toast: " + t)); Toast.Shown.Clear(); }
             lock (ActivityStack.Outside) { lines.AddRange(ActivityStack.Outside.Select(o => "external: " + o)); ActivityStack.Outside.Clear(); }
             lock (NotificationManager.Posted) { lines.AddRange(NotificationManager.Posted.Select(n => "notification: " + n.Title + ": " + n.Text)); NotificationManager.Posted.Clear(); }
+            lock (Android.Media.MediaPlayer.Events) { lines.AddRange(Android.Media.MediaPlayer.Events.Select(m => "media: " + m)); Android.Media.MediaPlayer.Events.Clear(); }
             lock (Looper.Crashes) { lines.AddRange(Looper.Crashes.Select(e => "crash: " + e.GetType().Name + ": " + e.Message)); Looper.Crashes.Clear(); }
             return lines;
         }
@@ -108,16 +119,23 @@ namespace Android.Runtime
         public static bool Tap(string id) => Act(() =>
         {
             if (id == "home" && !Visible(Screen).Any(x => ResourceIds.IdName(x.Id) == "home")) return Top.OnOptionsItemSelected(new MenuItem(Android.Resource.Id.Home));
-            var v = Find(id);
-            if (!v.Enabled) return false;
-            if (v.PerformClick()) return true;
-            // a plain view in a list row clicks the row
-            for (View row = v, p = v.ParentGroup; p != null; row = p, p = p.ParentGroup)
-                if (p is AdapterView list) { int i = list.AllRows().IndexOf(row); return i >= 0 && list.PerformItemClick(i); }
-            return false;
+            return Touch(Find(id), false);
         });
 
-        public static bool LongTap(string id) => Act(() => Find(id).PerformLongClick());
+        public static bool LongTap(string id) => Act(() => Touch(Find(id), true));
+
+        // as on a device, a touch goes to the first view up from the touched one that takes clicks; a list row raises the list's item click
+        static bool Touch(View v, bool longPress)
+        {
+            for (View n = v; n != null; n = n.ParentGroup)
+            {
+                bool handles = longPress ? n.HasLongClick : n.HasClick || n is CompoundButton;
+                if (handles || n.Clickable) return n.Enabled && handles && (longPress ? n.PerformLongClick() : n.PerformClick());
+                if (n.ParentGroup is AdapterView list && list.AllRows().IndexOf(n) is int i && i >= 0)
+                    return longPress ? list.PerformItemLongClick(i) : list.PerformItemClick(i);
+            }
+            return false;
+        }
 
         public static bool Type(string id, string text, bool pressDone = false) => Act(() =>
         {
@@ -172,11 +190,18 @@ namespace Android.Runtime
             return true;
         });
 
-        // answers the waiting camera / gallery / video / file picker with a file, or cancels it
+        // answers the waiting camera / gallery / video / file picker with a file, or cancels it;
+        // with none waiting, the file goes into the phone's media store (sdcard/DCIM), where the app's own galleries find it
         public static bool Pick(string path) => Act(() =>
         {
             var request = ActivityStack.Picks.LastOrDefault()?.Intent;
-            if (request == null) return false;
+            if (request == null)
+            {
+                var dcim = System.IO.Path.Combine(Android.OS.Environment.ExternalStorageDirectory.Path, "DCIM");
+                System.IO.Directory.CreateDirectory(dcim);
+                System.IO.File.Copy(path, System.IO.Path.Combine(dcim, System.IO.Path.GetFileName(path)), true);
+                return true;
+            }
             var uri = Android.Net.Uri.FromFile(new Java.IO.File(path));
             if (request.Extras?.GetParcelable(Android.Provider.MediaStore.ExtraOutput) is Android.Net.Uri output && output.Path != null)
             {
@@ -186,7 +211,7 @@ namespace Android.Runtime
             return ActivityStack.Answer(Result.Ok, new Intent().SetData(uri));
         });
 
-        public static bool Cancel() => Act(() => ActivityStack.Answer(Result.Canceled, null));
+        public static bool Cancel() => Act(() => ZXing.Mobile.MobileBarcodeScannerBase.Scanning ? ZXing.Mobile.MobileBarcodeScannerBase.Complete(null) : ActivityStack.Answer(Result.Canceled, null));
 
         // an SMS arrives: its pdu is the UTF-8 text "FROM\nBODY" (Android.Telephony.SmsMessage reads it back)
         public static void Sms(string from, string body) => Act(() =>
@@ -261,7 +286,8 @@ namespace Android.Runtime
                 case AdapterView l: Add("rows", l.AllRows().Count); break;
                 case ViewPager pg: Add("page", pg.CurrentItem + "/" + (pg.Adapter?.Count ?? 0)); break;
                 case SwipeRefreshLayout r when r.Refreshing: p.Append(" refreshing"); break;
-                case VideoView vv when vv.Source != null: Add("video", vv.Source); break;
+                case VideoView vv when vv.Source != null: Add("video", vv.Source); if (vv.IsPlaying) p.Append(" playing"); break;
+                case Android.Webkit.WebView wv when wv.Url != null: Add("url", wv.Url); break;
                 case Android.Support.V7.Widget.Toolbar tb when tb.Title != null: Add("title", tb.Title); break;
             }
             if (!v.Enabled) p.Append(" disabled");

@@ -83,6 +83,7 @@ namespace Android.Views
             if (Attr("tag") is string tag) view.Tag = Text(tag);
             if (Attr("visibility") is string vis) view.Visibility = vis == "gone" ? ViewStates.Gone : vis == "invisible" ? ViewStates.Invisible : ViewStates.Visible;
             if (Attr("enabled") == "false") view.Enabled = false;
+            if (Attr("clickable") is string click) view.Clickable = click == "true";
             if (view is TextView tv)
             {
                 if (Attr("text") is string text) tv.Text = Text(text);

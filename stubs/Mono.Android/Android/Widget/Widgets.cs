@@ -64,8 +64,8 @@ namespace Android.Widget
 
     public class EditText : TextView
     {
-        public EditText(Context context) : base(context) { Focusable = true; }
-        public EditText(Context context, IAttributeSet attrs) : base(context, attrs) { Focusable = true; }
+        public EditText(Context context) : base(context) { Focusable = Clickable = true; }
+        public EditText(Context context, IAttributeSet attrs) : base(context, attrs) { Focusable = Clickable = true; }
         public virtual int SelectionStart { get; private set; }
         public virtual void SetSelection(int index) => SelectionStart = index;
     }

@@ -50,7 +50,7 @@ namespace Java.Lang
         protected virtual void Dispose(bool disposing) { }
 
         public static implicit operator Object(string v) => v == null ? null : new String(v);
-        public static implicit operator Object(int v) => new Object(v);
+        public static implicit operator Object(int v) => new Integer(v);
         public static implicit operator Object(long v) => new Object(v);
         public static implicit operator Object(bool v) => new Object(v);
         public static implicit operator Object(double v) => new Object(v);
@@ -58,6 +58,30 @@ namespace Java.Lang
         public static implicit operator Object(char v) => new Object(v);
         public static explicit operator string(Object o) => o?.ToString();
         public static explicit operator int(Object o) => Convert.ToInt32(o.Value);
+    }
+
+    // a boxed int, as Mono.Android's Java.Lang.Integer: Convert.ToInt32(view.Tag) reads it back
+    public sealed class Integer : Object, IConvertible
+    {
+        public Integer(int v) : base(v) { }
+        IConvertible V => (IConvertible)Value;
+        public TypeCode GetTypeCode() => TypeCode.Int32;
+        public bool ToBoolean(IFormatProvider p) => V.ToBoolean(p);
+        public byte ToByte(IFormatProvider p) => V.ToByte(p);
+        public char ToChar(IFormatProvider p) => V.ToChar(p);
+        public DateTime ToDateTime(IFormatProvider p) => V.ToDateTime(p);
+        public decimal ToDecimal(IFormatProvider p) => V.ToDecimal(p);
+        public double ToDouble(IFormatProvider p) => V.ToDouble(p);
+        public short ToInt16(IFormatProvider p) => V.ToInt16(p);
+        public int ToInt32(IFormatProvider p) => V.ToInt32(p);
+        public long ToInt64(IFormatProvider p) => V.ToInt64(p);
+        public sbyte ToSByte(IFormatProvider p) => V.ToSByte(p);
+        public float ToSingle(IFormatProvider p) => V.ToSingle(p);
+        public string ToString(IFormatProvider p) => V.ToString(p);
+        public object ToType(Type t, IFormatProvider p) => V.ToType(t, p);
+        public ushort ToUInt16(IFormatProvider p) => V.ToUInt16(p);
+        public uint ToUInt32(IFormatProvider p) => V.ToUInt32(p);
+        public ulong ToUInt64(IFormatProvider p) => V.ToUInt64(p);
     }
 
     public sealed class String : Object, ICharSequence

@@ -141,8 +141,12 @@ namespace Android.Support.V4.Widget
         {
             if (drawer == null) throw new ArgumentNullException(nameof(drawer));
             if (!open.Remove(drawer)) return;
-            listener?.OnDrawerClosed(drawer);
-            DrawerClosed?.Invoke(this, new DrawerClosedEventArgs(drawer));
+            // as on Android, the drawer reports closed after its slide, once the caller's UI work is done
+            Android.OS.Looper.Post(() =>
+            {
+                listener?.OnDrawerClosed(drawer);
+                DrawerClosed?.Invoke(this, new DrawerClosedEventArgs(drawer));
+            });
         }
         public virtual void CloseDrawers() { foreach (var d in open.ToList()) CloseDrawer(d); }
         public virtual void SetDrawerListener(IDrawerListener listener) => this.listener = listener;

@@ -25,7 +25,7 @@ namespace Android.Support.V7.App
         public WindowActionBar(AppCompatActivity activity) { this.activity = activity; }
         internal Android.Support.V7.Widget.Toolbar Toolbar;
         internal bool HomeAsUp;
-        public override string Title { get => Toolbar != null ? Toolbar.Title : title ?? activity.Title; set { if (Toolbar != null) Toolbar.Title = value; else title = value; } }
+        public override string Title { get => Toolbar?.Title ?? title ?? activity.Title; set { if (Toolbar != null) Toolbar.Title = value; else title = value; } }
         public override void SetDisplayHomeAsUpEnabled(bool showHomeAsUp) => HomeAsUp = showHomeAsUp;
     }
 
