@@ -250,6 +250,8 @@ namespace Project9Android
                     //PNsocket notification event subscribe
                     VALSAVANSocketManager.OnPushnotificationviasocketCallBackResponse -= OnPushnotificationviasocketCallBackResponse;
                     VALSAVANSocketManager.OnPushnotificationviasocketCallBackResponse += OnPushnotificationviasocketCallBackResponse;
+                    VALSAVANSocketManager.OnReceiveMessageDataResponse -= SignalRReceiver.MessageReceived;
+                    VALSAVANSocketManager.OnReceiveMessageDataResponse += SignalRReceiver.MessageReceived;
                     #endregion CheckfoeConnection
                 
                 var toolbar = FindViewById<Android.Support.V7.Widget.Toolbar>(Resource.Id.toolbar);

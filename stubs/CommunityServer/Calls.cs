@@ -65,13 +65,15 @@ namespace CommunityServer
                 case "GetEngagedDataByActivityAsync":
                 {
                     var act = Visible(u, S(a, 0));
-                    string type = S(a, 1) ?? "", opt = S(a, 3);
+                    string type = S(a, 1) ?? "", question = S(a, 2), opt = S(a, 3);
+                    var ofQuestion = st.Options.Where(o => o.QuestionId.ToString() == question).Select(o => o.Id.ToString()).ToList();
                     var rows = st.Analytics.Where(x => x.ActivityId == act.Id).ToList();
                     List<Analytic> list;
                     if (type.Equals("Engaged", StringComparison.OrdinalIgnoreCase)) list = st.Engaged(act);
                     else if (type.Equals("Like", StringComparison.OrdinalIgnoreCase)) list = rows.Where(x => x.AnalyticType == "Like" || x.AnalyticType == "UnLike").ToList();
                     else list = rows.Where(x => x.AnalyticType.Equals(type, StringComparison.OrdinalIgnoreCase)
-                                           && (string.IsNullOrEmpty(opt) || (x.Data1 ?? "").Contains(opt))).ToList();
+                                           && (string.IsNullOrEmpty(opt) || (x.Data1 ?? "").Contains(opt))
+                                           && (string.IsNullOrEmpty(question) || ofQuestion.Any((x.Data1 ?? "").Contains))).ToList();
                     return new object[] { null, new { analytics = list, TotalResultsCount = list.Count } };
                 }
 
@@ -262,8 +264,9 @@ namespace CommunityServer
             var st = Store;
             long since = Store.ParseSeq(cursor, st.Seq);
             var visible = st.Activities.Where(x => st.Sees(u, x)).ToList();
-            var acts = visible.Where(x => x.Seq > since).OrderByDescending(x => x.CreatedDateTime).ToList();
-            var changed = visible.Where(x => x.Seq > since || x.AggSeq > since).Select(x => x.Id).ToHashSet();
+            // a post comes again when its counts or votes changed: the app reloads its options only with the posts
+            var acts = visible.Where(x => x.Seq > since || x.AggSeq > since).OrderByDescending(x => x.CreatedDateTime).ToList();
+            var changed = acts.Select(x => x.Id).ToHashSet();
             var ids = acts.Select(x => x.Id).ToHashSet();
             foreach (var act in acts.Where(x => x.CreatedByPersonId != u.Id && !st.Analytics.Any(r => r.ActivityId == x.Id && r.PersonId == u.Id && r.AnalyticType == "Reached")))
                 st.Engage(u, act, "Reached", null);
@@ -304,12 +307,16 @@ namespace CommunityServer
                 if (opts.Count > 1 && !string.Equals(q.AnswerType, "multiple", StringComparison.OrdinalIgnoreCase)) throw new HubError("InvalidAnswer", "Only one answer may be chosen.");
                 chosen.AddRange(opts);
             }
-            var previous = st.Analytics.LastOrDefault(x => x.ActivityId == act.Id && x.PersonId == u.Id && x.AnalyticType == "Vote");
-            if (previous != null)
-                foreach (var o in st.Options.Where(o => o.ActivityId == act.Id && previous.Data1.Contains(o.Id.ToString()))) { o.TotalVotesCount--; o.Seq = st.Next(); }
-            foreach (var o in chosen) { o.TotalVotesCount++; o.Seq = st.Next(); }
             st.Engage(u, act, "Vote", string.Join(",", chosen.Select(o => o.Id)));
-            act.VotesCount = st.Analytics.Where(x => x.ActivityId == act.Id && x.AnalyticType == "Vote").Select(x => x.PersonId).Distinct().Count();
+            // one vote per person and question: an option counts the people whose latest vote on its question chose it
+            var votes = st.Analytics.Where(x => x.ActivityId == act.Id && x.AnalyticType == "Vote").ToList();
+            foreach (var o in st.Options.Where(o => o.ActivityId == act.Id).ToList())
+            {
+                var ofQuestion = st.Options.Where(x => x.QuestionId == o.QuestionId).Select(x => x.Id.ToString()).ToList();
+                long n = votes.GroupBy(x => x.PersonId).Count(g => g.LastOrDefault(x => ofQuestion.Any(x.Data1.Contains))?.Data1.Contains(o.Id.ToString()) == true);
+                if (n != o.TotalVotesCount) { o.TotalVotesCount = n; o.Seq = st.Next(); }
+            }
+            act.VotesCount = votes.Select(x => x.PersonId).Distinct().Count();
             return new object[] { null, act.Id.ToString(), answers };
         }
 

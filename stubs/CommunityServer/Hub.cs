@@ -28,6 +28,7 @@ namespace CommunityServer
         public WebSocket Ws;
         public int Id;
         public string Token, AuthError;
+        public bool Refused;
         public Person User;
         public DateTime Opened;
         int n;
@@ -91,6 +92,7 @@ namespace CommunityServer
             lock (Conns) Conns.Add(c);
             Console.WriteLine($"{action} #{c.Id} connectionToken={c.Token} user={c.User?.MobileNumber ?? "-"}{(c.AuthError != null && login == null ? " (" + c.AuthError + ")" : "")}");
             if (login != null) await c.Send("LoggedInResponse", login);
+            c.Refused = login == null && c.User == null && !string.IsNullOrEmpty(tok);
             var buf = new byte[65536];
             var ms = new MemoryStream();
             try
@@ -160,6 +162,8 @@ namespace CommunityServer
             }
             Console.WriteLine($"#{c.Id} {c.User?.MobileNumber ?? "-"} {m} -> {(result == null ? "(no reply)" : result[0] == null ? "ok" : (string)((JObject)result[0])["ClassName"] + ": " + ((JObject)result[0])["Message"])}");
             if (result != null) await c.Send(resp, result);
+            // each call on a token it refuses also pushes an AppLogout activity, which sends the app back to its login
+            if (c.Refused) await c.Send("PushNotificationViaSocket", new { Id = Guid.NewGuid(), ActionType = "AppLogout", RelevantDataTitle = c.AuthError, CreatedDateTime = DateTime.Now });
             if (f["I"] is JValue iv && iv.Type != JTokenType.Null) await c.SendRaw(new JObject { ["I"] = iv.ToString() });
             foreach (var (pid, name, args) in pushes)
             {

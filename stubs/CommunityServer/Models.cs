@@ -260,6 +260,8 @@ namespace CommunityServer
         public string Article { get; set; }
         public List<SeedQuestion> Questions { get; set; }
         public List<string> Comments { get; set; }
+        /// <summary>A recording of this many seconds (silence, WAV) stored as the post's URL file.</summary>
+        public int? AudioSeconds { get; set; }
     }
 
     public class SeedQuestion { public string Title; public string AnswerType; public List<OptionModel> Options; }

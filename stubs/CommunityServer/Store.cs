@@ -79,6 +79,7 @@ namespace CommunityServer
             a.Targets = sp.Groups.Select(g => new Target { GroupId = g.ToString(), GroupName = Group(g).Name, IsHierarchy = true }).ToList();
             var qs = (sp.Questions ?? new List<SeedQuestion>()).Select(q => new Question { Title = q.Title, AnswerType = q.AnswerType, NumberOfOptions = q.Options.Count }).ToList();
             var os = (sp.Questions ?? new List<SeedQuestion>()).SelectMany(q => q.Options.Select(o => { o.F1 = q.Title; return o; })).ToList();
+            if (sp.AudioSeconds.HasValue) SaveFile(Path.GetDirectoryName(a.URL), Path.GetFileName(a.URL), Wav(sp.AudioSeconds.Value));
             Save(a, by, qs, os, sp.Article);
             foreach (var c in sp.Comments ?? new List<string>())
                 Engage(People.First(p => p.Id != by.Id), a, "Comment", c);
@@ -250,6 +251,17 @@ namespace CommunityServer
             Rewards.Add(new Reward { Id = Guid.NewGuid(), PersonId = p.Id, RewardId = m.Id, RewardName = m.CustomName ?? m.Name, RewardPoint = m.RewardPoints, CreatedDateTime = DateTime.Now, CreatedByPersonId = p.Id, Seq = Next() });
             p.Points = Rewards.Where(r => r.PersonId == p.Id).Sum(r => r.RewardPoint);
             p.Seq = Next();
+        }
+
+        // silence: 8 kHz, 16 bit, mono
+        static byte[] Wav(int seconds)
+        {
+            int n = seconds * 16000;
+            var ms = new MemoryStream();
+            var w = new BinaryWriter(ms);
+            w.Write("RIFF".ToCharArray()); w.Write(36 + n); w.Write("WAVEfmt ".ToCharArray()); w.Write(16); w.Write((short)1); w.Write((short)1);
+            w.Write(8000); w.Write(16000); w.Write((short)2); w.Write((short)16); w.Write("data".ToCharArray()); w.Write(n); w.Write(new byte[n]);
+            return ms.ToArray();
         }
 
         public string SaveFile(string folder, string name, byte[] data)

@@ -76,6 +76,14 @@ namespace Project9.Tests
             screen = phone.Do("back");
             Assert.Contains("FeedbackTitle TextView text=\"The street lights are off\"", screen);
             Assert.Contains("PersonTitle TextView text=\"Anita Rao\"", screen);
+            // the "+" menu's feedback row lists the same conversation with its sender
+            phone.Do("item HomeViewPagerContainerLayout_Viewpager 0");
+            phone.Do("tap imgSave");
+            screen = phone.Do("tap linearlayout_feedback");
+            Assert.Contains("activity: FeedbackActivity \"Feedback\"", screen);
+            Assert.Contains("Subject TextView text=\"The street lights are off\"", screen);
+            Assert.Contains("txtSenderName TextView text=\"Anita Rao\"", screen);
+            Assert.Contains("activity: HomeActivity", phone.Do("back"));
         }
     }
 }

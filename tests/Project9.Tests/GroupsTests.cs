@@ -78,18 +78,18 @@ namespace Project9.Tests
     public sealed class AdminFixture : IDisposable
     {
         public readonly Server Server = new Server();
-        readonly string data;
+        public readonly string Data;
 
         public AdminFixture()
         {
             using var phone = new Device(Server);
             StartTests.SignIn(phone, Server, "9876543210", "Ravi");
-            data = phone.DataDirectory;
+            Data = phone.DataDirectory;
         }
 
         public Device Phone()
         {
-            var phone = new Device(Server, data);
+            var phone = new Device(Server, Data);
             if (phone.Screen.Contains("activity: HelpSliderActivity")) phone.Do("tap imgSkip");
             return phone;
         }

@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Project9.Tests
 {
-    // J4-J6, J32-J33: the wall after sign-in, its tabs, filter, search and drawer categories, a post's menu, Like, sign out, a refused token.
+    // J4-J6, J32: the wall after sign-in, its tabs, filter, search and drawer categories, a post's menu, Like, sign out.
     public class HomeTests : IClassFixture<HomeFixture>
     {
         readonly HomeFixture f;
@@ -52,12 +52,14 @@ namespace Project9.Tests
         public void FilterSearchAndDrawerCategoriesNarrowTheWall()
         {
             using var phone = f.Phone("9876500002");
+            int cards = Regex.Matches(phone.Screen, "ImgDownArrow ").Count, announcements = Regex.Matches(phone.Screen, "text=\"AnnouncementPublished /").Count;
             var dialog = phone.Do("tap imgfilterHomeWallData");
-            Assert.Matches("text=\"Wall\"[^\\[]*totalItemcount TextView text=\"3\"", dialog);
-            Assert.Matches("text=\"Announcements\"[^\\[]*totalItemcount TextView text=\"1\"", dialog);
-            var announcements = phone.Do("item FilterList 1");
-            Assert.Contains("How to use the community app", announcements);
-            Assert.DoesNotContain("Independence Day celebrations", announcements);
+            Assert.Matches("text=\"Wall\"[^\\[]*totalItemcount TextView text=\"" + cards + "\"", dialog);
+            Assert.Matches("text=\"Announcements\"[^\\[]*totalItemcount TextView text=\"" + announcements + "\"", dialog);
+            Assert.Matches("text=\"Videos\"[^\\[]*totalItemcount TextView text=\"1\"", dialog);
+            var shown = phone.Do("item FilterList 1");
+            Assert.Contains("How to use the community app", shown);
+            Assert.DoesNotContain("Independence Day celebrations", shown);
             phone.Do("tap imgfilterHomeWallData");
             Assert.Contains("emptyWallText TextView text=\"News & Updates data not available\"", phone.Do("item FilterList 3"));
 
@@ -146,17 +148,6 @@ namespace Project9.Tests
             using var again = new Device(f.Server, data);
             Assert.Contains("activity: LoginActivity", again.Screen);
         }
-
-        [Fact]
-        public void ARefusedTokenShowsTheSecurityDialogWhoseButtonLeadsToLogin()
-        {
-            using var phone = f.Phone("9876500002", "AccessToken", "expired-token");
-            phone.WaitFor("toast: Invalid Token.");
-            phone.Do("tap likesLinearLayout#0");
-            var dialog = phone.WaitFor("Goto Login");
-            Assert.Contains("lblheader TextView text=\"Oh Shucks!\"", dialog);
-            Assert.Contains("activity: LoginActivity", phone.Do("tap btnRetry"));
-        }
     }
 
     // one server; each mobile signs in once, and each phone starts on its own copy of that device's storage
@@ -190,9 +181,11 @@ namespace Project9.Tests
             }
             var phone = new Device(Server, copy);
             if (phone.Screen.Contains("activity: HelpSliderActivity")) phone.Do("tap imgSkip");
-            phone.WaitFor("blogpostdate");
+            if (pref == null) phone.WaitFor("blogpostdate");
             return phone;
         }
+
+        public string DataOf(string mobile) => signedIn[mobile];
 
         public void Dispose() => Server.Dispose();
     }

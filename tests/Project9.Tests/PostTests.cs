@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using Xunit;
 
 namespace Project9.Tests
@@ -41,7 +42,9 @@ namespace Project9.Tests
             using (var other = new Device(f.Server))
             {
                 StartTests.SignIn(other, f.Server, "9876500002", "Suresh");         // Hyderabad
-                Assert.DoesNotContain("Water tanker", other.WaitFor("Which facility", 5));
+                var wall = other.WaitFor("How to use the community app");
+                Assert.Contains("How to use the community app", wall);
+                Assert.DoesNotContain("Water tanker", wall);
             }
         }
 
@@ -62,6 +65,32 @@ namespace Project9.Tests
             var wall = admin.WaitFor("Voice note from the district");
             Assert.Contains("activity: HomeActivity", wall);
             Assert.Contains("labelAnnouncementInfo TextView text=\"Voice note from the district\"", wall);
+        }
+
+        [Fact]
+        public void VideoAnnouncementFromTheLibraryNeedsACoverImageAndIsPosted()
+        {
+            var movies = Directory.CreateDirectory(Path.Combine(f.Data, "sdcard", "Movies")).FullName;
+            File.WriteAllBytes(Path.Combine(movies, "drive.mp4"), new byte[] { 0, 0, 0, 24, 102, 116, 121, 112, 109, 112, 52, 50 });
+            var cover = Path.Combine(f.Data, "cover.png");
+            File.WriteAllBytes(cover, Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAIAAACQd1PeAAAADElEQVR4nGP4z8AAAAMBAQDJ/pLvAAAAAElFTkSuQmCC"));
+            using var admin = f.Phone();
+            Compose(admin, "linearlayout_announcements", "addGroup", "Guntur");
+            admin.Do("tap PlayImgOrVideo");
+            admin.Do("type titleVideoAnnoucement Cleanup drive video");
+            admin.Do("tap playVideo");
+            admin.Do("item list 1");                                                // Video Library
+            Assert.Contains("grid_view_image_text GridView rows=1", admin.Screen);
+            admin.Do("item grid_view_image_text 0");
+            admin.Do("tap imgShare");
+            Assert.Contains("toast: Please select image for video", admin.Do("tap PostAnnouncement"));
+            admin.Do("tap selctImageForVideo");
+            admin.Do("tap button2");                                                // Gallery
+            admin.Do("pick " + cover);
+            admin.Do("tap PostAnnouncement");
+            var wall = admin.WaitFor("Cleanup drive video");
+            Assert.Contains("activity: HomeActivity", wall);
+            Assert.Contains("Cleanup drive video", wall);
         }
 
         [Fact]

@@ -14,13 +14,15 @@ namespace Project9.Tests
         [Theory]
         [InlineData("9876500003", "activity: ScheduleDetailsActivity \"Schedule\"")]
         [InlineData("9876543210", "activity: AddNewScheduleActivity")]
-        public void AnEventOnTheScheduleListOpensItsDetailsOrItsOwnersEditor(string mobile, string opened)
+        public void AnEventFoundOnTheScheduleListOpensItsDetailsOrItsOwnersEditor(string mobile, string opened)
         {
             using var phone = new Device(server);
             StartTests.SignIn(phone, server, mobile, "Member");
-            var list = phone.Do("item HomeViewPagerContainerLayout_Viewpager 1");
-            Assert.Contains("textView_EventName_ScheduleItems TextView text=\"Health Camp\"", list);
-            var details = phone.Do("tap linear_ChecklistContainer#8");
+            Assert.Contains("listview_schedule ListView rows=63", phone.Do("item HomeViewPagerContainerLayout_Viewpager 1"));
+            var found = phone.Do("type searchView camp");
+            Assert.Contains("listview_schedule ListView rows=2", found);
+            Assert.Contains("textView_EventName_ScheduleItems TextView text=\"Health Camp\"", found);
+            var details = phone.Do("tap linear_ChecklistContainer#0");
             Assert.Contains(opened, details);
             if (opened.Contains("Details"))
             {
@@ -28,11 +30,13 @@ namespace Project9.Tests
                 Assert.Contains("dateinfo TextView text=\"Sunday 10:00 AM - 01:00 PM\"", details);
                 Assert.Contains("venue TextView text=\"Primary School, Guntur\"", details);
                 Assert.Contains("authorname TextView text=\"Ravi Kumar\"", details);
+                phone.Do("back");
+                Assert.Contains("textView_EventName_ScheduleItems TextView text=\"No Matches Found\"", phone.Do("type searchView xyz"));
             }
         }
 
         [Fact]
-        public void ProfileNameAndPhotoEditReachesTheServerAndSurvivesARestart()
+        public void ProfileNameAndPhotoEditReachesTheServerSurvivesARestartAndOthersSeeIt()
         {
             var photo = Path.Combine(Directory.CreateTempSubdirectory("photo").FullName, "me.jpg");
             File.WriteAllBytes(photo, new byte[] { 0xFF, 0xD8, 0xFF, 0xE0, 1, 2, 3, 4 });
@@ -59,6 +63,30 @@ namespace Project9.Tests
                 Assert.Contains("txt_personName EditText text=\"Suresh Kumar Reddy\"", profile);
                 Assert.Contains("txt_mobilenumber TextView text=\"9876500002\"", profile);
             }
+            // another member opens his profile screen, which asks the server for the person
+            using (var other = new Device(server))
+            {
+                StartTests.SignIn(other, server, "9876500001", "Lakshmi");
+                other.Do("start ProfileActivity PersonId=3a000000-0000-0000-0000-000000000003");
+                Assert.Contains("username_value EditText text=\"Suresh Kumar Reddy\"", other.WaitFor("Suresh Kumar Reddy"));
+            }
+        }
+
+        [Fact]
+        public void AddressComesFromTheLocationAndTheCityPickerNeedsAStateFirst()
+        {
+            using var phone = new Device(server);
+            phone.Do("gps 17.6868 83.2185");
+            StartTests.SignIn(phone, server, "9876500003", "Anita");
+            phone.Do("item HomeViewPagerContainerLayout_Viewpager 2");
+            phone.Do("tap txtEditAddress");
+            Assert.Contains("txt_state TextView text=\"Andhra Pradesh\"", phone.WaitFor("txt_street"));
+            Assert.Contains("edtState EditText error=\"please select state.\"", phone.Do("tap txtCity"));
+            Assert.Contains("activity: StatesActivity", phone.Do("tap txtState"));
+            Assert.Contains("txtState TextView text=\"Andhra Pradesh\"", phone.Do("item searchList 0"));
+            phone.Do("tap txtCity");
+            Assert.Contains("textViewQuestion TextView text=\"Vijayawada\"", phone.WaitFor("activity: CityActivity"));
+            Assert.Contains("txtCity TextView text=\"Vijayawada\"", phone.Do("item listview 1"));
         }
 
         [Theory]

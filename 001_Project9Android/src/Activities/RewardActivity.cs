@@ -127,7 +127,9 @@ namespace Project9Android.Activities
                     #endregion
 
                     // The rewards tab is the default, so its data is requested as soon as the
-                    // fragment is ready.
+                    // fragment is ready. The server sends only the rewards since the last sync,
+                    // so the stored ones are the list that the total starts from.
+                    rewards = SQLiteDB.Instance.GetRewardsData(200, 0);
                     GetReWardsData();
                 }
                 catch (Exception ex)
@@ -145,9 +147,9 @@ namespace Project9Android.Activities
                     // always matches what is displayed.
                     var leaderBoardData = LeaderDataAdapter.MembersDataList[e.Position];
                     var MemberDetails = new Intent(Activity, typeof(MemberDetailsActivity));
-                    // The person id is passed as a string extra under the key "PersonId". The
+                    // The leader's id is passed as a string extra under the key "PersonId". The
                     // details activity must read it with that key and type.
-                    MemberDetails.PutExtra("PersonId", leaderBoardData.CreatedByPersonId.ToString());
+                    MemberDetails.PutExtra("PersonId", leaderBoardData.Id.ToString());
                     StartActivity(MemberDetails);
                 }
                 catch (Exception ex)

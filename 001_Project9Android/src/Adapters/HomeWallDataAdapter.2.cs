@@ -1016,8 +1016,8 @@ namespace Project9Android.Adapters
                                 // While unanswered, the option row is shown only for anonymous
                                 // items.
                                 scheduleAssignViewHolder.LinearOptionView.Visibility = (item.IsAnonymous) ? ViewStates.Visible : ViewStates.Gone;
+                                scheduleAssignViewHolder.AnsweredByMe.Visibility = ViewStates.Gone;
                             }
-                            scheduleAssignViewHolder.AnsweredByMe.Visibility = ViewStates.Gone;
 
                         }
                         // The day is written as two digits and the month as its abbreviated name

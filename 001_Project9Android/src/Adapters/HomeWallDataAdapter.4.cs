@@ -450,9 +450,6 @@ namespace Project9Android.Adapters
                 {
                     ExceptionHandler.Instance.HandleException(oe, context);
                 }
-                // The comment data is fetched and cached as well. commentDialog is not passed
-                // here, so it is null in ShowAllCommentedOverlayDialog.
-                GetEngagedDataFromServer(a2Cmodel, Analytic2ActionType.Comment.ToString());
             }
             catch (Exception ex)
             {
@@ -544,7 +541,7 @@ namespace Project9Android.Adapters
                             {
                                 // The raw like/unlike history is reduced to the people whose
                                 // latest action is a like.
-                                analytics2Actvity = GetMePersonWhohasRecentlyLikedIt(analytics2Actvity);
+                                analytics2Actvity = GetMePersonWhohasRecentlyLikedIt(analytics2Actvity) ?? new List<Analytic2Activity>();
                                 ShowAllLikesAnalyticsOverLayDialog(analytics2Actvity, activityModel);
                             }
                         });

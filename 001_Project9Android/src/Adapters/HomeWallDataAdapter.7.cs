@@ -103,7 +103,7 @@ namespace Project9Android.Adapters
             try
             {
                 var model = AdapterWallsList[position];
-                Intent intent = new Intent(context, typeof(MemberDetailsActivity));
+                Intent intent = new Intent(context, typeof(ProfileActivity));
                 intent.PutExtra("PersonId", model.CreatedByPersonId.ToString());
                 context.StartActivity(intent);
             }

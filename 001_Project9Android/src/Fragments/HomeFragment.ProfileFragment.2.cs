@@ -506,6 +506,7 @@ namespace Project9Android.Fragments
                             else
                             {                                
                                 BaseActivity.CurrentLoc = Utility.GetLastBestLocation(this.Activity);
+                                CurrentLoc = BaseActivity.CurrentLoc;
                                 if (BaseActivity.CurrentLoc == null)
                                 {
                                     ShowGpsOffDialog();
@@ -665,14 +666,14 @@ namespace Project9Android.Fragments
                             StartActivityForResult(statesIntent, 12);
                             break;
                         case "CITY":
-                            var selectedState = addressDialog.FindViewById<TextView>(Resource.Id.txt_state).Text;
+                            var selectedState = addressDialog.FindViewById<TextView>(Resource.Id.txtState).Text;
                             // "choose state" is the placeholder text. A city can only be picked
                             // after a real state has been selected.
                             if (string.IsNullOrEmpty(selectedState) || selectedState.Equals("choose state"))
                             {                                
-                                addressDialog.FindViewById<EditText>(Resource.Id.edt_state).SetError("please select state.", Resources.GetDrawable(17301624));
-                                addressDialog.FindViewById<EditText>(Resource.Id.edt_state).RequestFocus();
-                                addressDialog.FindViewById<EditText>(Resource.Id.edt_state).SetTextColor(Color.Red);                                
+                                addressDialog.FindViewById<EditText>(Resource.Id.edtState).SetError("please select state.", Resources.GetDrawable(17301624));
+                                addressDialog.FindViewById<EditText>(Resource.Id.edtState).RequestFocus();
+                                addressDialog.FindViewById<EditText>(Resource.Id.edtState).SetTextColor(Color.Red);                                
                             }
                             else
                             {                                

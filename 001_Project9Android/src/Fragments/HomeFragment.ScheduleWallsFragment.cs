@@ -176,7 +176,7 @@ namespace Project9Android.Fragments
 
                     if (customListviewDataAdapter != null)
                     {
-                        SearchView searchView = view.FindViewById<SearchView>(Resource.Id.txtScheduleSearch);
+                        SearchView searchView = view.FindViewById<SearchView>(Resource.Id.searchView);
                         int searchPlateId = searchView.Context.Resources.GetIdentifier("android:id/search_src_text", null, null);
                         EditText searchPlate = (EditText)searchView.FindViewById(searchPlateId);
                         List<CustomScheduleModel> filteredList = null;
@@ -193,6 +193,7 @@ namespace Project9Android.Fragments
                         {
                             CustomScheduleModel customScheduleModel = new CustomScheduleModel();
                             customScheduleModel.EventName = "No matches found";
+                            customScheduleModel.ItemType = Util.ItemType.ListItem.ToString();
                             filteredList = new List<CustomScheduleModel>();
                             filteredList.Add(customScheduleModel);
                         }

@@ -1,7 +1,7 @@
 // Stand-in for Mono.Android's Android.Accounts: the device has one Google account, settable by the host.
 namespace Android.Accounts
 {
-    public class Account : Java.Lang.Object, Android.OS.IParcelable
+    public class Account : Java.Lang.Object
     {
         public Account(string name, string type) { Name = name; Type = type; }
         public string Name { get; }

@@ -18,7 +18,7 @@ namespace Android.App
         internal readonly FrameLayout Content;
         readonly Window window;
         internal View Focus;
-        internal bool Created, Started, Resumed, Destroyed;
+        internal bool Started, Resumed, Destroyed;
         internal Activity Caller;
         internal Fragment CallerFragment;
         internal int RequestCode = -1;
@@ -40,31 +40,23 @@ namespace Android.App
         public virtual LayoutInflater LayoutInflater => new LayoutInflater(this);
         public virtual View CurrentFocus => Focus;
         public virtual Window Window => window;
-        public virtual bool IsFinishing { get; internal set; }
-        public virtual bool IsDestroyed => Destroyed;
+        internal bool IsFinishing;
 
         public virtual View FindViewById(int id) => Content.FindViewById(id);
         public T FindViewById<T>(int id) where T : View => (T)FindViewById(id);
         public virtual void SetContentView(int layoutResID) { Content.RemoveAllViews(); LayoutInflater.Inflate(layoutResID, Content, true); }
         public virtual void SetContentView(View view) { Content.RemoveAllViews(); Content.AddView(view); }
-        public bool RequestWindowFeature(WindowFeatures featureId) => true;
 
         public override void StartActivity(Intent intent) => ActivityStack.Start(this, null, intent, -1);
         public virtual void StartActivityForResult(Intent intent, int requestCode) => ActivityStack.Start(this, null, intent, requestCode);
         public virtual void Finish() => ActivityStack.Finish(this);
-        public void SetResult(Result resultCode) => SetResult(resultCode, null);
         public void SetResult(Result resultCode, Intent data) { ResultCode = resultCode; ResultData = data; }
         public void RunOnUiThread(Action action) => Looper.RunOnUi(action);
         public void RunOnUiThread(Java.Lang.IRunnable action) => Looper.RunOnUi(action.Run);
 
         protected virtual void OnCreate(Bundle savedInstanceState) { }
         protected virtual void OnPostCreate(Bundle savedInstanceState) { }
-        protected virtual void OnStart() { }
-        protected virtual void OnRestart() { }
         protected virtual void OnResume() { }
-        protected virtual void OnPostResume() { }
-        protected virtual void OnPause() { }
-        protected virtual void OnStop() { }
         protected virtual void OnDestroy() { }
         protected virtual void OnNewIntent(Intent intent) { }
         protected virtual void OnSaveInstanceState(Bundle outState) { }
@@ -78,19 +70,19 @@ namespace Android.App
         public virtual void OverridePendingTransition(int enterAnim, int exitAnim) { }
 
         // the steps the stack takes; FragmentActivity moves its fragments along
-        internal virtual void DoCreate() { Created = true; OnCreate(null); if (!IsFinishing) OnPostCreate(null); }
-        internal virtual void DoStart() { Started = true; OnStart(); }
-        internal void DoRestart() => OnRestart();
+        internal virtual void DoCreate() => OnCreate(null);
+        internal void DoPostCreate() => OnPostCreate(null);
+        internal virtual void DoStart() => Started = true;
         internal virtual void DoResume()
         {
             foreach (var r in Results.ToList()) { Results.Remove(r); DeliverResult(r.code, r.result, r.data, r.fragment); }
-            Resumed = true; OnResume(); OnPostResume();
+            Resumed = true; OnResume();
             // as on devices before Android 9, the window's first text field takes the focus when it is shown
             if (Focus == null || Focus.RootView != Content) Focus = FirstField(Content);
         }
         static View FirstField(View v) => v.Visibility != ViewStates.Visible ? null : v is EditText e && e.Enabled && e.Focusable ? e : v.ShownChildren.Select(FirstField).FirstOrDefault(f => f != null);
-        internal virtual void DoPause() { Resumed = false; OnPause(); }
-        internal virtual void DoStop() { Started = false; OnStop(); }
+        internal virtual void DoPause() => Resumed = false;
+        internal virtual void DoStop() => Started = false;
         internal virtual void DoDestroy() { Destroyed = true; OnDestroy(); }
         internal void DoNewIntent(Intent intent) => OnNewIntent(intent);
         internal virtual void DeliverResult(int code, Result result, Intent data, Fragment fragment)
@@ -169,6 +161,7 @@ namespace Android.App
             {
                 act.DoCreate();
                 if (!act.IsFinishing) act.DoStart();
+                if (!act.IsFinishing) act.DoPostCreate();
                 if (!act.IsFinishing) act.DoResume();
             }
             finally
@@ -183,7 +176,7 @@ namespace Android.App
         {
             if (a.Resumed) a.DoPause();
             a.DoNewIntent(intent);
-            if (!a.Started) { a.DoRestart(); a.DoStart(); }
+            if (!a.Started) a.DoStart();
             a.DoResume();
         }
 
@@ -205,12 +198,12 @@ namespace Android.App
             if (wasTop && resumeBelow && Top != null && !Top.Resumed)
             {
                 var b = Top;
-                if (!b.Started) { b.DoRestart(); b.DoStart(); }
+                if (!b.Started) b.DoStart();
                 b.DoResume();
             }
             if (a.Started) a.DoStop();
             if (!a.Destroyed) a.DoDestroy();
-            foreach (var d in Dialog.Shown.Where(d => d.Owner == a).ToList()) Dialog.Shown.Remove(d);
+            lock (Dialog.Shown) Dialog.Shown.RemoveAll(d => d.Owner == a);
         }
 
         // the answer of another app (camera, gallery, file picker, settings) to the latest request still waiting
@@ -221,7 +214,7 @@ namespace Android.App
             p.Activity.Results.Add((p.Code, result, data, p.Fragment));
             if (!p.Activity.Destroyed && Top == p.Activity && !p.Activity.Resumed)
             {
-                if (!p.Activity.Started) { p.Activity.DoRestart(); p.Activity.DoStart(); }
+                if (!p.Activity.Started) p.Activity.DoStart();
                 p.Activity.DoResume();
             }
             else if (p.Activity.Resumed)

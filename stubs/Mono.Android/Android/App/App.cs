@@ -24,7 +24,7 @@ namespace Android.App
         protected virtual void OnHandleIntent(Intent intent) { }
     }
 
-    public class Notification : Java.Lang.Object, Android.OS.IParcelable
+    public class Notification : Java.Lang.Object
     {
         internal string Title, Text;
         internal PendingIntent ContentIntent;
@@ -37,12 +37,11 @@ namespace Android.App
         // posted notifications, for the host to show
         internal static readonly List<Notification> Posted = new List<Notification>();
         public void Notify(int id, Notification notification) { lock (Posted) Posted.Add(notification); }
-        public void Cancel(int id) { }
     }
 
     [Flags] public enum PendingIntentFlags { UpdateCurrent = 134217728 }
 
-    public sealed class PendingIntent : Java.Lang.Object, Android.OS.IParcelable
+    public sealed class PendingIntent : Java.Lang.Object
     {
         internal Intent Intent;
         public static PendingIntent GetActivity(Context context, int requestCode, Intent intent, PendingIntentFlags flags) => new PendingIntent { Intent = intent };
@@ -55,8 +54,6 @@ namespace Android.App
         public string Label { get; set; }
         public string Theme { get; set; }
         public string Icon { get; set; }
-        public bool NoHistory { get; set; }
-        public LaunchMode LaunchMode { get; set; }
         public ScreenOrientation ScreenOrientation { get; set; }
         public SoftInput WindowSoftInputMode { get; set; }
     }

@@ -9,7 +9,7 @@ using Android.Widget;
 
 namespace Android.App
 {
-    public class Dialog : Java.Lang.Object, IDialogInterface
+    public class Dialog : Java.Lang.Object
     {
         // shown dialogs, oldest first
         internal static readonly List<Dialog> Shown = new List<Dialog>();
@@ -36,18 +36,17 @@ namespace Android.App
         public virtual void SetContentView(View view) { Content.RemoveAllViews(); Content.AddView(view); }
         public virtual void SetCancelable(bool flag) => Cancelable = flag;
         public virtual void SetCanceledOnTouchOutside(bool cancel) { }
-        public virtual void SetTitle(string title) => TitleText = title;
+        internal void SetTitle(string title) => TitleText = title;
         public virtual void Show() { lock (Shown) if (!Shown.Contains(this)) Shown.Add(this); }
-        public virtual void Hide() { lock (Shown) Shown.Remove(this); }
+        internal void Hide() { lock (Shown) Shown.Remove(this); }
         public virtual void Dismiss()
         {
             bool was;
             lock (Shown) was = Shown.Remove(this);
             if (was) DismissEvent?.Invoke(this, EventArgs.Empty);
         }
-        public virtual void Cancel() { CancelEvent?.Invoke(this, EventArgs.Empty); Dismiss(); }
-        public event EventHandler DismissEvent;
-        public event EventHandler CancelEvent;
+        public virtual void Cancel() => Dismiss();
+        internal event EventHandler DismissEvent;
     }
 
     public class AlertDialog : Dialog
@@ -69,11 +68,11 @@ namespace Android.App
             b.Click += (s, e) => { handler?.Invoke(this, new DialogClickEventArgs(which)); Dismiss(); };
             Root.AddView(b);
         }
-        internal void AddList(IListAdapter adapter, int checkedItem, EventHandler<DialogClickEventArgs> handler, bool dismiss)
+        internal void AddList(IListAdapter adapter, int checkedItem, EventHandler<DialogClickEventArgs> handler)
         {
             var list = new ListView(Context) { Id = ResourceIds.Framework["list"], Adapter = adapter, SelectedItemPosition = checkedItem };
-            list.ItemClick += (s, e) => { list.SelectedItemPosition = e.Position; handler?.Invoke(this, new DialogClickEventArgs(e.Position)); if (dismiss) Dismiss(); };
-            Root.AddView(list, Math.Min(1, Root.ChildCount));
+            list.ItemClick += (s, e) => { list.SelectedItemPosition = e.Position; handler?.Invoke(this, new DialogClickEventArgs(e.Position)); };
+            Root.AddView(list, Math.Min(1, Root.Children.Count));
         }
 
         public class Builder : Java.Lang.Object
@@ -87,13 +86,9 @@ namespace Android.App
             public virtual Builder SetMessage(string message) => Step(d => d.SetMessage(message));
             public virtual Builder SetIcon(int iconId) => this;
             public virtual Builder SetCancelable(bool cancelable) => Step(d => d.SetCancelable(cancelable));
-            public virtual Builder SetView(View view) => Step(d => d.Root.AddView(view));
             public virtual Builder SetPositiveButton(string text, EventHandler<DialogClickEventArgs> handler) => Step(d => d.AddButton(-1, text, handler));
             public virtual Builder SetNegativeButton(string text, EventHandler<DialogClickEventArgs> handler) => Step(d => d.AddButton(-2, text, handler));
-            public virtual Builder SetNeutralButton(string text, EventHandler<DialogClickEventArgs> handler) => Step(d => d.AddButton(-3, text, handler));
-            public virtual Builder SetItems(string[] items, EventHandler<DialogClickEventArgs> handler) => Step(d => d.AddList(new ArrayAdapter<string>(context, Android.Resource.Layout.SimpleListItem1, items), -1, handler, true));
-            public virtual Builder SetSingleChoiceItems(string[] items, int checkedItem, EventHandler<DialogClickEventArgs> handler) => Step(d => d.AddList(new ArrayAdapter<string>(context, Android.Resource.Layout.SimpleListItem1, items), checkedItem, handler, false));
-            public virtual Builder SetSingleChoiceItems(IListAdapter adapter, int checkedItem, EventHandler<DialogClickEventArgs> handler) => Step(d => d.AddList(adapter, checkedItem, handler, false));
+            public virtual Builder SetSingleChoiceItems(IListAdapter adapter, int checkedItem, EventHandler<DialogClickEventArgs> handler) => Step(d => d.AddList(adapter, checkedItem, handler));
             public virtual AlertDialog Create()
             {
                 var d = new AlertDialog(context);
@@ -107,13 +102,6 @@ namespace Android.App
     public class ProgressDialog : AlertDialog
     {
         public ProgressDialog(Context context) : base(context) { }
-        public virtual bool Indeterminate { get; set; }
-        public static ProgressDialog Show(Context context, string title, string message)
-        {
-            var d = new ProgressDialog(context);
-            d.SetTitle(title); d.SetMessage(message); d.Show();
-            return d;
-        }
     }
 
     public class DatePickerDialog : AlertDialog
@@ -123,9 +111,9 @@ namespace Android.App
         public DatePickerDialog(Context context, IOnDateSetListener listener, int year, int month, int dayOfMonth) : base(context)
         {
             DatePicker = new DatePicker(context) { Id = ResourceIds.Framework["datePicker"] };
-            DatePicker.UpdateDate(year, month, dayOfMonth);
+            DatePicker.DateTime = new DateTime(year, month + 1, dayOfMonth);
             Root.AddView(DatePicker);
-            AddButton(-1, "OK", (s, e) => listener?.OnDateSet(DatePicker, DatePicker.Year, DatePicker.Month, DatePicker.DayOfMonth));
+            AddButton(-1, "OK", (s, e) => listener?.OnDateSet(DatePicker, DatePicker.DateTime.Year, DatePicker.DateTime.Month - 1, DatePicker.DateTime.Day));
             AddButton(-2, "Cancel", null);
         }
         public DatePicker DatePicker { get; }

@@ -17,7 +17,6 @@ namespace Android.Content
         public const string NotificationService = "notification";
         public const string TelephonyService = "phone";
         public const string VibratorService = "vibrator";
-        public const string AudioService = "audio";
 
         public abstract AssetManager Assets { get; }
         public abstract ContentResolver ContentResolver { get; }
@@ -106,10 +105,6 @@ namespace Android.Content
     {
         public ActivityNotFoundException(string message) : base(message) { }
     }
-
-    public interface IDialogInterface : Java.Lang.IJavaObject { void Dismiss(); void Cancel(); }
-    public interface IDialogInterfaceOnCancelListener : Java.Lang.IJavaObject { }
-    public interface IDialogInterfaceOnDismissListener : Java.Lang.IJavaObject { }
 
     public class DialogClickEventArgs : EventArgs
     {

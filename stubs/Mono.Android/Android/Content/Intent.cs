@@ -12,7 +12,7 @@ namespace Android.Content
         ClearTop = 67108864, NewTask = 268435456, SingleTop = 536870912, NoHistory = 1073741824, ClearTask = 32768
     }
 
-    public class Intent : Java.Lang.Object, IParcelable, Java.Lang.ICloneable
+    public class Intent : Java.Lang.Object, IParcelable
     {
         public const string ActionDial = "android.intent.action.DIAL";
         public const string ActionGetContent = "android.intent.action.GET_CONTENT";
@@ -20,10 +20,10 @@ namespace Android.Content
         public const string ActionSend = "android.intent.action.SEND";
         public const string ActionSendto = "android.intent.action.SENDTO";
         public const string ActionView = "android.intent.action.VIEW";
-        public const string ActionChooser = "android.intent.action.CHOOSER";
+        internal const string ActionChooser = "android.intent.action.CHOOSER";
         public const string ExtraEmail = "android.intent.extra.EMAIL";
         public const string ExtraText = "android.intent.extra.TEXT";
-        public const string ExtraIntent = "android.intent.extra.INTENT";
+        internal const string ExtraIntent = "android.intent.extra.INTENT";
 
         Bundle extras;
         public Intent() { }
@@ -32,37 +32,30 @@ namespace Android.Content
         public Intent(Context packageContext, Type type) { Component = type; }
 
         // the activity class this intent names; null for an implicit intent (another app's screen)
-        public Type Component { get; set; }
+        internal Type Component;
         public virtual string Action { get; set; }
         public virtual Android.Net.Uri Data { get; set; }
-        public string Type { get; set; }
-        public ActivityFlags Flags { get; set; }
-        public List<string> Categories { get; } = new List<string>();
+        internal string Type;
+        internal ActivityFlags Flags;
         public virtual Bundle Extras => extras;
         Bundle E => extras ??= new Bundle();
 
         public static Intent CreateChooser(Intent target, string title) => new Intent(ActionChooser).PutExtra(ExtraIntent, target).PutExtra("android.intent.extra.TITLE", title);
-        public virtual Intent AddCategory(string category) { Categories.Add(category); return this; }
+        public virtual Intent AddCategory(string category) => this;
         public virtual Intent AddFlags(ActivityFlags flags) { Flags |= flags; return this; }
         public virtual Intent SetFlags(ActivityFlags flags) { Flags = flags; return this; }
         public virtual Intent SetAction(string action) { Action = action; return this; }
         public virtual Intent SetData(Android.Net.Uri data) { Data = data; Type = null; return this; }
         public virtual Intent SetDataAndType(Android.Net.Uri data, string type) { Data = data; Type = type; return this; }
         public virtual Intent SetType(string type) { Type = type; Data = null; return this; }
-        public virtual Intent SetPackage(string packageName) { Package = packageName; return this; }
-        public string Package { get; private set; }
+        public virtual Intent SetPackage(string packageName) => this;
 
         public virtual Intent PutExtra(string name, string value) { E.PutString(name, value); return this; }
         public virtual Intent PutExtra(string name, bool value) { E.Put(name, value); return this; }
         public virtual Intent PutExtra(string name, int value) { E.PutInt(name, value); return this; }
-        public virtual Intent PutExtra(string name, long value) { E.Put(name, value); return this; }
         public virtual Intent PutExtra(string name, string[] value) { E.Put(name, value); return this; }
         public virtual Intent PutExtra(string name, IParcelable value) { E.Put(name, value); return this; }
-        public virtual Intent PutExtras(Bundle extras) { foreach (var k in extras.KeySet()) E.Put(k, extras.Raw(k)); return this; }
         public virtual string GetStringExtra(string name) => extras?.GetString(name);
-        public virtual bool GetBooleanExtra(string name, bool defaultValue) => extras?.Raw(name) is bool b ? b : defaultValue;
-        public virtual int GetIntExtra(string name, int defaultValue) => extras?.Raw(name) is int i ? i : defaultValue;
-        public virtual string[] GetStringArrayExtra(string name) => extras?.Raw(name) as string[];
 
         public override string ToString() => "Intent { act=" + Action + " dat=" + Data + " cmp=" + Component?.Name + " }";
     }

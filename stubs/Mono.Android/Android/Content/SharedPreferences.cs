@@ -11,8 +11,6 @@ namespace Android.Content
         ISharedPreferencesEditor Edit();
         string GetString(string key, string defValue);
         int GetInt(string key, int defValue);
-        bool GetBoolean(string key, bool defValue);
-        bool Contains(string key);
     }
 
     public interface ISharedPreferencesEditor : Java.Lang.IJavaObject
@@ -20,10 +18,7 @@ namespace Android.Content
         ISharedPreferencesEditor Clear();
         ISharedPreferencesEditor PutInt(string key, int value);
         ISharedPreferencesEditor PutString(string key, string value);
-        ISharedPreferencesEditor PutBoolean(string key, bool value);
-        ISharedPreferencesEditor Remove(string key);
         bool Commit();
-        void Apply();
     }
 
     sealed class SharedPreferences : Java.Lang.Object, ISharedPreferences
@@ -44,8 +39,6 @@ namespace Android.Content
             }
         }
 
-        internal static void Forget() { lock (open) open.Clear(); }
-
         SharedPreferences(string file)
         {
             this.file = file;
@@ -64,8 +57,6 @@ namespace Android.Content
         object Raw(string key) { lock (values) return values.TryGetValue(key, out var v) ? v : null; }
         public string GetString(string key, string defValue) => Raw(key) as string ?? defValue;
         public int GetInt(string key, int defValue) => Raw(key) is int i ? i : defValue;
-        public bool GetBoolean(string key, bool defValue) => Raw(key) is bool b ? b : defValue;
-        public bool Contains(string key) { lock (values) return values.ContainsKey(key); }
         public ISharedPreferencesEditor Edit() => new Editor(this);
 
         sealed class Editor : Java.Lang.Object, ISharedPreferencesEditor
@@ -77,9 +68,6 @@ namespace Android.Content
             public ISharedPreferencesEditor Clear() { clear = true; return this; }
             public ISharedPreferencesEditor PutInt(string key, int value) { changes[key] = value; return this; }
             public ISharedPreferencesEditor PutString(string key, string value) { changes[key] = value; return this; }
-            public ISharedPreferencesEditor PutBoolean(string key, bool value) { changes[key] = value; return this; }
-            public ISharedPreferencesEditor Remove(string key) { changes[key] = null; return this; }
-            public void Apply() => Commit();
             public bool Commit()
             {
                 lock (prefs.values)

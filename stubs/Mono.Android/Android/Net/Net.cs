@@ -1,9 +1,10 @@
 // Stand-in for Mono.Android's Android.Net: Uri, and a connectivity manager whose network the host can switch off.
 using System;
+using System.Linq;
 
 namespace Android.Net
 {
-    public class Uri : Java.Lang.Object, Android.OS.IParcelable, Java.Lang.IComparable
+    public class Uri : Java.Lang.Object, Android.OS.IParcelable
     {
         readonly string text, path;
         Uri(string text, string path) { this.text = text; this.path = path; }
@@ -14,7 +15,7 @@ namespace Android.Net
             else if (!uriString.Contains(':')) path = uriString;
             return new Uri(uriString, path);
         }
-        public static Uri FromFile(Java.IO.File file) => new Uri("file://" + System.Uri.EscapeUriString(file.AbsolutePath), file.AbsolutePath);
+        public static Uri FromFile(Java.IO.File file) => new Uri("file://" + string.Join("/", file.AbsolutePath.Split('/').Select(System.Uri.EscapeDataString)), file.AbsolutePath);
         public virtual string Path => path;
         public virtual string Scheme { get { int i = text.IndexOf(':'); return i > 0 ? text.Substring(0, i) : null; } }
         public override string ToString() => text;
@@ -32,7 +33,6 @@ namespace Android.Net
     public class NetworkInfo : Java.Lang.Object
     {
         public virtual State GetState() => ConnectivityManager.Connected ? State.Connected : State.Disconnected;
-        public virtual bool IsConnected => ConnectivityManager.Connected;
 
         public sealed class State : Java.Lang.Object
         {

@@ -8,11 +8,9 @@ namespace Android.OS
     public interface IBinder : Java.Lang.IJavaObject { }
     sealed class Binder : Java.Lang.Object, IBinder { }
 
-    public sealed class Looper : Java.Lang.Object
+    // the main looper's queue, run on the host's UI thread
+    internal static class Looper
     {
-        public static Looper MainLooper { get; } = new Looper();
-        public static Looper MyLooper() => IsUiThread ? MainLooper : null;
-
         static readonly List<(long due, long seq, Action action)> queue = new List<(long, long, Action)>();
         static long seq;
         internal static int UiThread;
@@ -60,8 +58,6 @@ namespace Android.OS
             }
         }
 
-        internal static void Clear() { lock (queue) queue.Clear(); lock (Crashes) Crashes.Clear(); }
-
         // blocks until something is posted or the timeout passes
         internal static void WaitForWork(int millis)
         {
@@ -77,15 +73,12 @@ namespace Android.OS
     public class Handler : Java.Lang.Object
     {
         public Handler() { }
-        public Handler(Looper looper) { }
         public bool Post(Action action) { Looper.Post(action); return true; }
         // a null runnable posts a message with no callback: it does nothing when it runs
         public bool Post(Java.Lang.IRunnable r) { if (r != null) Looper.Post(r.Run); return true; }
-        public bool PostDelayed(Action action, long delayMillis) { Looper.Post(action, delayMillis); return true; }
-        public bool PostDelayed(Java.Lang.IRunnable r, long delayMillis) { Looper.Post(r.Run, delayMillis); return true; }
     }
 
-    public enum BuildVersionCodes { Lollipop = 21, M = 23, N = 24, O = 26, P = 28 }
+    public enum BuildVersionCodes { P = 28 }
 
     public class Build : Java.Lang.Object
     {

@@ -27,10 +27,8 @@ namespace Android.Runtime
 
         // where preferences and the fake sd card live (default: the user's Personal folder)
         public static string DataDirectory { set { Android.Content.SharedPreferences.Directory = value; Android.OS.Environment.Root = value; } }
-        // the folder with the app's Resources/ and Assets/ (default: AppContext.BaseDirectory)
-        public static string AppDirectory { get => ResourceIds.BaseDir; set => ResourceIds.BaseDir = value; }
+        // the device's network switch (on by default)
         public static bool NetworkConnected { get => Android.Net.ConnectivityManager.Connected; set => Android.Net.ConnectivityManager.Connected = value; }
-        public static bool EchoLog { set => Android.Util.Log.Echo = value; }
 
         // the calling thread becomes the app's UI thread
         public static void AttachUiThread()
@@ -59,7 +57,6 @@ namespace Android.Runtime
         });
 
         public static Activity Top => ActivityStack.Top;
-        public static IReadOnlyList<Activity> Activities => ActivityStack.Stack.ToList();
 
         // runs the UI work that is due now; returns how many items ran
         public static int RunPending() => Looper.RunDue();
@@ -132,7 +129,7 @@ namespace Android.Runtime
                 bool handles = longPress ? n.HasLongClick : n.HasClick || n is CompoundButton;
                 if (handles || n.Clickable) return n.Enabled && handles && (longPress ? n.PerformLongClick() : n.PerformClick());
                 if (n.ParentGroup is AdapterView list && list.AllRows().IndexOf(n) is int i && i >= 0)
-                    return longPress ? list.PerformItemLongClick(i) : list.PerformItemClick(i);
+                    return !longPress && list.PerformItemClick(i);
             }
             return false;
         }
@@ -140,9 +137,9 @@ namespace Android.Runtime
         public static bool Type(string id, string text, bool pressDone = false) => Act(() =>
         {
             var v = Find(id);
+            if (v is SearchView s) v = s.QueryField;
             switch (v)
             {
-                case SearchView s: s.SetQuery(text, pressDone); return true;
                 case DatePicker d: d.DateTime = DateTime.Parse(text, System.Globalization.CultureInfo.InvariantCulture); return true;
                 case TextView t:
                     t.RequestFocus();
@@ -165,7 +162,8 @@ namespace Android.Runtime
             }
         });
 
-        public static bool LongItem(string id, int n) => Act(() => Find(id) is AdapterView a ? a.PerformItemLongClick(n) : throw new ArgumentException("'" + id + "' is not a list"));
+        // a long press on row n
+        public static bool LongItem(string id, int n) => Act(() => Find(id) is AdapterView a && n >= 0 && n < a.AllRows().Count ? Touch(a.AllRows()[n], true) : throw new ArgumentException("'" + id + "' has no row " + n));
 
         // lists scroll so that row n is at the top; a pull-to-refresh layout is pulled
         public static bool Scroll(string id, int n) => Act(() =>
@@ -240,7 +238,7 @@ namespace Android.Runtime
             string title = top is Android.Support.V7.App.AppCompatActivity a ? a.SupportActionBar.Title : top.Title;
             sb.Append("activity: ").Append(top.GetType().Name).Append(title != null ? " \"" + title + "\"" : "").Append('\n');
             var d = TopDialog;
-            if (d != null) sb.Append("dialog: ").Append(d.GetType().Name).Append(d.TitleText != null ? " \"" + d.TitleText + "\"" : "").Append('\n');
+            if (d != null) sb.Append("dialog: ").Append(d.GetType().Name).Append(!string.IsNullOrEmpty(d.TitleText) ? " \"" + d.TitleText + "\"" : "").Append('\n');
             Render(sb, (View)d?.Content ?? top.Content, 1);
             return sb.ToString();
         }
@@ -292,18 +290,6 @@ namespace Android.Runtime
             }
             if (!v.Enabled) p.Append(" disabled");
             return p.ToString();
-        }
-
-        // back to a fresh device: no activities, dialogs, pending work or messages; preferences are read again from their files
-        public static void Reset()
-        {
-            foreach (var a in ActivityStack.Stack.AsEnumerable().Reverse().ToList()) ActivityStack.Remove(a, false);
-            lock (Dialog.Shown) Dialog.Shown.Clear();
-            lock (ActivityStack.Picks) ActivityStack.Picks.Clear();
-            lock (ContextWrapper.Receivers) ContextWrapper.Receivers.Clear();
-            Looper.Clear();
-            Android.Content.SharedPreferences.Forget();
-            TakeMessages();
         }
     }
 }

@@ -9,8 +9,7 @@ namespace Android.Runtime
     [AttributeUsage(AttributeTargets.All)]
     public sealed class RegisterAttribute : Attribute
     {
-        public RegisterAttribute(string name) { Name = name; }
-        public string Name { get; }
+        public RegisterAttribute(string name) { }
         public bool DoNotGenerateAcw { get; set; }
     }
 

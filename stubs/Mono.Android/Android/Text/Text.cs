@@ -8,7 +8,6 @@ namespace Android.Text
 {
     public enum SpanTypes { ExclusiveExclusive = 33 }
 
-    public interface IEditable : Java.Lang.ICharSequence { }
     public interface ISpanned : Java.Lang.ICharSequence
     {
         Java.Lang.Object[] GetSpans(int start, int end, Java.Lang.Class type);
@@ -27,8 +26,8 @@ namespace Android.Text
         readonly List<(Java.Lang.Object what, int start, int end)> spans = new List<(Java.Lang.Object, int, int)>();
         public Spannable(string text) { this.text = text; }
         public Java.Lang.Object[] GetSpans(int start, int end, Java.Lang.Class type) => spans.Where(s => s.start < end && s.end > start && type.Type.IsInstanceOfType(s.what)).Select(s => s.what).ToArray();
-        public int GetSpanStart(Java.Lang.Object what) => spans.FirstOrDefault(s => s.what == what).start - (spans.Any(s => s.what == what) ? 0 : 1);
-        public int GetSpanEnd(Java.Lang.Object what) => spans.FirstOrDefault(s => s.what == what).end - (spans.Any(s => s.what == what) ? 0 : 1);
+        public int GetSpanStart(Java.Lang.Object what) { int i = spans.FindIndex(s => s.what == what); return i < 0 ? -1 : spans[i].start; }
+        public int GetSpanEnd(Java.Lang.Object what) { int i = spans.FindIndex(s => s.what == what); return i < 0 ? -1 : spans[i].end; }
         public void SetSpan(Java.Lang.Object what, int start, int end, SpanTypes flags) { RemoveSpan(what); spans.Add((what, start, end)); }
         public void RemoveSpan(Java.Lang.Object what) => spans.RemoveAll(s => s.what == what);
         public override string ToString() => text;
@@ -45,23 +44,9 @@ namespace Android.Text
     public class TextUtils : Java.Lang.Object
     {
         public static string HtmlEncode(string s) => System.Net.WebUtility.HtmlEncode(s);
-        public static bool IsEmpty(string str) => string.IsNullOrEmpty(str);
     }
 
-    public class TextChangedEventArgs : EventArgs
-    {
-        public TextChangedEventArgs(IEnumerable<char> text, int start, int before, int after) { Text = text; Start = start; BeforeCount = before; AfterCount = after; }
-        public IEnumerable<char> Text { get; }
-        public int Start { get; }
-        public int BeforeCount { get; }
-        public int AfterCount { get; }
-    }
-
-    public class AfterTextChangedEventArgs : EventArgs
-    {
-        public AfterTextChangedEventArgs(IEditable editable) { Editable = editable; }
-        public IEditable Editable { get; }
-    }
+    public class AfterTextChangedEventArgs : EventArgs { }
 }
 
 namespace Android.Text.Style

@@ -70,7 +70,7 @@ namespace Android.Views
             string name = xml.Name.LocalName == "view" ? (string)xml.Attribute("class") : xml.Name.LocalName;
             var type = types.GetOrAdd(name, FindType) ?? throw new Java.Lang.RuntimeException("InflateException: Error inflating class " + name);
             var ctor = type.GetConstructor(new[] { typeof(Context), typeof(IAttributeSet) });
-            var view = (View)(ctor != null ? ctor.Invoke(new object[] { Context, new AttributeSet(xml) }) : Activator.CreateInstance(type, Context));
+            var view = (View)(ctor != null ? ctor.Invoke(new object[] { Context, new AttributeSet() }) : Activator.CreateInstance(type, Context));
             Apply(xml, view);
             if (view is ViewGroup group) AddChildren(xml, group);
             return view;
@@ -113,12 +113,6 @@ namespace Android.Views
                 .FirstOrDefault(t => typeof(View).IsAssignableFrom(t) && string.Equals(t.FullName.Replace('+', '.'), name, StringComparison.OrdinalIgnoreCase));
         }
 
-        sealed class AttributeSet : Java.Lang.Object, IAttributeSet
-        {
-            readonly XElement xml;
-            public AttributeSet(XElement xml) { this.xml = xml; }
-            public int AttributeCount => xml.Attributes().Count();
-            public string GetAttributeValue(string namespaceUri, string name) => (string)xml.Attribute(XName.Get(name, namespaceUri ?? ""));
-        }
+        sealed class AttributeSet : Java.Lang.Object, IAttributeSet { }
     }
 }

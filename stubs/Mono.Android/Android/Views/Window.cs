@@ -5,42 +5,35 @@ using Android.Util;
 
 namespace Android.Views
 {
-    [Flags] public enum GravityFlags { NoGravity = 0, Left = 3, Right = 5, Top = 48, Bottom = 80, CenterVertical = 16, CenterHorizontal = 1, Center = 17 }
-    [Flags] public enum SoftInput { StateUnspecified = 0, StateHidden = 2, StateAlwaysHidden = 3, StateVisible = 4, AdjustResize = 16, AdjustPan = 32, AdjustNothing = 48 }
+    [Flags] public enum GravityFlags { Left = 3, Right = 5, Top = 48, Bottom = 80, Center = 17 }
+    [Flags] public enum SoftInput { StateHidden = 2, StateAlwaysHidden = 3, StateVisible = 4, AdjustResize = 16, AdjustPan = 32, AdjustNothing = 48 }
     public enum WindowFeatures { NoTitle = 1 }
     [Flags] public enum WindowManagerFlags { Fullscreen = 1024 }
-    public enum SurfaceType { Normal = 0, PushBuffers = 3 }
+    public enum SurfaceType { PushBuffers = 3 }
 
     public class Window : Java.Lang.Object
     {
         internal Window(View decor) { DecorView = decor; }
         public View DecorView { get; }
-        public WindowManagerLayoutParams Attributes { get; } = new WindowManagerLayoutParams();
         public void SetBackgroundDrawable(Android.Graphics.Drawables.Drawable drawable) { }
         public virtual void SetFlags(WindowManagerFlags flags, WindowManagerFlags mask) { }
-        public virtual void AddFlags(WindowManagerFlags flags) { }
-        public virtual void ClearFlags(WindowManagerFlags flags) { }
         public virtual void SetGravity(GravityFlags gravity) { }
         public virtual void SetLayout(int width, int height) { }
-        public virtual void SetSoftInputMode(SoftInput mode) { }
-        public virtual bool RequestFeature(WindowFeatures featureId) => true;
     }
 
-    public class WindowManagerLayoutParams : ViewGroup.LayoutParams, Android.OS.IParcelable
+    public class WindowManagerLayoutParams : ViewGroup.LayoutParams
     {
-        public WindowManagerLayoutParams() : base(MatchParent, MatchParent) { }
+        WindowManagerLayoutParams() : base(MatchParent, MatchParent) { }
     }
 
-    public interface IWindowManager : IViewManager { Display DefaultDisplay { get; } }
+    public interface IWindowManager : Java.Lang.IJavaObject { Display DefaultDisplay { get; } }
     sealed class WindowManager : Java.Lang.Object, IWindowManager { public Display DefaultDisplay { get; } = new Display(); }
 
     // a 1080 x 1920 phone at 3x density
     public class Display : Java.Lang.Object
     {
-        public virtual void GetMetrics(DisplayMetrics outMetrics) { outMetrics.WidthPixels = 1080; outMetrics.HeightPixels = 1920; outMetrics.Density = 3; outMetrics.DensityDpi = 480; outMetrics.ScaledDensity = 3; }
+        public virtual void GetMetrics(DisplayMetrics outMetrics) { outMetrics.WidthPixels = 1080; outMetrics.HeightPixels = 1920; outMetrics.Density = 3; }
         public virtual void GetSize(Android.Graphics.Point outSize) { outSize.X = 1080; outSize.Y = 1920; }
-        public virtual int Width => 1080;
-        public virtual int Height => 1920;
     }
 
     public interface ISurfaceHolder : Java.Lang.IJavaObject
@@ -63,7 +56,6 @@ namespace Android.Views
             public void SetType(SurfaceType type) { }
         }
         public SurfaceView(Context context) : base(context) { }
-        public SurfaceView(Context context, IAttributeSet attrs) : base(context, attrs) { }
         public virtual ISurfaceHolder Holder { get; } = new SurfaceHolder();
     }
 }

@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Android.Content;
-using Android.Util;
 using Android.Views;
 
 namespace Android.Widget
@@ -18,8 +17,7 @@ namespace Android.Widget
         View GetView(int position, View convertView, ViewGroup parent);
     }
     public interface IListAdapter : IAdapter { bool AreAllItemsEnabled(); bool IsEnabled(int position); }
-    public interface ISpinnerAdapter : IAdapter { View GetDropDownView(int position, View convertView, ViewGroup parent); }
-    public interface IFilterable : Java.Lang.IJavaObject { }
+    public interface ISpinnerAdapter : IAdapter { }
 
     public abstract class BaseAdapter : Java.Lang.Object, IListAdapter, ISpinnerAdapter
     {
@@ -32,10 +30,7 @@ namespace Android.Widget
         public virtual int ViewTypeCount => 1;
         public virtual bool AreAllItemsEnabled() => true;
         public virtual bool IsEnabled(int position) => true;
-        public virtual bool IsEmpty => Count == 0;
-        public virtual View GetDropDownView(int position, View convertView, ViewGroup parent) => GetView(position, convertView, parent);
         public virtual void NotifyDataSetChanged() => Changed?.Invoke();
-        public virtual void NotifyDataSetInvalidated() => Changed?.Invoke();
     }
 
     public abstract class BaseAdapter<T> : BaseAdapter
@@ -44,14 +39,13 @@ namespace Android.Widget
         public override Java.Lang.Object GetItem(int position) => Box(this[position]);
     }
 
-    public class ArrayAdapter : BaseAdapter, IFilterable
+    public class ArrayAdapter : BaseAdapter
     {
         readonly Context context;
         readonly int resource, textViewResourceId;
         internal readonly List<object> Items = new List<object>();
         public ArrayAdapter(Context context, int resource, int textViewResourceId) { this.context = context; this.resource = resource; this.textViewResourceId = textViewResourceId; }
         public ArrayAdapter(Context context, int resource, System.Collections.IList objects) : this(context, resource, 0) { foreach (var o in objects) Items.Add(o); }
-        public virtual Context Context => context;
         public override int Count => Items.Count;
         public override Java.Lang.Object GetItem(int position) => Box(Items[position]);
         public override long GetItemId(int position) => position;
@@ -63,14 +57,12 @@ namespace Android.Widget
             return view;
         }
         public virtual void Add(Java.Lang.Object @object) { Items.Add(@object); NotifyDataSetChanged(); }
-        public virtual void Clear() { Items.Clear(); NotifyDataSetChanged(); }
     }
 
     public class ArrayAdapter<T> : ArrayAdapter
     {
         public ArrayAdapter(Context context, int resource, int textViewResourceId) : base(context, resource, textViewResourceId) { }
         public ArrayAdapter(Context context, int resource, IList<T> objects) : base(context, resource, (System.Collections.IList)objects.ToList()) { }
-        public ArrayAdapter(Context context, int resource, T[] objects) : base(context, resource, objects) { }
         public void Add(T @object) { Items.Add(@object); NotifyDataSetChanged(); }
     }
 
@@ -81,7 +73,6 @@ namespace Android.Widget
         IAdapter raw;
         bool dirty;
         protected AdapterView(Context context) : base(context) { }
-        protected AdapterView(Context context, IAttributeSet attrs) : base(context, attrs) { }
 
         internal IAdapter RawAdapter
         {
@@ -91,7 +82,7 @@ namespace Android.Widget
                 if (raw is BaseAdapter old) old.Changed -= DataChanged;
                 raw = value;
                 if (raw is BaseAdapter b) b.Changed += DataChanged;
-                rows = new List<View>(); rowTypes = new List<int>();
+                rows = new List<View>(); rowTypes = new List<int>(); SelectedItemPosition = -1;
                 DataChanged();
             }
         }
@@ -120,19 +111,17 @@ namespace Android.Widget
         internal virtual List<View> Footers => new List<View>();
         // every row the host can see: headers, adapter rows, footers
         internal List<View> AllRows() => Headers.Concat(Rows()).Concat(Footers).ToList();
-        internal override IEnumerable<View> SearchChildren => Children.Concat(AllRows().Where(v => v != null)).ToList();
-        internal override IEnumerable<View> ShownChildren => SearchChildren;
+        // FindViewById sees the rows laid out so far; the host's screen lays them out first
+        internal override IEnumerable<View> SearchChildren => Children.Concat(Headers).Concat(rows).Concat(Footers).Where(v => v != null).ToList();
+        internal override IEnumerable<View> ShownChildren => Children.Concat(AllRows().Where(v => v != null)).ToList();
 
         public virtual int FirstVisiblePosition { get; internal set; }
-        public virtual int SelectedItemPosition { get; internal set; } = -1;
-        public virtual Java.Lang.Object SelectedItem => SelectedItemPosition >= 0 && raw != null && SelectedItemPosition < raw.Count ? raw.GetItem(SelectedItemPosition) : null;
-        public virtual int Count => AllRows().Count;
-        public virtual Java.Lang.Object GetItemAtPosition(int position) { int h = Headers.Count; return raw != null && position >= h && position - h < raw.Count ? raw.GetItem(position - h) : null; }
+        internal int SelectedItemPosition = -1;
+        // the laid-out rows from the first visible one, as on a device
+        public override View GetChildAt(int index) { var all = AllRows(); int i = FirstVisiblePosition + index; return i >= 0 && i < all.Count ? all[i] : null; }
 
         public event EventHandler<ItemClickEventArgs> ItemClick;
-        public event EventHandler<ItemLongClickEventArgs> ItemLongClick;
         public event EventHandler<ItemSelectedEventArgs> ItemSelected;
-        public event EventHandler<NothingSelectedEventArgs> NothingSelected;
 
         long IdAt(int position) { int h = Headers.Count; return raw != null && position >= h && position - h < raw.Count ? raw.GetItemId(position - h) : -1; }
         internal bool PerformItemClick(int position)
@@ -142,15 +131,6 @@ namespace Android.Widget
             if (ItemClick == null) return false;
             ItemClick(this, new ItemClickEventArgs(this, all[position], position, IdAt(position)));
             return true;
-        }
-        internal bool PerformItemLongClick(int position)
-        {
-            var all = AllRows();
-            if (position < 0 || position >= all.Count) throw new ArgumentOutOfRangeException(nameof(position), "no row " + position);
-            if (ItemLongClick == null) return false;
-            var e = new ItemLongClickEventArgs(true, this, all[position], position, IdAt(position));
-            ItemLongClick(this, e);
-            return e.Handled;
         }
         internal void RaiseItemSelected(int position)
         {
@@ -167,42 +147,30 @@ namespace Android.Widget
             public int Position { get; }
             public long Id { get; }
         }
-        public class ItemLongClickEventArgs : ItemClickEventArgs
-        {
-            public ItemLongClickEventArgs(bool handled, AdapterView parent, View view, int position, long id) : base(parent, view, position, id) { Handled = handled; }
-            public bool Handled { get; set; }
-        }
         public class ItemSelectedEventArgs : ItemClickEventArgs
         {
             public ItemSelectedEventArgs(AdapterView parent, View view, int position, long id) : base(parent, view, position, id) { }
         }
-        public class NothingSelectedEventArgs : EventArgs { }
     }
 
     public abstract class AdapterView<T> : AdapterView where T : IAdapter
     {
         protected AdapterView(Context context) : base(context) { }
-        protected AdapterView(Context context, IAttributeSet attrs) : base(context, attrs) { }
         public virtual T Adapter { get => (T)RawAdapter; set => RawAdapter = value; }
     }
 
-    public abstract class AbsListView : AdapterView<IListAdapter>, IFilterable
+    public abstract class AbsListView : AdapterView<IListAdapter>
     {
         protected AbsListView(Context context) : base(context) { }
-        protected AbsListView(Context context, IAttributeSet attrs) : base(context, attrs) { }
         public event EventHandler<ScrollEventArgs> Scroll;
-        public event EventHandler<ScrollStateChangedEventArgs> ScrollStateChanged;
-        public virtual void SmoothScrollToPosition(int position) => ScrollTo(position);
         // the host scrolls so that row `first` is at the top; a screen shows 5 rows
         internal void ScrollTo(int first)
         {
             int total = AllRows().Count;
             FirstVisiblePosition = Math.Max(0, Math.Min(first, total - 1));
-            ScrollStateChanged?.Invoke(this, new ScrollStateChangedEventArgs(this, ScrollState.Idle));
             Scroll?.Invoke(this, new ScrollEventArgs(this, FirstVisiblePosition, Math.Min(5, total - FirstVisiblePosition), total));
         }
 
-        public enum ScrollState { Idle = 0, TouchScroll = 1, Fling = 2 }
         public class ScrollEventArgs : EventArgs
         {
             public ScrollEventArgs(AbsListView view, int firstVisibleItem, int visibleItemCount, int totalItemCount) { View = view; FirstVisibleItem = firstVisibleItem; VisibleItemCount = visibleItemCount; TotalItemCount = totalItemCount; }
@@ -211,41 +179,27 @@ namespace Android.Widget
             public int VisibleItemCount { get; }
             public int TotalItemCount { get; }
         }
-        public class ScrollStateChangedEventArgs : EventArgs
-        {
-            public ScrollStateChangedEventArgs(AbsListView view, ScrollState scrollState) { View = view; ScrollState = scrollState; }
-            public AbsListView View { get; }
-            public ScrollState ScrollState { get; }
-        }
     }
 
     public class ListView : AbsListView
     {
         readonly List<View> headers = new List<View>(), footers = new List<View>();
         public ListView(Context context) : base(context) { }
-        public ListView(Context context, IAttributeSet attrs) : base(context, attrs) { }
         internal override List<View> Headers => headers;
         internal override List<View> Footers => footers;
         public virtual int HeaderViewsCount => headers.Count;
-        public virtual int FooterViewsCount => footers.Count;
         public virtual void AddHeaderView(View v) { headers.Add(v); v.ParentGroup ??= this; }
         public virtual void AddFooterView(View v) { footers.Add(v); v.ParentGroup ??= this; }
-        public virtual bool RemoveHeaderView(View v) => headers.Remove(v);
-        public virtual bool RemoveFooterView(View v) => footers.Remove(v);
-        public virtual void SetSelection(int position) => FirstVisiblePosition = position;
     }
 
     public class GridView : AbsListView
     {
         public GridView(Context context) : base(context) { }
-        public GridView(Context context, IAttributeSet attrs) : base(context, attrs) { }
-        public virtual void SetNumColumns(int numColumns) { }
     }
 
     public abstract class AbsSpinner : AdapterView<ISpinnerAdapter>
     {
         protected AbsSpinner(Context context) : base(context) { }
-        protected AbsSpinner(Context context, IAttributeSet attrs) : base(context, attrs) { }
         // as on a device, a spinner with items selects the first one and reports it after layout
         internal override void DataChanged()
         {
@@ -263,7 +217,6 @@ namespace Android.Widget
     public class Spinner : AbsSpinner
     {
         public Spinner(Context context) : base(context) { }
-        public Spinner(Context context, IAttributeSet attrs) : base(context, attrs) { }
         // a closed spinner shows only its selected row
         internal override IEnumerable<View> ShownChildren { get { var r = Rows(); return SelectedItemPosition >= 0 && SelectedItemPosition < r.Count ? new[] { r[SelectedItemPosition] } : new View[0]; } }
     }

@@ -8,8 +8,6 @@ namespace Java.Lang
     public interface IJavaObject : IDisposable { nint Handle { get; } }
     public interface ICharSequence : IJavaObject, IEnumerable<char> { string ToString(); }
     public interface IRunnable : IJavaObject { void Run(); }
-    public interface ICloneable : IJavaObject { }
-    public interface IComparable : IJavaObject { }
 
     public class Object : IJavaObject
     {

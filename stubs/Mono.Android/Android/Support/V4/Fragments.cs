@@ -12,9 +12,7 @@ namespace Android.Support.V4.App
 {
     using View = global::Android.Views.View;
 
-    public interface IComponentCallbacks : Java.Lang.IJavaObject { }
-
-    public class Fragment : Java.Lang.Object, IComponentCallbacks
+    public class Fragment : Java.Lang.Object
     {
         // 0 none, 1 created, 2 view created, 3 started, 4 resumed
         internal int State;
@@ -28,46 +26,27 @@ namespace Android.Support.V4.App
         public Context Context => Activity;
         public Resources Resources => Activity?.Resources ?? Android.Content.Res.Resources.Instance;
         public virtual View View { get; internal set; }
-        public string Tag => TagName;
-        public int Id => ContainerId;
-        public FragmentManager FragmentManager => Manager;
-        public bool IsAdded => Manager != null && Manager.Added.Contains(this);
-        public bool IsResumed => State == 4;
-        public bool IsVisible => IsAdded && View != null && State >= 3;
-        public virtual bool UserVisibleHint { get; set; } = true;
+        internal bool IsAdded => Manager != null && Manager.Added.Contains(this);
         public LayoutInflater GetLayoutInflater(Bundle savedFragmentState) => new LayoutInflater(Activity);
-        public void SetHasOptionsMenu(bool hasMenu) { }
 
-        public virtual void OnAttach(Context context) { }
-        public virtual void OnCreate(Bundle savedInstanceState) { }
         public virtual View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState) => null;
-        public virtual void OnViewCreated(View view, Bundle savedInstanceState) { }
         public virtual void OnActivityCreated(Bundle savedInstanceState) { }
-        public virtual void OnStart() { }
         public virtual void OnResume() { }
-        public virtual void OnPause() { }
-        public virtual void OnStop() { }
-        public virtual void OnDestroyView() { }
-        public virtual void OnDestroy() { }
-        public virtual void OnDetach() { }
         public virtual void OnActivityResult(int requestCode, int resultCode, Intent data) { }
-        public virtual bool OnOptionsItemSelected(IMenuItem item) => false;
 
         public void StartActivity(Intent intent) => Activity.StartActivity(intent);
         public void StartActivityForResult(Intent intent, int requestCode) => ActivityStack.Start(Activity, this, intent, requestCode);
     }
 
-    public class DialogFragment : Fragment, IDialogInterfaceOnCancelListener, IDialogInterfaceOnDismissListener
+    public class DialogFragment : Fragment
     {
         public Dialog Dialog { get; internal set; }
-        public virtual bool Cancelable { get; set; } = true;
         public virtual Dialog OnCreateDialog(Bundle savedInstanceState) => new Dialog(Activity);
         public virtual void Show(FragmentManager manager, string tag) => manager.BeginTransaction().Add(this, tag).Commit();
         public virtual void Dismiss() { if (Dialog != null) Dialog.Dismiss(); else Manager?.RemoveNow(this, false); }
         internal void MakeDialog()
         {
             Dialog = OnCreateDialog(null);
-            Dialog.SetCancelable(Cancelable);
             if (View != null) Dialog.SetContentView(View);
             Dialog.DismissEvent += (s, e) => { if (IsAdded) Manager.RemoveNow(this, false); };
         }
@@ -83,12 +62,7 @@ namespace Android.Support.V4.App
         internal FragmentManager(FragmentActivity host) { Host = host; }
 
         public virtual FragmentTransaction BeginTransaction() => new FragmentTransaction(this);
-        public virtual Fragment FindFragmentByTag(string tag) => Added.LastOrDefault(f => f.TagName == tag);
-        public virtual Fragment FindFragmentById(int id) => Added.LastOrDefault(f => f.ContainerId == id);
-        public virtual IList<Fragment> Fragments => Added.ToList();
-        public virtual int BackStackEntryCount => backStack.Count;
-        public virtual void PopBackStack() => Looper.Post(() => PopBackStackImmediate());
-        public virtual bool PopBackStackImmediate()
+        internal bool PopBackStackImmediate()
         {
             ExecutePendingTransactions();
             if (backStack.Count == 0) return false;
@@ -97,7 +71,7 @@ namespace Android.Support.V4.App
             t.Revert();
             return true;
         }
-        public virtual bool ExecutePendingTransactions()
+        internal bool ExecutePendingTransactions()
         {
             bool any = false;
             while (pending.Count > 0) { var t = pending[0]; pending.RemoveAt(0); t.Apply(); if (t.OnBackStack) backStack.Add(t); any = true; }
@@ -126,19 +100,16 @@ namespace Android.Support.V4.App
             {
                 int s = f.State;
                 f.State++;
-                if (s == 0) { f.OnAttach(Host); f.OnCreate(null); }
-                else if (s == 1) CreateView(f);
-                else if (s == 2) { f.OnStart(); if (f is DialogFragment df) df.Dialog?.Show(); }
-                else f.OnResume();
+                if (s == 1) CreateView(f);
+                else if (s == 2 && f is DialogFragment df) df.Dialog?.Show();
+                else if (s == 3) f.OnResume();
             }
             while (f.State > target)
             {
                 int s = f.State;
                 f.State--;
-                if (s == 4) f.OnPause();
-                else if (s == 3) { if (f is DialogFragment df) df.Dialog?.Hide(); f.OnStop(); }
+                if (s == 3 && f is DialogFragment df) df.Dialog?.Hide();
                 else if (s == 2) DestroyView(f);
-                else { f.OnDestroy(); f.OnDetach(); }
             }
         }
 
@@ -148,14 +119,13 @@ namespace Android.Support.V4.App
             if (f.ContainerId != 0 && container == null) throw new Java.Lang.RuntimeException("IllegalArgumentException: No view found for id 0x" + f.ContainerId.ToString("x") + " for fragment " + f.GetType().Name);
             var v = f.OnCreateView(new LayoutInflater(Host), container, null);
             f.View = v;
-            if (v != null) { if (container != null && !(f is DialogFragment)) container.AddView(v); f.OnViewCreated(v, null); }
+            if (v != null && container != null && !(f is DialogFragment)) container.AddView(v);
             f.OnActivityCreated(null);
             if (f is DialogFragment df) df.MakeDialog();
         }
 
         void DestroyView(Fragment f)
         {
-            f.OnDestroyView();
             if (f is DialogFragment df) { var d = df.Dialog; df.Dialog = null; d?.Dismiss(); }
             var v = f.View;
             if (v == null) return;
@@ -177,21 +147,15 @@ namespace Android.Support.V4.App
         internal FragmentTransaction(FragmentManager manager) { this.manager = manager; }
 
         FragmentTransaction Op(char op, int id, Fragment f, string tag) { ops.Add((op, id, f, tag)); return this; }
-        public virtual FragmentTransaction Add(int containerViewId, Fragment fragment) => Op('a', containerViewId, fragment, null);
-        public virtual FragmentTransaction Add(int containerViewId, Fragment fragment, string tag) => Op('a', containerViewId, fragment, tag);
-        public virtual FragmentTransaction Add(Fragment fragment, string tag) => Op('a', 0, fragment, tag);
-        public virtual FragmentTransaction Replace(int containerViewId, Fragment fragment) => Op('r', containerViewId, fragment, null);
+        internal FragmentTransaction Add(Fragment fragment, string tag) => Op('a', 0, fragment, tag);
         public virtual FragmentTransaction Replace(int containerViewId, Fragment fragment, string tag) => Op('r', containerViewId, fragment, tag);
-        public virtual FragmentTransaction Remove(Fragment fragment) => Op('d', fragment.ContainerId, fragment, fragment.TagName);
         public virtual FragmentTransaction AddToBackStack(string name) { OnBackStack = true; return this; }
         public virtual int Commit() { manager.Enqueue(this); return 0; }
-        public virtual int CommitAllowingStateLoss() => Commit();
 
         internal void Apply()
         {
             foreach (var (op, id, f, tag) in ops)
             {
-                if (op == 'd') { manager.RemoveNow(f, OnBackStack); continue; }
                 if (op == 'r')
                     foreach (var old in manager.Added.Where(x => x.ContainerId == id && x != f).ToList()) { replaced.Add(old); manager.RemoveNow(old, OnBackStack); }
                 manager.AddNow(f, id, null, tag);
@@ -202,7 +166,6 @@ namespace Android.Support.V4.App
         {
             foreach (var (op, id, f, tag) in Enumerable.Reverse(ops))
             {
-                if (op == 'd') { manager.AddNow(f, id, null, tag); continue; }
                 manager.RemoveNow(f, false);
                 if (op == 'r') foreach (var old in replaced) manager.AddNow(old, old.ContainerId, null, old.TagName);
             }

@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Android.Content;
-using Android.Util;
 using Android.Views;
 
 namespace Android.Support.V4.View
@@ -12,20 +11,16 @@ namespace Android.Support.V4.View
 
     public abstract class PagerAdapter : Java.Lang.Object
     {
-        public const int PositionUnchanged = -1;
         public const int PositionNone = -2;
         internal event Action Changed;
         public abstract int Count { get; }
         public abstract bool IsViewFromObject(View view, Java.Lang.Object @object);
         public virtual Java.Lang.Object InstantiateItem(ViewGroup container, int position) => throw new Java.Lang.RuntimeException("UnsupportedOperationException: Required method instantiateItem was not overridden");
         public virtual void DestroyItem(ViewGroup container, int position, Java.Lang.Object @object) => throw new Java.Lang.RuntimeException("UnsupportedOperationException: Required method destroyItem was not overridden");
-        public virtual int GetItemPosition(Java.Lang.Object @object) => PositionUnchanged;
+        // POSITION_UNCHANGED
+        public virtual int GetItemPosition(Java.Lang.Object @object) => -1;
         public virtual float GetPageWidth(int position) => 1f;
         public virtual Java.Lang.ICharSequence GetPageTitleFormatted(int position) => null;
-        public string GetPageTitle(int position) => GetPageTitleFormatted(position)?.ToString();
-        public virtual void StartUpdate(ViewGroup container) { }
-        public virtual void FinishUpdate(ViewGroup container) { }
-        public virtual void SetPrimaryItem(ViewGroup container, int position, Java.Lang.Object @object) { }
         public virtual void NotifyDataSetChanged() => Changed?.Invoke();
     }
 
@@ -35,7 +30,6 @@ namespace Android.Support.V4.View
         int current, limit = 1;
         readonly SortedDictionary<int, Java.Lang.Object> items = new SortedDictionary<int, Java.Lang.Object>();
         public ViewPager(Context context) : base(context) { }
-        public ViewPager(Context context, IAttributeSet attrs) : base(context, attrs) { }
 
         public virtual PagerAdapter Adapter
         {
@@ -66,7 +60,7 @@ namespace Android.Support.V4.View
             current = item;
             Populate();
             if (!changed) return;
-            PageScrolled?.Invoke(this, new PageScrolledEventArgs(item, 0, 0));
+            PageScrolled?.Invoke(this, new PageScrolledEventArgs(item, 0));
             PageSelected?.Invoke(this, new PageSelectedEventArgs(item));
         }
 
@@ -87,13 +81,10 @@ namespace Android.Support.V4.View
         {
             if (adapter == null) return;
             int count = adapter.Count;
-            adapter.StartUpdate(this);
             foreach (var p in items.ToList())
                 if (p.Key < current - limit || p.Key > current + limit || p.Key >= count) { items.Remove(p.Key); adapter.DestroyItem(this, p.Key, p.Value); }
             for (int p = Math.Max(0, current - limit); p <= Math.Min(count - 1, current + limit); p++)
                 if (!items.ContainsKey(p)) items[p] = adapter.InstantiateItem(this, p);
-            if (items.TryGetValue(current, out var cur)) adapter.SetPrimaryItem(this, current, cur);
-            adapter.FinishUpdate(this);
         }
 
         // the host sees the current page only
@@ -109,10 +100,9 @@ namespace Android.Support.V4.View
         }
         public class PageScrolledEventArgs : EventArgs
         {
-            public PageScrolledEventArgs(int position, float positionOffset, int positionOffsetPixels) { Position = position; PositionOffset = positionOffset; PositionOffsetPixels = positionOffsetPixels; }
+            public PageScrolledEventArgs(int position, float positionOffset) { Position = position; PositionOffset = positionOffset; }
             public int Position { get; }
             public float PositionOffset { get; }
-            public int PositionOffsetPixels { get; }
         }
     }
 }
@@ -127,7 +117,6 @@ namespace Android.Support.V4.Widget
         readonly HashSet<View> open = new HashSet<View>();
         IDrawerListener listener;
         public DrawerLayout(Context context) : base(context) { }
-        public DrawerLayout(Context context, IAttributeSet attrs) : base(context, attrs) { }
 
         public virtual bool IsDrawerOpen(View drawer) => open.Contains(drawer);
         public virtual void OpenDrawer(View drawer)
@@ -135,7 +124,6 @@ namespace Android.Support.V4.Widget
             if (drawer == null) throw new ArgumentNullException(nameof(drawer));
             if (!open.Add(drawer)) return;
             listener?.OnDrawerOpened(drawer);
-            DrawerOpened?.Invoke(this, new DrawerOpenedEventArgs(drawer));
         }
         public virtual void CloseDrawer(View drawer)
         {
@@ -145,41 +133,27 @@ namespace Android.Support.V4.Widget
             Android.OS.Looper.Post(() =>
             {
                 listener?.OnDrawerClosed(drawer);
-                DrawerClosed?.Invoke(this, new DrawerClosedEventArgs(drawer));
+                DrawerClosed?.Invoke(this, new DrawerClosedEventArgs());
             });
         }
         public virtual void CloseDrawers() { foreach (var d in open.ToList()) CloseDrawer(d); }
         public virtual void SetDrawerListener(IDrawerListener listener) => this.listener = listener;
-        public virtual void AddDrawerListener(IDrawerListener listener) => this.listener = listener;
         internal IEnumerable<View> Drawers => Children.Skip(1);
         internal override IEnumerable<View> ShownChildren => Children.Take(1).Concat(Children.Skip(1).Where(open.Contains)).ToList();
 
-        public event EventHandler<DrawerOpenedEventArgs> DrawerOpened;
         public event EventHandler<DrawerClosedEventArgs> DrawerClosed;
 
         public interface IDrawerListener : Java.Lang.IJavaObject
         {
             void OnDrawerClosed(View drawerView);
             void OnDrawerOpened(View drawerView);
-            void OnDrawerSlide(View drawerView, float slideOffset);
-            void OnDrawerStateChanged(int newState);
         }
-        public class DrawerOpenedEventArgs : EventArgs
-        {
-            public DrawerOpenedEventArgs(View drawerView) { DrawerView = drawerView; }
-            public View DrawerView { get; }
-        }
-        public class DrawerClosedEventArgs : EventArgs
-        {
-            public DrawerClosedEventArgs(View drawerView) { DrawerView = drawerView; }
-            public View DrawerView { get; }
-        }
+        public class DrawerClosedEventArgs : EventArgs { }
     }
 
     public class SwipeRefreshLayout : ViewGroup
     {
         public SwipeRefreshLayout(Context context) : base(context) { }
-        public SwipeRefreshLayout(Context context, IAttributeSet attrs) : base(context, attrs) { }
         public virtual bool Refreshing { get; set; }
         public virtual void SetColorSchemeResources(params int[] colorResIds) { }
         public event EventHandler Refresh;

@@ -4,7 +4,6 @@ using Android.App;
 using Android.Content;
 using Android.Content.Res;
 using Android.Support.V4.Widget;
-using Android.Util;
 using Android.Views;
 
 namespace Android.Support.V7.App
@@ -13,9 +12,6 @@ namespace Android.Support.V7.App
     {
         public abstract string Title { get; set; }
         public abstract void SetDisplayHomeAsUpEnabled(bool showHomeAsUp);
-        public virtual void SetHomeButtonEnabled(bool enabled) { }
-        public virtual void Hide() { }
-        public virtual void Show() { }
     }
 
     sealed class WindowActionBar : ActionBar
@@ -52,8 +48,6 @@ namespace Android.Support.V7.App
         public virtual void SyncState() { }
         public virtual void OnDrawerClosed(Android.Views.View drawerView) { }
         public virtual void OnDrawerOpened(Android.Views.View drawerView) { }
-        public virtual void OnDrawerSlide(Android.Views.View drawerView, float slideOffset) { }
-        public virtual void OnDrawerStateChanged(int newState) { }
     }
 }
 
@@ -62,7 +56,6 @@ namespace Android.Support.V7.Widget
     public class Toolbar : ViewGroup
     {
         public Toolbar(Context context) : base(context) { }
-        public Toolbar(Context context, IAttributeSet attrs) : base(context, attrs) { }
         public string Title { get; set; }
         public virtual void SetTitleTextColor(Android.Graphics.Color color) { }
     }

@@ -1,7 +1,7 @@
 // Stand-in for Mono.Android's Android.Views.Animations: animations are not played.
 namespace Android.Views.Animations
 {
-    public class Animation : Java.Lang.Object, Java.Lang.ICloneable { }
+    public class Animation : Java.Lang.Object { }
 
     public class AnimationUtils : Java.Lang.Object
     {

@@ -1,0 +1,103 @@
+using System;
+using System.IO;
+using System.Net.Http;
+using System.Net.WebSockets;
+using System.Text;
+using System.Text.Json.Nodes;
+using System.Threading;
+using Xunit;
+
+namespace Project9.Tests
+{
+    // J33-J34: socket pushes while the app runs: a new post on the wall, a chat message, a refused token.
+    public class LiveUpdateTests : IClassFixture<HomeFixture>
+    {
+        readonly HomeFixture f;
+        public LiveUpdateTests(HomeFixture f) { this.f = f; }
+
+        [Fact]
+        public void AnAdminsNewPostArrivesOnAMembersWallWithoutAPull()
+        {
+            using var member = f.Phone("9876500002");                  // Hyderabad
+            using var admin = f.Phone("9876543210");
+            admin.Do("tap imgSave");
+            admin.Do("tap linearlayout_announcements");
+            admin.Do("tap addGroup");
+            admin.Do("tap searchlayout");
+            admin.Do("type txtSearchQuestions Hyderabad");
+            admin.Do("tap checkBoxGroupDetails");
+            admin.Do("back");
+            admin.Do("tap optionsButtonImage");
+            admin.Do("type titleAnnoucement Metro works on the main road");
+            Assert.Contains("toast: Your announcement sent successfully", admin.Do("tap PostAnnouncement"));
+            Assert.Contains("labelAnnouncementInfo TextView text=\"Metro works on the main road\"", member.WaitFor("Metro works"));
+        }
+
+        [Fact]
+        public void AChatMessageIsStoredOnTheReceiversPhoneWhichAcknowledgesItAndShowsTheUnreadCount()
+        {
+            using var receiver = f.Phone("9876500002");                // Suresh Reddy
+            f.Phone("9876500001").Dispose();                           // Lakshmi signs in; her token talks below
+            var prefs = Directory.GetFiles(f.DataOf("9876500001"), "YUVA KERATALU.json", SearchOption.AllDirectories)[0];
+            using var lakshmi = new HubClient(f.Server, (string)JsonNode.Parse(File.ReadAllText(prefs))["AccessToken"]);
+            var id = Guid.NewGuid();
+            lakshmi.Call("SendMessageAsync", new JsonObject { ["Id"] = id, ["ToPersonId"] = "3a000000-0000-0000-0000-000000000003", ["IsGroupMessage"] = false, ["Content"] = "Meeting at 5?", ["ContentTypeId"] = 1 });
+            var saved = (string)lakshmi.Receive("SendMessageResponse")[2]["Id"];
+            var ack = lakshmi.Receive("ReceiveAcknowledgement");
+            Assert.Equal(saved, (string)ack[0][0]);
+            Assert.Equal(2, (int)ack[1]);                              // reached the phone
+            Assert.Contains("unreadchatmessagecount TextView text=\"1\"", receiver.WaitFor("unreadchatmessagecount TextView text="));
+        }
+
+        [Fact]
+        public void ARefusedTokenSendsTheAppToLoginAndTheNextStartStaysThere()
+        {
+            string data;
+            using (var phone = f.Phone("9876500003", "AccessToken", "expired-token"))
+            {
+                Assert.Contains("toast: Invalid Token.", phone.WaitFor("Invalid Token."));
+                Assert.Contains("activity: LoginActivity", phone.WaitFor("activity: LoginActivity"));
+                data = phone.DataDirectory;
+            }
+            using var again = new Device(f.Server, data);
+            Assert.Contains("activity: LoginActivity", again.Screen);
+        }
+    }
+
+    // a second user's phone talking SignalR 1.x to the server replacement with that user's token
+    sealed class HubClient : IDisposable
+    {
+        readonly ClientWebSocket ws = new ClientWebSocket();
+
+        public HubClient(Server server, string accessToken)
+        {
+            using var http = new HttpClient();
+            var negotiate = JsonNode.Parse(http.GetStringAsync("http://127.0.0.1:" + server.Port + "/signalr/negotiate?clientProtocol=1.3").Result);
+            ws.ConnectAsync(new Uri("ws://127.0.0.1:" + server.Port + "/signalr/connect?transport=webSockets&connectionToken=" + negotiate["ConnectionToken"]
+                + "&AccessToken=" + Uri.EscapeDataString(accessToken)), CancellationToken.None).Wait();
+        }
+
+        public void Call(string method, params JsonNode[] args)
+        {
+            var frame = new JsonObject { ["H"] = "VALSAVANCommEngine", ["M"] = method, ["A"] = new JsonArray(args), ["I"] = "0" };
+            ws.SendAsync(Encoding.UTF8.GetBytes(frame.ToJsonString()), WebSocketMessageType.Text, true, CancellationToken.None).Wait();
+        }
+
+        // the arguments of the next invocation of method that the server sends
+        public JsonArray Receive(string method)
+        {
+            var buffer = new byte[65536];
+            using var timeout = new CancellationTokenSource(TimeSpan.FromSeconds(20));
+            while (true)
+            {
+                var text = new StringBuilder();
+                WebSocketReceiveResult r;
+                do { r = ws.ReceiveAsync(buffer, timeout.Token).Result; text.Append(Encoding.UTF8.GetString(buffer, 0, r.Count)); } while (!r.EndOfMessage);
+                var m = JsonNode.Parse(text.ToString())["M"]?[0];
+                if ((string)m?["M"] == method) return (JsonArray)m["A"];
+            }
+        }
+
+        public void Dispose() => ws.Dispose();
+    }
+}
