@@ -266,7 +266,6 @@ namespace CommunityServer
             var visible = st.Activities.Where(x => st.Sees(u, x)).ToList();
             // a post comes again when its counts or votes changed: the app reloads its options only with the posts
             var acts = visible.Where(x => x.Seq > since || x.AggSeq > since).OrderByDescending(x => x.CreatedDateTime).ToList();
-            var changed = acts.Select(x => x.Id).ToHashSet();
             var ids = acts.Select(x => x.Id).ToHashSet();
             foreach (var act in acts.Where(x => x.CreatedByPersonId != u.Id && !st.Analytics.Any(r => r.ActivityId == x.Id && r.PersonId == u.Id && r.AnalyticType == "Reached")))
                 st.Engage(u, act, "Reached", null);
@@ -279,14 +278,14 @@ namespace CommunityServer
                 PeopleCategory = st.S.PeopleCategory,
                 BlogCategories = st.S.BlogCategories,
                 Questions = st.Questions.Where(q => ids.Contains(q.ActivityId)).ToList(),
-                Options = st.Options.Where(o => changed.Contains(o.ActivityId) && o.RecordState == "Active").Select(o => st.OptionView(o, u)).ToList(),
+                Options = st.Options.Where(o => ids.Contains(o.ActivityId) && o.RecordState == "Active").Select(o => st.OptionView(o, u)).ToList(),
                 Messages = st.Messages.Where(x => convIds.Contains(x.ActivityId) && x.Seq > since).ToList(),
                 Analytics = acts.Where(x => st.Likes(u, x)).Select(x => st.Analytics.Last(r => r.ActivityId == x.Id && r.PersonId == u.Id && r.AnalyticType == "Like")).ToList(),
                 Articles = st.Articles.Where(x => ids.Contains(x.ActivityId)).ToList(),
                 IsAdmin = u.AdminGroups.Count > 0,
                 TotalResultsCount = acts.Count,
                 CurrentPageDetails = acts.Count == 0 ? "0" : "1-" + acts.Count,
-                AggAnalytic2Activity = visible.Where(x => changed.Contains(x.Id)).Select(st.AggOf).ToList(),
+                AggAnalytic2Activity = acts.Select(st.AggOf).ToList(),
                 LastSyncDateTime = "seq:" + st.Seq,
             };
         }

@@ -57,7 +57,6 @@ namespace CommunityServer
     public static partial class Hub
     {
         public static Store Store;
-        public static readonly HashSet<string> Issued = new HashSet<string>();
         static readonly List<Conn> Conns = new List<Conn>();
         static int connNo;
 

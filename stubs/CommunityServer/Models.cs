@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using Newtonsoft.Json;
+using Project9Entities.Entities;
 
 namespace CommunityServer
 {
@@ -105,18 +106,6 @@ namespace CommunityServer
         public string Data1 { get; set; }
     }
 
-    public class Agg
-    {
-        public Guid ActivityId { get; set; }
-        public long LikesCount { get; set; }
-        public long CommentsCount { get; set; }
-        public long SharesCount { get; set; }
-        public long VotesCount { get; set; }
-        public long ActualReachedCount { get; set; }
-        public long PotentialReachedCount { get; set; }
-        public long ActualEngagedCount { get; set; }
-    }
-
     public class Article : Base
     {
         public long ArticleId { get; set; }
@@ -199,16 +188,6 @@ namespace CommunityServer
         public double[] Location { get; set; }
         public DateTime CreatedDateTime { get; set; }
         public string RecordState { get; set; } = "Active";
-    }
-
-    public class GeoCity
-    {
-        public string CityName { get; set; }
-        public string CountryCode { get; set; }
-        public string StateCode { get; set; }
-        public double[] Location { get; set; }
-        public string F5 { get; set; }
-        [JsonIgnore] public string PinCode;
     }
 
     public class Person : Base

@@ -21,6 +21,7 @@ using Microsoft.Extensions.Hosting;
 using Microsoft.Extensions.Logging;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
+using Project9Entities.Entities;
 
 namespace CommunityServer
 {
@@ -105,7 +106,6 @@ namespace CommunityServer
             if (action == "negotiate")
             {
                 var token = Guid.NewGuid().ToString("N");
-                lock (store.Lock) Hub.Issued.Add(token);
                 Console.WriteLine("negotiate -> " + token);
                 ctx.Response.ContentType = "application/json";
                 await ctx.Response.WriteAsync(JsonConvert.SerializeObject(new
@@ -115,8 +115,6 @@ namespace CommunityServer
                 }));
                 return;
             }
-            if (action == "start" || action == "ping") { await ctx.Response.WriteAsync(action == "start" ? "{\"Response\":\"started\"}" : "{\"Response\":\"pong\"}"); return; }
-            if (action == "abort") return;
             if ((action != "connect" && action != "reconnect") || !ctx.WebSockets.IsWebSocketRequest) { ctx.Response.StatusCode = 400; await ctx.Response.WriteAsync("WebSocket connect or reconnect expected"); return; }
             var ws = await ctx.WebSockets.AcceptWebSocketAsync();
             await Hub.Run(ws, action, ctx.Request.Query);

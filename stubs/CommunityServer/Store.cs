@@ -6,6 +6,7 @@ using System.IO;
 using System.Linq;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
+using Project9Entities.Entities;
 
 namespace CommunityServer
 {
@@ -158,7 +159,7 @@ namespace CommunityServer
             return j;
         }
 
-        public Agg AggOf(Activity a) => new Agg
+        public AggAnalytic2Activity AggOf(Activity a) => new AggAnalytic2Activity
         {
             ActivityId = a.Id, LikesCount = a.LikesCount, CommentsCount = a.CommentsCount, SharesCount = a.SharesCount, VotesCount = a.VotesCount,
             ActualReachedCount = a.ActualReachCount, PotentialReachedCount = Audience(a).Count, ActualEngagedCount = a.ActualEngagedCount

@@ -74,26 +74,13 @@ namespace Project9.Tests
         }
     }
 
-    // A server and an admin (9876543210) signed in once; each test starts the phone again from that storage.
-    public sealed class AdminFixture : IDisposable
+    // the admin (9876543210) signed in once; each test starts the phone again from a copy of that storage
+    public sealed class AdminFixture : HomeFixture
     {
-        public readonly Server Server = new Server();
-        public readonly string Data;
+        public AdminFixture() { Phone("9876543210").Dispose(); }
 
-        public AdminFixture()
-        {
-            using var phone = new Device(Server);
-            StartTests.SignIn(phone, Server, "9876543210", "Ravi");
-            Data = phone.DataDirectory;
-        }
+        public string Data => DataOf("9876543210");
 
-        public Device Phone()
-        {
-            var phone = new Device(Server, Data);
-            if (phone.Screen.Contains("activity: HelpSliderActivity")) phone.Do("tap imgSkip");
-            return phone;
-        }
-
-        public void Dispose() => Server.Dispose();
+        public Device Phone() => Phone("9876543210");
     }
 }

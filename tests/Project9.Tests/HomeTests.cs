@@ -5,6 +5,7 @@ using System.Linq;
 using System.Text.Json.Nodes;
 using System.Text.RegularExpressions;
 using Xunit;
+using static Project9.Tests.EngageTests;
 
 namespace Project9.Tests
 {
@@ -14,19 +15,9 @@ namespace Project9.Tests
         readonly HomeFixture f;
         public HomeTests(HomeFixture f) { this.f = f; }
 
-        // the k of "ID#k" for the views of the wall card that shows the text
-        static int Card(string screen, string text)
+        static string Likers(Device phone, string likes)
         {
-            int at = screen.IndexOf(text, StringComparison.Ordinal);
-            Assert.True(at >= 0, text + " is not on the wall");
-            string rows = Regex.Match(screen, @"^( *)wallList ListView", RegexOptions.Multiline).Groups[1].Value + "  ";
-            int row = Regex.Matches(screen, "^" + rows + @"\[\d+\]", RegexOptions.Multiline).Select(m => m.Index).Last(i => i < at);
-            return Regex.Matches(screen.Substring(0, row), "ImgDownArrow ").Count;
-        }
-
-        static string Likers(Device phone, int card)
-        {
-            phone.Do("longtap likesLinearLayout#" + card);
+            phone.Do("longtap " + likes);
             var sheet = phone.WaitFor("userLikedsCount");
             phone.Do("back");
             return sheet;
@@ -80,19 +71,19 @@ namespace Project9.Tests
             using var phone = f.Phone("9876500003");                 // Guntur: Ravi's posts to Andhra Pradesh and India
             Assert.Contains("syncImage ImageView image=\"importantmessageenglish\"", phone.Do("tap LinInboxTabs"));
             phone.Do("tap LinHomeTabs");
-            int gallery = Card(phone.Screen, "Independence Day celebrations");
-            phone.Do("tap ImgDownArrow#" + gallery);
+            var gallery = On(phone.Screen, "Independence Day celebrations", "ImgDownArrow");
+            phone.Do("tap " + gallery);
             Assert.Contains("toast: Ravi Kumar Added as a Important", phone.Do("item listView_context_menu_items 0"));
             Assert.Contains("Free health check-up camp", phone.Do("tap LinInboxTabs"));
 
             phone.Do("tap LinHomeTabs");
-            Assert.Contains("toast: Added to favourites", phone.Do("tap favLinearlayout#" + Card(phone.Screen, "Free health check-up camp")));
+            Assert.Contains("toast: Added to favourites", phone.Do("tap " + On(phone.Screen, "Free health check-up camp", "favLinearlayout")));
             var favourites = phone.Do("tap LinSearchTabs");
             Assert.Contains("Free health check-up camp", favourites);
             Assert.DoesNotContain("Independence Day celebrations", favourites);
 
             phone.Do("tap LinHomeTabs");
-            phone.Do("tap ImgDownArrow#" + gallery);
+            phone.Do("tap " + gallery);
             Assert.Contains("Remove from Important List", phone.Screen);
             Assert.Contains("Are you sure you want to hide this post?", phone.Do("item listView_context_menu_items 1"));
             Assert.DoesNotContain("Independence Day celebrations", phone.Do("tap button1"));
@@ -102,14 +93,14 @@ namespace Project9.Tests
         public void LikeThenUnlikeThenLikeAgainLeavesOneLikeOnTheServer()
         {
             using var phone = f.Phone("9876500001");
-            int card = Card(phone.Screen, "Beach clean-up drive this Sunday");
-            phone.Do("tap likesLinearLayout#" + card);
+            var card = On(phone.Screen, "Beach clean-up drive this Sunday", "likesLinearLayout");
+            phone.Do("tap " + card);
             var sheet = Likers(phone, card);
             Assert.Contains("userLikedsCount TextView text=\"1\"", sheet);
             Assert.Contains("userNameTV TextView text=\"Lakshmi Devi\"", sheet);
-            phone.Do("tap likesLinearLayout#" + card);
+            phone.Do("tap " + card);
             Assert.Contains("userLikedsCount TextView text=\"0\"", Likers(phone, card));
-            phone.Do("tap likesLinearLayout#" + card);
+            phone.Do("tap " + card);
             Assert.Contains("userLikedsCount TextView text=\"1\"", Likers(phone, card));
         }
 
@@ -118,11 +109,11 @@ namespace Project9.Tests
         {
             using (var admin = f.Phone("9876543210"))
             {
-                admin.Do("tap ImgDownArrow#" + Card(admin.Screen, "Health camp"));
+                admin.Do("tap " + On(admin.Screen, "Health camp", "ImgDownArrow"));
                 Assert.Contains("textView_ContextMenu_ItemTitle TextView text=\"Edit\"", admin.Screen);
                 admin.Do("item listView_context_menu_items 0");
                 Assert.Contains("Health camp", admin.Do("tap button2"));
-                admin.Do("tap ImgDownArrow#" + Card(admin.Screen, "Health camp"));
+                admin.Do("tap " + On(admin.Screen, "Health camp", "ImgDownArrow"));
                 admin.Do("item listView_context_menu_items 0");
                 Assert.DoesNotContain("Health camp", admin.Do("tap button1"));
                 admin.WaitFor("toast: Successfully deleted.");
@@ -151,9 +142,8 @@ namespace Project9.Tests
     }
 
     // one server; each mobile signs in once, and each phone starts on its own copy of that device's storage
-    public sealed class HomeFixture : IDisposable
+    public class HomeFixture : ServerFixture
     {
-        public readonly Server Server = new Server();
         readonly Dictionary<string, string> signedIn = new Dictionary<string, string>();
 
         public Device Phone(string mobile, string pref = null, string value = null)
@@ -186,7 +176,5 @@ namespace Project9.Tests
         }
 
         public string DataOf(string mobile) => signedIn[mobile];
-
-        public void Dispose() => Server.Dispose();
     }
 }

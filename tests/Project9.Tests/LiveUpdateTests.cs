@@ -20,14 +20,7 @@ namespace Project9.Tests
         {
             using var member = f.Phone("9876500002");                  // Hyderabad
             using var admin = f.Phone("9876543210");
-            admin.Do("tap imgSave");
-            admin.Do("tap linearlayout_announcements");
-            admin.Do("tap addGroup");
-            admin.Do("tap searchlayout");
-            admin.Do("type txtSearchQuestions Hyderabad");
-            admin.Do("tap checkBoxGroupDetails");
-            admin.Do("back");
-            admin.Do("tap optionsButtonImage");
+            PostTests.Compose(admin, "linearlayout_announcements", "addGroup", "Hyderabad");
             admin.Do("type titleAnnoucement Metro works on the main road");
             Assert.Contains("toast: Your announcement sent successfully", admin.Do("tap PostAnnouncement"));
             Assert.Contains("labelAnnouncementInfo TextView text=\"Metro works on the main road\"", member.WaitFor("Metro works"));

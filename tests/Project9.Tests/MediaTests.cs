@@ -1,7 +1,6 @@
 using System.IO;
-using System.Linq;
-using System.Text.RegularExpressions;
 using Xunit;
+using static Project9.Tests.EngageTests;
 
 namespace Project9.Tests
 {
@@ -10,15 +9,6 @@ namespace Project9.Tests
     {
         readonly Server server;
         public MediaTests(ServerFixture f) { server = f.Server; }
-
-        // "ID#k": the view with that id in the wall row that shows the text
-        internal static string InRow(string screen, string id, string text)
-        {
-            int at = screen.IndexOf(text);
-            Assert.True(at >= 0, "no row shows " + text);
-            int row = Regex.Matches(screen.Substring(0, at), @"\n\s+\[\d+\]\n").Last().Index;
-            return id + "#" + Regex.Matches(screen.Substring(0, row), @"\n\s+" + id + " ").Count;
-        }
 
         [Fact]
         public void AnAudioAnnouncementIsDownloadedOnceThenPlaysAndStopsInPlace()
@@ -29,7 +19,7 @@ namespace Project9.Tests
             var file = Directory.GetFiles(phone.DataDirectory, "seed_president.wav", SearchOption.AllDirectories);
             Assert.Single(file);
             Assert.Contains("COMMUNITY APP", file[0]);
-            string icon = InRow(screen, "videoPlayIcon", "Message from the district president");
+            string icon = On(screen, "Message from the district president", "videoPlayIcon");
             Assert.Contains("media: play " + file[0], phone.Do("tap " + icon));
             Assert.Contains("media: stop " + file[0], phone.Do("tap " + icon));
             Assert.Contains("media: play " + file[0], phone.Do("tap " + icon));
@@ -43,18 +33,11 @@ namespace Project9.Tests
         {
             using var admin = new Device(server);
             StartTests.SignIn(admin, server, "9876543210", "Ravi");
-            admin.Do("tap imgSave");
-            admin.Do("tap linearlayout_announcements");
-            admin.Do("tap addGroup");
-            admin.Do("tap searchlayout");
-            admin.Do("type txtSearchQuestions Gajuwaka");
-            admin.Do("tap checkBoxGroupDetails");
-            admin.Do("back");
-            admin.Do("tap optionsButtonImage");
+            PostTests.Compose(admin, "linearlayout_announcements", "addGroup", "Gajuwaka");
             admin.Do("type titleAnnoucement " + title);
             admin.Do("tap PostAnnouncement");
             var wall = admin.WaitFor("text=\"" + title + "\"");
-            Assert.Contains(shown, admin.Do("tap " + InRow(wall, "labelAnnouncementInfo", "text=\"" + title + "\"")));
+            Assert.Contains(shown, admin.Do("tap " + On(wall, title, "labelAnnouncementInfo")));
         }
 
         [Fact]
@@ -63,17 +46,17 @@ namespace Project9.Tests
             using var phone = new Device(server);
             StartTests.SignIn(phone, server, "9876500001", "Ravi");
             var wall = phone.WaitFor("Annual meeting highlights");
-            var screen = phone.Do("tap " + InRow(wall, "blog2Image1", "Independence Day celebrations"));
+            var screen = phone.Do("tap " + On(wall, "Independence Day celebrations", "blog2Image1"));
             Assert.Contains("activity: GalleryActivity \"Gallery\"", screen);
             Assert.Contains("galleryViewPager ViewPager page=\"0/2\"", screen);
             phone.Do("back");
-            screen = phone.Do("tap " + InRow(wall, "linearBlogView", "Annual meeting highlights"));
+            screen = phone.Do("tap " + On(wall, "Annual meeting highlights", "linearBlogView"));
             Assert.Contains("activity: VideoBlogActivity", screen);
             Assert.Contains("VideoView VideoView video=\"http://127.0.0.1:" + server.Port + "/Uploads/Videos/seed_meeting.mp4\" playing", screen);
             phone.Do("back");
-            screen = phone.Do("tap " + InRow(wall, "linearBlogView", "How to use the community app"));
+            screen = phone.Do("tap " + On(wall, "How to use the community app", "linearBlogView"));
             Assert.Contains("external: android.intent.action.VIEW https://www.youtube.com/embed/S_IvkTW-QoE", screen);
-            screen = phone.Do("tap " + InRow(wall, "linearBlogView", "Beach clean-up drive this Sunday"));
+            screen = phone.Do("tap " + On(wall, "Beach clean-up drive this Sunday", "linearBlogView"));
             Assert.Contains("activity: BlogActivity \"Blog\"", screen);
             Assert.Contains("blogWebView WebView url=\"http://127.0.0.1:" + server.Port + "/blog/mobileblog\"", screen);
         }

@@ -13,7 +13,7 @@ namespace Project9.Tests
 
         Device Compose(string row)
         {
-            var phone = f.Phone("9876543210", "Ravi");
+            var phone = f.Phone("9876543210");
             phone.Do("tap imgSave");
             Assert.DoesNotContain("error:", phone.Do("tap " + row));
             return phone;
@@ -38,7 +38,7 @@ namespace Project9.Tests
 
         void OnMembersWall(string title)
         {
-            using var member = f.Phone("9876500001", "Lakshmi");
+            using var member = f.Phone("9876500001");
             Assert.Contains("text=\"" + title + "\"", member.WaitFor("text=\"" + title + "\""));
         }
 
@@ -105,7 +105,7 @@ namespace Project9.Tests
         [Fact]
         public void PhotoGalleryReachesAMembersWall()
         {
-            using (var phone = f.Phone("9876543210", "Ravi"))
+            using (var phone = f.Phone("9876543210"))
             {
                 phone.Do("pick " + f.Photo1);
                 phone.Do("pick " + f.Photo2);
@@ -161,7 +161,7 @@ namespace Project9.Tests
         [Fact]
         public void GameAddressComesFromTheNearestPlaceAndAPickedStateListsOnlyItsCities()
         {
-            using var phone = f.Phone("9876543210", "Ravi");
+            using var phone = f.Phone("9876543210");
             phone.Do("gps 17.40 78.50");
             phone.Do("tap imgSave");
             phone.Do("tap linearlayout_knowledge");
@@ -178,11 +178,9 @@ namespace Project9.Tests
         }
     }
 
-    public sealed class Post2Fixture : IDisposable
+    public sealed class Post2Fixture : HomeFixture
     {
-        public readonly Server Server = new Server();
         public readonly string Photo1, Photo2, Clip;
-        readonly System.Collections.Generic.Dictionary<string, string> data = new System.Collections.Generic.Dictionary<string, string>();
 
         public Post2Fixture()
         {
@@ -193,23 +191,5 @@ namespace Project9.Tests
             File.WriteAllBytes(Photo2 = Path.Combine(dir, "photo2.png"), png);
             File.WriteAllBytes(Clip = Path.Combine(dir, "clip.mp4"), new byte[2000]);
         }
-
-        // the phone of a seed user, signed in on its first start
-        public Device Phone(string mobile, string name)
-        {
-            if (!data.TryGetValue(mobile, out var dir))
-            {
-                var first = new Device(Server);
-                StartTests.SignIn(first, Server, mobile, name);
-                data[mobile] = first.DataDirectory;
-                return first;
-            }
-            var phone = new Device(Server, dir);
-            if (phone.Screen.Contains("activity: HelpSliderActivity")) phone.Do("tap imgSkip");
-            phone.WaitFor("activity: HomeActivity");
-            return phone;
-        }
-
-        public void Dispose() => Server.Dispose();
     }
 }

@@ -11,7 +11,7 @@ namespace Project9.Tests
         public PostTests(AdminFixture f) { this.f = f; }
 
         // the "+" dialog's row, then the group found by the search (a leaf) through the footer
-        static void Compose(Device phone, string row, string groupFooter, string group)
+        internal static void Compose(Device phone, string row, string groupFooter, string group)
         {
             phone.Do("tap imgSave");
             phone.Do("tap " + row);

@@ -68,7 +68,7 @@ namespace Project9.Tests
         }
     }
 
-    public sealed class ServerFixture : IDisposable
+    public class ServerFixture : IDisposable
     {
         public readonly Server Server = new Server();
         public void Dispose() => Server.Dispose();

@@ -239,7 +239,7 @@ namespace Project9Android.Adapters
             try
             {
                 var model = AdapterWallsList[position];
-                var images = string.IsNullOrEmpty(model.URL) ? new List<string>() : Regex.Split(model.URL, "~::~").ToList();
+                var images = string.IsNullOrEmpty(model.URL) ? new List<string>() : Regex.Split(model.URL, "~::~").Where(x => !string.IsNullOrEmpty(x)).ToList();
                 Intent intent = new Intent(activity, typeof(GalleryActivity));
                 intent.PutExtra("ProductDetails", JsonConvert.SerializeObject(images));
                 activity.StartActivity(intent);

@@ -10,7 +10,7 @@ namespace Project9Android.Util
         public static bool GetSharedPreferenceBooleanValue(Context context, string key)
         {
             bool value;
-            return bool.TryParse(context.GetSharedPreferences("YUVA KERATALU", FileCreationMode.Private).GetString(key, string.Empty), out value) && value;
+            return bool.TryParse(Utility.GetUserPreference(key), out value) && value;
         }
     }
 }

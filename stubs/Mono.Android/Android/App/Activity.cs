@@ -85,7 +85,7 @@ namespace Android.App
         internal virtual void DoStop() => Started = false;
         internal virtual void DoDestroy() { Destroyed = true; OnDestroy(); }
         internal void DoNewIntent(Intent intent) => OnNewIntent(intent);
-        internal virtual void DeliverResult(int code, Result result, Intent data, Fragment fragment)
+        internal void DeliverResult(int code, Result result, Intent data, Fragment fragment)
         {
             if (fragment != null) fragment.OnActivityResult(code, (int)result, data);
             else OnActivityResult(code, result, data);

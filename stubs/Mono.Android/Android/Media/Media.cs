@@ -41,7 +41,7 @@ namespace Android.Media
             }
             DataSource = path;
         }
-        public virtual void SetDataSource(Java.IO.FileDescriptor fd, long offset, long length) { DataSource = "fd"; }
+        public virtual void SetDataSource(Java.IO.FileDescriptor fd, long offset, long length) => SetDataSource(fd.Path);
         public virtual void SetDisplay(ISurfaceHolder sh) { }
         public virtual void Prepare() { duration = MediaInfo.DurationMs(DataSource); }
         // what players were told, for the screen: "play SOURCE", "stop SOURCE"
@@ -99,9 +99,33 @@ namespace Android.Media
     {
         public const string TagOrientation = "Orientation";
         public const int OrientationNormal = 1;
-        public ExifInterface(string filename) { }
-        // no EXIF tags are read: every attribute has its default
-        public virtual int GetAttributeInt(string tag, int defaultValue) => defaultValue;
+        readonly int orientation;
+        public ExifInterface(string filename) { orientation = ReadOrientation(filename); }
+        // the orientation tag of a JPEG's EXIF block; any other tag, or a file without it, gives the default
+        public virtual int GetAttributeInt(string tag, int defaultValue) => tag == TagOrientation && orientation > 0 ? orientation : defaultValue;
+
+        static int ReadOrientation(string file)
+        {
+            try
+            {
+                byte[] b = File.ReadAllBytes(file);
+                if (b.Length < 4 || b[0] != 0xFF || b[1] != 0xD8) return 0;
+                // walk the JPEG segments up to APP1 "Exif\0\0", then IFD0 of its TIFF block for tag 0x0112
+                for (int at = 2; at + 4 <= b.Length && b[at] == 0xFF && b[at + 1] != 0xDA; at += 2 + (b[at + 2] << 8 | b[at + 3]))
+                {
+                    if (b[at + 1] != 0xE1 || System.Text.Encoding.ASCII.GetString(b, at + 4, 4) != "Exif") continue;
+                    int tiff = at + 10;
+                    bool le = b[tiff] == 'I';
+                    int U(int p, int n) { int v = 0; for (int i = 0; i < n; i++) v |= b[p + i] << 8 * (le ? i : n - 1 - i); return v; }
+                    int ifd = tiff + U(tiff + 4, 4);
+                    for (int e = 0, count = U(ifd, 2); e < count; e++)
+                        if (U(ifd + 2 + e * 12, 2) == 0x0112) return U(ifd + 2 + e * 12 + 8, 2);
+                    return 0;
+                }
+                return 0;
+            }
+            catch (Exception) { return 0; }
+        }
     }
 
     public class ThumbnailUtils : Java.Lang.Object

@@ -1,4 +1,4 @@
-// Stand-in for Mono.Android's Android.Net: Uri, and a connectivity manager whose network the host can switch off.
+// Stand-in for Mono.Android's Android.Net: Uri, and a connectivity manager: the device is online.
 using System;
 using System.Linq;
 
@@ -25,19 +25,16 @@ namespace Android.Net
 
     public class ConnectivityManager : Java.Lang.Object
     {
-        // the host's network switch
-        internal static bool Connected = true;
-        public virtual NetworkInfo ActiveNetworkInfo => Connected ? new NetworkInfo() : null;
+        public virtual NetworkInfo ActiveNetworkInfo => new NetworkInfo();
     }
 
     public class NetworkInfo : Java.Lang.Object
     {
-        public virtual State GetState() => ConnectivityManager.Connected ? State.Connected : State.Disconnected;
+        public virtual State GetState() => State.Connected;
 
         public sealed class State : Java.Lang.Object
         {
             public static State Connected { get; } = new State();
-            public static State Disconnected { get; } = new State();
         }
     }
 }

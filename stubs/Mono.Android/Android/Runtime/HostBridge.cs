@@ -27,8 +27,6 @@ namespace Android.Runtime
 
         // where preferences and the fake sd card live (default: the user's Personal folder)
         public static string DataDirectory { set { Android.Content.SharedPreferences.Directory = value; Android.OS.Environment.Root = value; } }
-        // the device's network switch (on by default)
-        public static bool NetworkConnected { get => Android.Net.ConnectivityManager.Connected; set => Android.Net.ConnectivityManager.Connected = value; }
 
         // the calling thread becomes the app's UI thread
         public static void AttachUiThread()

@@ -3,13 +3,12 @@ namespace Android.Telephony
 {
     public class SmsMessage : Java.Lang.Object
     {
-        public string OriginatingAddress { get; private set; }
         public string DisplayMessageBody { get; private set; }
         public static SmsMessage CreateFromPdu(byte[] pdu)
         {
             string text = System.Text.Encoding.UTF8.GetString(pdu);
             int nl = text.IndexOf('\n');
-            return new SmsMessage { OriginatingAddress = nl < 0 ? "" : text.Substring(0, nl), DisplayMessageBody = text.Substring(nl + 1) };
+            return new SmsMessage { DisplayMessageBody = text.Substring(nl + 1) };
         }
     }
 

@@ -17,7 +17,6 @@ namespace Android.Views
         static readonly XNamespace A = "http://schemas.android.com/apk/res/android";
         static readonly ConcurrentDictionary<string, XElement> layouts = new ConcurrentDictionary<string, XElement>();
         static readonly ConcurrentDictionary<string, Type> types = new ConcurrentDictionary<string, Type>();
-        static XElement strings;
 
         internal LayoutInflater(Context context) { Context = context; }
         public virtual Context Context { get; }
@@ -92,15 +91,8 @@ namespace Android.Views
             if (view is CompoundButton cb && Attr("checked") == "true") cb.Checked = true;
         }
 
-        // "@string/name" -> its value in Resources/values/strings.xml
-        static string Text(string value)
-        {
-            if (!value.StartsWith("@string/")) return value.StartsWith("\\@") ? value.Substring(1) : value;
-            strings ??= File.Exists(Path.Combine(ResourceIds.BaseDir, "Resources", "values", "strings.xml"))
-                ? XDocument.Load(Path.Combine(ResourceIds.BaseDir, "Resources", "values", "strings.xml")).Root : new XElement("resources");
-            string n = value.Substring(8);
-            return (string)strings.Elements("string").FirstOrDefault(s => (string)s.Attribute("name") == n) ?? value;
-        }
+        // the layouts give plain text ("\@" escapes a leading "@")
+        static string Text(string value) => value.StartsWith("\\@") ? value.Substring(1) : value;
 
         // a simple name is a stand-in view of Android.Widget / Android.Views / Android.Webkit; a dotted name is any loaded view class, case-insensitively
         static Type FindType(string name)

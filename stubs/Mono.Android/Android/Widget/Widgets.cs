@@ -147,7 +147,6 @@ namespace Android.Widget
     public class LinearLayout : ViewGroup
     {
         public LinearLayout(Context context) : base(context) { }
-        public virtual void SetGravity(GravityFlags gravity) { }
 
         public new class LayoutParams : MarginLayoutParams
         {

@@ -28,7 +28,12 @@ namespace Java.IO
         public override string ToString() => Path;
     }
 
-    public sealed class FileDescriptor : Java.Lang.Object { }
+    // names the file it was opened on
+    public sealed class FileDescriptor : Java.Lang.Object
+    {
+        internal readonly string Path;
+        internal FileDescriptor(string path) { Path = path; }
+    }
 
 
     public class IOException : Java.Lang.Exception

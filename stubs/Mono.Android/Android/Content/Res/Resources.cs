@@ -21,7 +21,7 @@ namespace Android.Content.Res
     {
         internal readonly string FilePath;
         internal AssetFileDescriptor(string path) { FilePath = path; }
-        public Java.IO.FileDescriptor FileDescriptor => new Java.IO.FileDescriptor();
+        public Java.IO.FileDescriptor FileDescriptor => new Java.IO.FileDescriptor(FilePath);
         public long StartOffset => 0;
         public long Length => new FileInfo(FilePath).Length;
         public Java.IO.FileInputStream CreateInputStream() => new Java.IO.FileInputStream(FilePath);
