@@ -48,6 +48,10 @@ namespace CommunityServer
             DataDir = dataDir;
             Directory.CreateDirectory(dataDir);
             S = JsonConvert.DeserializeObject<Seed>(File.ReadAllText(seedPath));
+            // the files the seed's posts name ship in seed/ beside seed.json
+            var files = Path.Combine(Path.GetDirectoryName(seedPath), "seed");
+            foreach (var f in Directory.Exists(files) ? Directory.GetFiles(files, "*", SearchOption.AllDirectories) : new string[0])
+                SaveFile(Path.GetDirectoryName(Path.GetRelativePath(files, f)), Path.GetFileName(f), File.ReadAllBytes(f));
             var now = DateTime.Now;
             foreach (var g in S.Groups)
             {

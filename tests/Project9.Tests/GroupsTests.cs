@@ -54,6 +54,33 @@ namespace Project9.Tests
         }
 
         [Fact]
+        public void AGroupUntickedOnASecondVisitDoesNotReceiveThePost()
+        {
+            using (var admin = OpenFilter(f))
+            {
+                admin.Do("tap LayoutGroup#1");
+                admin.Do("tap checkBoxGroupDetails");               // Gajuwaka
+                admin.Do("tap searchlayout");
+                admin.Do("type txtSearchQuestions Guntur");
+                admin.Do("tap checkBoxGroupDetails");
+                admin.Do("back");
+                admin.Do("tap optionsButtonImage");
+                admin.Do("tap addGroup");
+                admin.Do("tap LayoutGroup#1");
+                Assert.Contains("checkBoxGroupDetails CheckBox checked", admin.Screen);
+                admin.Do("tap checkBoxGroupDetails");               // Gajuwaka unticked
+                var compose = admin.Do("back");
+                Assert.Contains("tvGroupName TextView text=\"Guntur\"", compose);
+                Assert.DoesNotContain("Gajuwaka", compose);
+                admin.Do("type titleAnnoucement Polio drops on Sunday");
+                Assert.Contains("Polio drops on Sunday", admin.Do("tap PostAnnouncement"));
+            }
+            using var lakshmi = new Device(f.Server);
+            StartTests.SignIn(lakshmi, f.Server, "9876500001", "Lakshmi");         // Gajuwaka
+            Assert.DoesNotContain("Polio drops", lakshmi.WaitFor("How to use the community app"));
+        }
+
+        [Fact]
         public void GroupCardListsTheGroupsMembersAndOpensAMembersContact()
         {
             using var phone = OpenFilter(f);

@@ -118,6 +118,7 @@ namespace Project9.Tests
                 PickGroup(phone, "AddGroupTxt");
                 phone.Do("tap NextActionImg");
                 Assert.Contains("toast: Successfully sent.", phone.WaitFor("toast:"));
+                Assert.Contains("\"Festival photos\"", phone.Screen);             // on the admin's own wall without a pull
             }
             OnMembersWall("Festival photos");
         }

@@ -127,11 +127,12 @@ namespace Project9.Tests
         }
 
         [Fact]
-        public void AnEventEditedByItsOwnerShowsTheNewTitle()
+        public void AnEventEditedByItsOwnerShowsTheNewTitleAndKeepsItsAnswers()
         {
             using var admin = f.Phone();
             Compose(admin, "linearlayout_schedule", "textViewSelectGroup", "Gajuwaka");
             admin.Do("type txtTitle Ward cleanup");
+            admin.Do("tap switchAnonymous");                                 // members answer Accept / Tentative / Decline
             admin.Do("type txtDescription Bring gloves");
             Assert.Contains("toast: Please enter location", admin.Do("tap imgOption"));
             admin.Do("type txtLocation School ground");
@@ -151,6 +152,9 @@ namespace Project9.Tests
             Assert.Contains("toast: Schedule updated Successfully.", wall);
             Assert.Contains("carrypuropose TextView text=\"Ward cleanup and tree planting\"", wall);
             Assert.DoesNotContain("carrypuropose TextView text=\"Ward cleanup\"", wall);
+            using var lakshmi = f.Phone("9876500001");                       // Gajuwaka
+            lakshmi.Do("tap " + EngageTests.On(lakshmi.WaitFor("Ward cleanup and tree planting"), "Ward cleanup and tree planting", "linearLayout2"));
+            Assert.Contains("toast: Thank you for voting.", lakshmi.WaitFor("Thank you for voting."));
         }
     }
 }

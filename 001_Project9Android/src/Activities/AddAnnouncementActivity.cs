@@ -577,6 +577,10 @@ namespace Project9Android.Activities
                     var intent = new Intent(this.Activity, typeof(GroupsFilterActivity));
                     if (allGroupsDataAdapter != null && allGroupsDataAdapter.UserSelectedGroupsList.Count > 0)
                         intent.PutExtra(Constants.GroupsData, JsonConvert.SerializeObject(allGroupsDataAdapter.UserSelectedGroupsList));
+                    // cleared as AddVideoActivity does, so no selection from an earlier visit applies
+                    GroupsFilterActivity.FilterGroupsMainActivity.TempGroupsList = null;
+                    GroupsFilterActivity.FilterGroupsMainActivity.SelectedGroupsList = null;
+                    GroupsFilterActivity.FilterGroupsMainActivity.IsEntireHierarchy = false;
                     intent.PutExtra(Constants.ShowSelectionInGroups, Constants.ShowSelectionInGroups);
                     intent.SetFlags(ActivityFlags.SingleTop);
                     StartActivityForResult(intent, 10021);

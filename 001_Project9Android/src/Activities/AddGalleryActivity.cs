@@ -419,8 +419,10 @@ namespace Project9Android.Activities
                             {
                                 // The new post goes to index 0 of the shared home wall list so it
                                 // shows first in the feed. Finish follows only on success; on
-                                // failure the screen stays open for another try.
+                                // failure the screen stays open for another try. IsUpdatedWall tells the
+                                // wall to refresh.
                                 HomeFragment.HomeWallActivity2PersonsData.Insert(0, responseData.Activity);
+                                HomeFragment.MainWallsFragment.IsUpdatedWall = true;
                                 Activity.Finish();
                                 Utility.ShowDebugMessage("Successfully sent.", Activity);
                             }

@@ -284,10 +284,10 @@ namespace Project9Android.Activities
             }
 
             /// <summary>
-            /// Handles three kinds of result. First, a static group selection from
-            /// GroupsFilterActivity, checked before anything else. Second, request 10021, which
-            /// returns groups as JSON. Third, address pickers: 15 for country, 12 for state and 13
-            /// for city.
+            /// Handles three kinds of result. First, for request 10021, a static group selection
+            /// from GroupsFilterActivity, checked before anything else. Second, request 10021 with
+            /// no static selection, which returns groups as JSON. Third, address pickers: 15 for
+            /// country, 12 for state and 13 for city.
             /// </summary>
             public override void OnActivityResult(int requestCode, [GeneratedEnum] Result resultCode, Intent data)
             {

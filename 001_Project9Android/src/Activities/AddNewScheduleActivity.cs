@@ -586,10 +586,9 @@ namespace Project9Android.Activities
                         if (optionData != null && optionData.Count > 0)
                         {
 
-                            // Checked.ToString() gives "True" with a capital T, so Equals("true")
-                            // is never true and the negated test always passes. Stored options are
-                            // marked for deletion whether or not the switch is on.
-                            if (!this.Activity.FindViewById<Switch>(Resource.Id.switchAnonymous).Checked.ToString().Equals("true"))
+                            // With the switch off the event takes no answers: its stored options
+                            // are marked for deletion.
+                            if (!this.Activity.FindViewById<Switch>(Resource.Id.switchAnonymous).Checked)
                             {
                                 // Select is used only for its side effect. ToList() forces the
                                 // lambda to run on every option; without it nothing would be
@@ -666,6 +665,8 @@ namespace Project9Android.Activities
 
                 try
                 {
+                    // Handles one response only, as AddSurveyActivity does.
+                    VALSAVANSocketManager.OnCreateOrUpdatePulseResponse -= CreateOrUpdatePulseResponse;
                     // Rethrowing here routes the server error through the catch chain instead of
                     // the success path.
                     if (serverEx != null) { throw serverEx; }

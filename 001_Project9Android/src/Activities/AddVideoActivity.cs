@@ -754,7 +754,7 @@ namespace Project9Android.Activities
             /// </summary>
             /// <param name="serverEx">The server ex.</param>
             /// <param name="responseData">The response data.</param>
-            /// <param name="e">The System.EventArgs instance containing the event data.</param>
+            /// <param name="e">The message sent with the response; not used.</param>
             public void CreateOrUpdateVideoResponse(Exception serverEx, ClientResponseHelper responseData, Project9Entities.Entities.Message e)
             {
                 try

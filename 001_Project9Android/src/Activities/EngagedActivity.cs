@@ -200,10 +200,11 @@ namespace Project9Android.Activities
                     VALSAVANSocketManager.OnGetEngagedDataByActivityResponse -= new VALSAVANSocketManager.GetEngagedDataByActivityDataCallBack(GetEngagedDataFromServerResponse);
                     if (serverEx != null)
                         throw serverEx;
-                    // An empty or missing list ends here, before anything is posted to the UI
-                    // thread. The progress dialog is not dismissed on this path.
+                    // An empty or missing list ends here: the progress dialog is dismissed and
+                    // nothing else is posted to the UI thread.
                     if (responseData == null || responseData.analytics == null || responseData.analytics.Count <= 0)
                     {
+                        ((Activity)this.Activity).RunOnUiThread(() => Utility.DismissProgressDialogWithOutHeader());
                         Toast.MakeText(this.Activity, "response data is null || responseData.analytics count is zero || responseData.analytics.Count is zero", ToastLength.Long).Show();
                         return;
                     }

@@ -19,7 +19,7 @@ using System.Collections.Generic;
 namespace Project9Android.Activities
 {
     [Activity(Label = "GroupCardActivity", Theme = "@style/AppTheme", ScreenOrientation = ScreenOrientation.Portrait, WindowSoftInputMode = SoftInput.StateVisible)]
-    public class GroupCardActivity : BaseActivity
+    public class GroupCardActivity : Activity
     {
         #region [ ---- public Method ------]      
 
@@ -53,6 +53,8 @@ namespace Project9Android.Activities
         {
             try
             {
+                // base.OnBackPressed already finishes a plain Activity, so the Finish call after
+                // it only repeats that request.
                 base.OnBackPressed();
                 this.Finish();
             }
@@ -70,7 +72,7 @@ namespace Project9Android.Activities
         {
             base.OnCreate(savedInstanceState);
 
-            SetFragmentToParentContainer(new GroupCardsActivity());
+            SetContentView(Resource.Layout.fragment_group_card);
         }
         #endregion
 

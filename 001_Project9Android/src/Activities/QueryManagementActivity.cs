@@ -233,6 +233,7 @@ namespace Project9Android.Activities
                             searchList = new List<Activity2PersonClientModel>();
                             searchList.Add(actvity);
                         }
+                        adapter.Feedbacklist = searchList;
                         adapter.NotifyDataSetChanged();
                     }
                 }

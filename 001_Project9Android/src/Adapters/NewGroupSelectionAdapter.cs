@@ -467,11 +467,10 @@ namespace Project9Android.Adapters
                     if (GroupsFilterActivity.FilterGroupsMainActivity.SelectedGroupsList == null)
                         GroupsFilterActivity.FilterGroupsMainActivity.SelectedGroupsList = new List<Groups>();
 
-                    // Membership is found by Id, but Remove uses the list's equality on the object
-                    // itself. A different instance with the same Id may therefore not be removed.
+                    // Membership is found and removed by Id.
                     var indexObj = GroupsFilterActivity.FilterGroupsMainActivity.SelectedGroupsList.FindIndex(m => m.Id == item.Id);
                     if (indexObj != -1)
-                        GroupsFilterActivity.FilterGroupsMainActivity.SelectedGroupsList.Remove(GroupsDataList[indexPath]);
+                        GroupsFilterActivity.FilterGroupsMainActivity.SelectedGroupsList.RemoveAt(indexObj);
                     else
                         GroupsFilterActivity.FilterGroupsMainActivity.SelectedGroupsList.Add(GroupsDataList[indexPath]);
                 }

@@ -192,6 +192,7 @@ namespace Project9Android.Fragments
                         // The skip count is the size of the data already held, so each page of 50
                         // continues after the rows loaded so far.
                         GetLoadMoreData(HomeWallActivity2PersonsData.Count, 50);
+                        (sender as ListView).Scroll += ListView_Scroll;
                     }
                 }
                 catch (Exception ex)

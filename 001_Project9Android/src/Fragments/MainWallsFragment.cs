@@ -172,6 +172,7 @@ namespace Project9Android.Fragments
                             wallData = SortUserDateModelList("Wall", HomeWallActivity2PersonsData);
                             view.FindViewById(Resource.Id.AllSelected).Visibility = ViewStates.Visible;
                             wallFilterType = "all";
+                            selectedTabIndex = 1;
                             break;
                         case "important":
                             wallData = SortUserDateModelList("Important", HomeWallActivity2PersonsData);

@@ -25,9 +25,7 @@ namespace Project9Android.LocalDB
                 if (sqliteDb == null)
                 {
                     sqliteDb = new SQLiteDB();
-                    // The connection is created once and reused for the life of the process;
-                    // databasePath must be set before the first Instance access, since only the
-                    // null check guards it.
+                    // The connection is created once and reused for the life of the process.
                     if (conn == null)
                     {
                         conn = new SQLite.SQLiteAsyncConnection(databasePath, false);
