@@ -241,6 +241,8 @@ namespace CommunityServer
         public List<string> Comments { get; set; }
         /// <summary>A recording of this many seconds (silence, WAV) stored as the post's URL file.</summary>
         public int? AudioSeconds { get; set; }
+        /// <summary>A query's or feedback's messages, oldest first, a minute apart from its creation.</summary>
+        public List<Message> Messages { get; set; }
     }
 
     public class SeedQuestion { public string Title; public string AnswerType; public List<OptionModel> Options; }

@@ -88,6 +88,12 @@ namespace CommunityServer
             Save(a, by, qs, os, sp.Article);
             foreach (var c in sp.Comments ?? new List<string>())
                 Engage(People.First(p => p.Id != by.Id), a, "Comment", c);
+            foreach (var m in sp.Messages ?? new List<Message>())
+            {
+                m.Id = Guid.NewGuid(); m.ActivityId = a.Id; m.CreatedByPersonName = People.First(p => p.Id == m.CreatedByPersonId).Name;
+                m.CreatedDateTime = a.CreatedDateTime.AddMinutes(Messages.Count(x => x.ActivityId == a.Id)); m.Seq = Next();
+                Messages.Add(m);
+            }
         }
 
         // ---------- groups and visibility ----------
