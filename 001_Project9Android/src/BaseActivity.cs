@@ -250,6 +250,8 @@ namespace Project9Android
                     //PNsocket notification event subscribe
                     VALSAVANSocketManager.OnPushnotificationviasocketCallBackResponse -= OnPushnotificationviasocketCallBackResponse;
                     VALSAVANSocketManager.OnPushnotificationviasocketCallBackResponse += OnPushnotificationviasocketCallBackResponse;
+                    Utility.MainConnection.OnSockectConnectionStateChanged -= OnSockectConnectionStateCallBack;
+                    Utility.MainConnection.OnSockectConnectionStateChanged += OnSockectConnectionStateCallBack;
                     VALSAVANSocketManager.OnReceiveMessageDataResponse -= SignalRReceiver.MessageReceived;
                     VALSAVANSocketManager.OnReceiveMessageDataResponse += SignalRReceiver.MessageReceived;
                     #endregion CheckfoeConnection
@@ -413,6 +415,14 @@ namespace Project9Android
                 Log.Debug("YUVA BELSATOR", ex.Message);
                 ExceptionHandler.Instance.HandleException(ex, this);
             }
+        }
+
+        // A screen that is gone no longer takes the socket's pushes and state changes.
+        protected override void OnDestroy()
+        {
+            VALSAVANSocketManager.OnPushnotificationviasocketCallBackResponse -= OnPushnotificationviasocketCallBackResponse;
+            Utility.MainConnection.OnSockectConnectionStateChanged -= OnSockectConnectionStateCallBack;
+            base.OnDestroy();
         }
 
       

@@ -68,6 +68,7 @@ namespace AndroidHost
                 case "cancel": return HostBridge.Cancel();
                 case "sms": HostBridge.Sms(Arg(1), Arg(2)); return true;
                 case "scan": return HostBridge.Scan(line.Substring(5).Trim());
+                case "push": return HostBridge.Push(line.Substring(5).Trim());
                 case "gps": HostBridge.Gps(double.Parse(Arg(1), CultureInfo.InvariantCulture), double.Parse(Arg(2), CultureInfo.InvariantCulture)); return true;
                 case "wait": HostBridge.Wait(w.Length > 1 ? double.Parse(w[1], CultureInfo.InvariantCulture) : 1); return true;
                 case "start": return HostBridge.Launch(Arg(1), line.Split(' ', StringSplitOptions.RemoveEmptyEntries).Skip(2).Select(x => x.Split('=', 2)).Select(x => new KeyValuePair<string, string>(x[0], x.Length > 1 ? x[1] : "")));

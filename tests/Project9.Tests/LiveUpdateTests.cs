@@ -4,12 +4,14 @@ using System.Net.Http;
 using System.Net.WebSockets;
 using System.Text;
 using System.Text.Json.Nodes;
+using System.Text.RegularExpressions;
 using System.Threading;
+using System.Threading.Tasks;
 using Xunit;
 
 namespace Project9.Tests
 {
-    // J33-J34: socket pushes while the app runs: a new post on the wall, a chat message, a refused token.
+    // J33-J34: socket pushes while the app runs: a new post on the wall, a chat message, a refused token; a push message.
     public class LiveUpdateTests : IClassFixture<HomeFixture>
     {
         readonly HomeFixture f;
@@ -31,8 +33,7 @@ namespace Project9.Tests
         {
             using var receiver = f.Phone("9876500002");                // Suresh Reddy
             f.Phone("9876500001").Dispose();                           // Lakshmi signs in; her token talks below
-            var prefs = Directory.GetFiles(f.DataOf("9876500001"), "YUVA KERATALU.json", SearchOption.AllDirectories)[0];
-            using var lakshmi = new HubClient(f.Server, (string)JsonNode.Parse(File.ReadAllText(prefs))["AccessToken"]);
+            using var lakshmi = new HubClient(f.Server, TokenOf("9876500001"));
             var id = Guid.NewGuid();
             lakshmi.Call("SendMessageAsync", new JsonObject { ["Id"] = id, ["ToPersonId"] = "3a000000-0000-0000-0000-000000000003", ["IsGroupMessage"] = false, ["Content"] = "Meeting at 5?", ["ContentTypeId"] = 1 });
             var saved = (string)lakshmi.Receive("SendMessageResponse")[2]["Id"];
@@ -43,17 +44,50 @@ namespace Project9.Tests
         }
 
         [Fact]
-        public void ARefusedTokenSendsTheAppToLoginAndTheNextStartStaysThere()
+        public void ARefusedTokenSendsTheAppToLoginOnceAndItStaysThere()
         {
-            string data;
-            using (var phone = f.Phone("9876500003", "AccessToken", "expired-token"))
+            using var server = new Server();
+            using var phone = EngageTests.Member(server, "9876500001", "Lakshmi");
+            phone.Do("tap " + EngageTests.On(phone.Screen, "Community survey", "commentsTextView"));
+            phone.Do("back");
+            server.Dispose();                                          // the server restarts and forgets the sign-in
+            phone.Do("scroll swipe_container 0");                      // a pull while it is down
+            var restarted = Built.Start("CommunityServer", "--port " + server.Port + " --data " + Directory.CreateTempSubdirectory("server").FullName);
+            try
             {
-                Assert.Contains("toast: Invalid Token.", phone.WaitFor("Invalid Token."));
-                Assert.Contains("activity: LoginActivity", phone.WaitFor("activity: LoginActivity"));
-                data = phone.DataDirectory;
+                while (!restarted.StandardOutput.ReadLine().StartsWith("listening on")) { }
+                var screens = Task.Run(() => phone.Do("scroll swipe_container 0") + phone.WaitFor("activity: LoginActivity") + phone.Do("wait 3") + phone.Do("wait 3"));
+                Assert.True(screens.Wait(60000), "the app does not settle");
+                var fromLogin = screens.Result.Substring(screens.Result.IndexOf("activity: LoginActivity"));
+                Assert.DoesNotContain("activity: HomeActivity", fromLogin);
+                Assert.DoesNotContain("Unrecognized Guid format", screens.Result);
+                phone.Dispose();
+                using var again = new Device(server, phone.DataDirectory);
+                Assert.Contains("activity: LoginActivity", again.Screen);
             }
-            using var again = new Device(f.Server, data);
-            Assert.Contains("activity: LoginActivity", again.Screen);
+            finally { restarted.Kill(true); }
+            Assert.True(Regex.Matches(restarted.StandardOutput.ReadToEnd(), "TokenException").Count < 5);
+        }
+
+        [Fact]
+        public void APushNamingAPostAddsItToTheWall()
+        {
+            using var member = f.Phone("9876500002");                  // Hyderabad
+            // the server pushes to the member's newest connection, this one: the phone gets the post by push only
+            using var socket = new HubClient(f.Server, TokenOf("9876500002"));
+            using var admin = f.Phone("9876543210");
+            PostTests.Compose(admin, "linearlayout_announcements", "addGroup", "Hyderabad");
+            admin.Do("type titleAnnoucement Ward meeting on Sunday");
+            admin.Do("tap PostAnnouncement");
+            var post = socket.Receive("PushNotificationViaSocket")[0].ToJsonString();
+            Assert.DoesNotContain("Ward meeting", member.Do("wait 1"));
+            Assert.Contains("labelAnnouncementInfo TextView text=\"Ward meeting on Sunday\"", member.Do("push " + post + "{:PUSH:}ActivityFound"));
+        }
+
+        string TokenOf(string mobile)
+        {
+            var prefs = Directory.GetFiles(f.DataOf(mobile), "YUVA KERATALU.json", SearchOption.AllDirectories)[0];
+            return (string)JsonNode.Parse(File.ReadAllText(prefs))["AccessToken"];
         }
     }
 

@@ -55,12 +55,13 @@ namespace Project9Android.Util
         }
 
         /// <summary>
-        /// Hands the extras (name, value pairs) to the home screen when it is on top.
+        /// Hands the extras (name, value pairs) to the home screen when it is on top and alive and
+        /// a user is signed in.
         /// </summary>
         static void ToHome(params string[] extras)
         {
             Activity current = BaseFragment.CurrentActivity;
-            if (!(current is HomeActivity))
+            if (!(current is HomeActivity) || current.IsFinishing || string.IsNullOrEmpty(Utility.GetUserPreference("UserUniqueId")))
                 return;
             current.RunOnUiThread(() =>
             {

@@ -40,7 +40,7 @@ namespace Android.App
         public virtual LayoutInflater LayoutInflater => new LayoutInflater(this);
         public virtual View CurrentFocus => Focus;
         public virtual Window Window => window;
-        internal bool IsFinishing;
+        public bool IsFinishing { get; internal set; }
 
         public virtual View FindViewById(int id) => Content.FindViewById(id);
         public T FindViewById<T>(int id) where T : View => (T)FindViewById(id);

@@ -220,6 +220,15 @@ namespace Android.Runtime
             return RunPending();
         });
 
+        // a push message arrives from the push service: the push client hands it to the app's push service as the extra "message"
+        public static bool Push(string text) => Act(() =>
+        {
+            var intent = new Intent("com.google.android.c2dm.intent.RECEIVE");
+            intent.PutExtra("message", text);
+            PushHandlerServiceBase.Deliver(intent);
+            return true;
+        });
+
         // the QR scanner reads text (null: the user backs out of it)
         public static bool Scan(string text) => Act(() => ZXing.Mobile.MobileBarcodeScannerBase.Complete(text));
 
@@ -275,7 +284,10 @@ namespace Android.Runtime
                     if (t.Error != null) Add("error", t.Error);
                     if (t is CompoundButton c) p.Append(c.Checked ? " checked" : " unchecked");
                     break;
-                case ImageView i when i.ImageResource != 0: Add("image", ResourceIds.Name("drawable", i.ImageResource) ?? i.ImageResource.ToString()); break;
+                case ImageView i when i.ImageResource != 0 || i.ColorFilter != null:
+                    if (i.ImageResource != 0) Add("image", ResourceIds.Name("drawable", i.ImageResource) ?? i.ImageResource.ToString());
+                    if (i.ColorFilter != null) Add("tint", i.ColorFilter.ToString());
+                    break;
                 case ProgressBar b when b.Progress > 0: Add("progress", b.Progress + "/" + b.Max); break;
                 case DatePicker dp: Add("date", dp.DateTime.ToString("yyyy-MM-dd")); break;
                 case AbsSpinner s: Add("selected", s.SelectedItemPosition); Add("items", s.RawAdapter?.Count ?? 0); break;

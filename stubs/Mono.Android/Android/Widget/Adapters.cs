@@ -86,7 +86,8 @@ namespace Android.Widget
                 DataChanged();
             }
         }
-        internal virtual void DataChanged() { dirty = true; Android.OS.Looper.Post(() => Rows()); }
+        // rows are laid out soon after, as on a device; a finishing screen draws nothing
+        internal virtual void DataChanged() { dirty = true; Android.OS.Looper.Post(() => { if (Activity?.IsFinishing != true) Rows(); }); }
 
         // the adapter's rows, made again after a change, each reusing the earlier view of its position and type
         internal List<View> Rows()

@@ -110,7 +110,8 @@ namespace Android.Widget
         public ImageView(Context context) : base(context) { }
         internal int ImageResource;
         internal object Image;
-        public virtual void SetColorFilter(Android.Graphics.Color color) { }
+        internal Android.Graphics.Color? ColorFilter;
+        public virtual void SetColorFilter(Android.Graphics.Color color) { ColorFilter = color; }
         public virtual void SetImageBitmap(Android.Graphics.Bitmap bm) { Image = bm; ImageResource = 0; }
         public virtual void SetImageResource(int resId) { ImageResource = resId; Image = null; }
         public virtual void SetImageURI(Android.Net.Uri uri) { Image = uri; ImageResource = 0; }
