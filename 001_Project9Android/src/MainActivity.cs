@@ -25,6 +25,8 @@ namespace Project9Android
                 PCLLoggerHelper.generateHMAC = new GenerateHMAC(BILHMAC.CreateHMAC);
                 PCLLoggerHelper.writeLogError = new WriteLogError(BlackBox.LogError);
                 SetContentView(Resource.Layout.SplashLayout);
+                // the app's media folder, where captures and downloads are written
+                Utility.CreateFilePathsForImageOrVideo.CreateDirectoryForPictures("COMMUNITY APP");
                 CommunicationEngine.ISNETWORKAVAILABLE = Utility.IsNetworkAvailable;
                 try
                 {

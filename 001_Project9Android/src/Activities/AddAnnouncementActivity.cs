@@ -705,8 +705,6 @@ namespace Project9Android.Activities
                 try
                 {
                     Intent intent = new Intent(MediaStore.ActionVideoCapture);
-                    if (Utility.CreateFilePathsForImageOrVideo.Dir == null)
-                        Utility.CreateFilePathsForImageOrVideo.CreateDirectoryForPictures("COMMUNITY APP");
                     Utility.CreateFilePathsForImageOrVideo.File = new Java.IO.File(Utility.CreateFilePathsForImageOrVideo.Dir, Guid.NewGuid() + "_temp.mp4");
                     Android.Net.Uri outPutFile = Android.Net.Uri.FromFile(Utility.CreateFilePathsForImageOrVideo.File);
                     intent.PutExtra(MediaStore.ExtraOutput, outPutFile);

@@ -1165,8 +1165,6 @@ namespace Project9Android.Activities
                     // The file path is stored in a static field that OnActivityResult reads back,
                     // so it has to be set before the camera starts. The GUID gives every capture
                     // its own file name.
-                    if (Utility.CreateFilePathsForImageOrVideo.Dir == null)
-                        Utility.CreateFilePathsForImageOrVideo.CreateDirectoryForPictures("COMMUNITY APP");
                     Utility.CreateFilePathsForImageOrVideo.File = new Java.IO.File(Utility.CreateFilePathsForImageOrVideo.Dir, System.Guid.NewGuid().ToString() + "_temp.mp4");
                     Android.Net.Uri cameravideoUri = Android.Net.Uri.FromFile(Utility.CreateFilePathsForImageOrVideo.File);
                     intent.PutExtra(Android.Provider.MediaStore.ExtraOutput, cameravideoUri);

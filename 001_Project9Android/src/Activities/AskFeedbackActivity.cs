@@ -485,8 +485,6 @@ namespace Project9Android.Activities
                     {
                         if (e.Error == null && !e.Cancelled)
                         {
-                            if (Utility.CreateFilePathsForImageOrVideo.Dir == null)
-                                Utility.CreateFilePathsForImageOrVideo.CreateDirectoryForPictures("COMMUNITY APP");
                             message.F6 = Path.Combine(Utility.CreateFilePathsForImageOrVideo.Dir.ToString(), Path.GetFileName(message.DetailedData));
                             File.WriteAllBytes(message.F6, e.Result);
                         }

@@ -507,8 +507,6 @@ namespace Project9Android.Adapters
                             // The local file name is the last segment of the URL. Two URLs ending
                             // in the same name write to the same file.
                             var filename = System.IO.Path.GetFileName(urlAddress);
-                            if (Utility.CreateFilePathsForImageOrVideo.Dir == null)
-                                Utility.CreateFilePathsForImageOrVideo.CreateDirectoryForPictures("COMMUNITY APP");
                             string localPath = Utility.CreateFilePathsForImageOrVideo.Dir.ToString();
                             // The shared File has to be set before the media-scan URI is built
                             // from it, and before the duration is read from it further down.

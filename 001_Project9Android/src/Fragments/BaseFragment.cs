@@ -48,8 +48,6 @@ namespace Project9Android.Fragments
                 dialog.Dismiss();
                 if ((AlertResult)o == AlertResult.OK)
                 {
-                    if (Utility.CreateFilePathsForImageOrVideo.Dir == null)
-                        Utility.CreateFilePathsForImageOrVideo.CreateDirectoryForPictures("COMMUNITY APP");
                     Utility.CreateFilePathsForImageOrVideo.File = new Java.IO.File(Utility.CreateFilePathsForImageOrVideo.Dir, Guid.NewGuid() + ".jpg");
                     Intent intent = new Intent(MediaStore.ActionImageCapture);
                     intent.PutExtra(MediaStore.ExtraOutput, Android.Net.Uri.FromFile(Utility.CreateFilePathsForImageOrVideo.File));

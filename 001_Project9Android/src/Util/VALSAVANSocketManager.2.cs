@@ -1,5 +1,4 @@
 using System;
-using System.Net.Http;
 using Newtonsoft.Json.Linq;
 
 namespace Project9Android.Util
@@ -13,11 +12,7 @@ namespace Project9Android.Util
         private void InitializeConnection()
         {
             string negotiateUrl = socketUrl + "signalr/negotiate?clientProtocol=1.3&connectionData=" + Uri.EscapeDataString("[{\"name\":\"VALSAVANCommEngine\"}]");
-            using (var client = new HttpClient())
-            {
-                JObject negotiation = JObject.Parse(client.GetStringAsync(negotiateUrl).GetAwaiter().GetResult());
-                connectionToken = negotiation["ConnectionToken"].ToString();
-            }
+            connectionToken = JObject.Parse(PCLCrypto.WebUtility.HttpGetAsync(negotiateUrl, "InitializeConnection"))["ConnectionToken"].ToString();
         }
     }
 }
