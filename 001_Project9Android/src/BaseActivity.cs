@@ -601,6 +601,8 @@ namespace Project9Android
                                     // the stack.
                                     Utility.SetUserPreference("UserUniqueId", null);
                                     Utility.RemoveUserPreferences(this);
+                                    // Closing the connection keeps the signed-out user's pushes from a later user.
+                                    Utility.MainConnection.Close();
                                     intentCurrent.AddFlags(ActivityFlags.NewTask | ActivityFlags.SingleTop);
                                     StartActivity(intentCurrent);
                                     SQLiteDB.Instance.DeleteSQLiteTable();

@@ -343,7 +343,8 @@ namespace Project9Android
                 // AfterTextChanged, which saves the code to OTPCODE.
                 this.FindViewById<EditText>(Resource.Id.Edit_yellow).Text = pwd;
                 // Both handlers are attached before the connection opens, so the login result or
-                // an error reaches this screen.
+                // an error reaches this screen; the -= before += keeps one after a failed attempt.
+                VALSAVANSocketManager.OnLoginCompleted -= LoginCallback;
                 VALSAVANSocketManager.OnLoginCompleted += LoginCallback;
                 Utility.MainConnection.OnErrorOrCloseResponse += LoginErrorOrCloseResponse;
                 Utility.ShowProgressDialogWithOutHeader(this, "Verifying...", "");
@@ -465,9 +466,9 @@ namespace Project9Android
             try
             {
                 VALSAVANSocketManager.OnLoginCompleted -= LoginCallback;
-                // Removing the handler first means the add below leaves exactly one subscription,
-                // however many times the user retries on this screen.
-                VALSAVANSocketManager.OnLoginCompleted += LoginCallback; // user may retry within OTP screen, so subscribe the event again.
+                // Only a failed login subscribes the handler again, so the user may retry within
+                // the OTP screen; after a sign-in this finished screen handles no later login.
+                if (model == null) VALSAVANSocketManager.OnLoginCompleted += LoginCallback;
                 // Rethrowing sends login errors to the outer catch blocks: InvalidUserException
                 // gets its own message, and anything else ends in the generic one.
                 if (ex != null) throw ex;

@@ -70,6 +70,25 @@ namespace Project9.Tests
         }
 
         [Fact]
+        public void AMemberWhoSignsOutLeavesNoConnectionOrHomeToTheNextMember()
+        {
+            using var phone = new Device(f.Server);
+            StartTests.SignIn(phone, f.Server, "9876500003", "Anita");      // Guntur
+            phone.Do("tap lnConnectionStatus");
+            Assert.Contains("activity: LoginActivity", phone.Do("item left_drawer 12"));
+            StartTests.SignIn(phone, f.Server, "9876500001", "Lakshmi");    // Gajuwaka, in the same run
+            phone.WaitFor("blogpostdate");
+            using (var admin = f.Phone("9876543210"))
+            {
+                PostTests.Compose(admin, "linearlayout_announcements", "addGroup", "Guntur");
+                admin.Do("type titleAnnoucement Guntur ward meeting tonight");
+                Assert.Contains("toast: Your announcement sent successfully", admin.Do("tap PostAnnouncement"));
+            }
+            Assert.DoesNotContain("Guntur ward meeting", phone.Do("wait 2"));
+            Assert.DoesNotContain("activity: HomeActivity", phone.Do("back"));
+        }
+
+        [Fact]
         public void APushNamingAPostAddsItToTheWall()
         {
             using var member = f.Phone("9876500002");                  // Hyderabad

@@ -381,7 +381,7 @@ namespace Project9Android.Activities
                     maphelperModel.Activity = activity;
                     Utility.ShowProgressDialogWithOutHeader(Activity, "Publishing gallery...", "");
                     // The handler is removed before it is added, so repeated submits leave one
-                    // subscription and the response is handled once.
+                    // subscription; it detaches itself, so a finished screen handles no later one.
                     VALSAVANSocketManager.OnGalleryDataResponse -= CreateOrUpdateGalleryResponse;
                     VALSAVANSocketManager.OnGalleryDataResponse += CreateOrUpdateGalleryResponse;
                     // The call is not awaited. The result arrives through OnGalleryDataResponse,
@@ -403,6 +403,7 @@ namespace Project9Android.Activities
             {
                 try
                 {
+                    VALSAVANSocketManager.OnGalleryDataResponse -= CreateOrUpdateGalleryResponse;
                     //CUSTOM EXCEPTION CODE
                     if (serverEx != null)
                     {

@@ -613,7 +613,7 @@ namespace Project9Android.Activities
                     // of its paths.
                     Utility.ShowProgressDialogWithOutHeader(this.Activity, "Saving...", "");
                     // Removing the handler before adding it means repeated taps leave a single
-                    // subscription, so one response is handled once.
+                    // subscription; it detaches itself, so a finished screen handles no later one.
                     VALSAVANSocketManager.OnCreateOrUpdateBenefitResponse -= this.CreateOrUpdateBenefitResponse;
                     VALSAVANSocketManager.OnCreateOrUpdateBenefitResponse += new VALSAVANSocketManager.CreateOrUpdateBenefitDataCallBack(this.CreateOrUpdateBenefitResponse);
 
@@ -636,6 +636,7 @@ namespace Project9Android.Activities
             {
                 try
                 {
+                    VALSAVANSocketManager.OnCreateOrUpdateBenefitResponse -= this.CreateOrUpdateBenefitResponse;
                     if (serverEx != null)
                     {
                         throw serverEx;

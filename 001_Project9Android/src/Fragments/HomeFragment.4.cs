@@ -42,6 +42,8 @@ namespace Project9Android.Fragments
                         Utility.RemoveUserPreferences(Activity);
                         Intent intent = new Intent(Application.Context, typeof(LoginActivity));
                         Utility.SetUserPreference("UserUniqueId", null);
+                        // The old user's connection is closed, so its pushes reach no later user.
+                        Utility.MainConnection.Close();
                         // NewTask is needed because the intent is built from the application
                         // context. SingleTop reuses a LoginActivity already on top of the stack.
                         intent.AddFlags(ActivityFlags.SingleTop | ActivityFlags.NewTask);
