@@ -117,6 +117,11 @@ namespace Project9Android.Activities
                 }
                 return view;
             }
+            public override void OnDestroy()
+            {
+                Project9Android.Util.VALSAVANSocketManager.OnCreateOrUpdateAnnouncementResponse -= CreateOrUpdateAnnouncementResponse;
+                base.OnDestroy();
+            }
             public override void OnActivityCreated(Bundle p0)
             {
                 try
@@ -129,10 +134,10 @@ namespace Project9Android.Activities
                     CurrentActivity = this.Activity;
 
                     structureBaseLevelData = Utility.GetAllMyGroupsData();
-                    // The minimum buffer is worked out for 8000 Hz mono, but the same size is then
-                    // used for the 44100 Hz stereo recorder and for the copy buffers.
-                    bufferSize = AudioRecord.GetMinBufferSize(8000,
-                        ChannelIn.Mono, Android.Media.Encoding.Pcm16bit);
+                    // The minimum buffer is worked out for the recorder's own rate and stereo
+                    // layout, and the same size is also used for the copy buffers.
+                    bufferSize = AudioRecord.GetMinBufferSize(recorderSampleRate,
+                        ChannelIn.Stereo, Android.Media.Encoding.Pcm16bit);
                     Activity.FindViewById<LinearLayout>(Resource.Id.deleteRec).Click += new EventHandler(Delete_Record_Click);
                     Activity.FindViewById<LinearLayout>(Resource.Id.deleteVideoRec).Click += new EventHandler(Delete_VideoRecord_Click);
                     Activity.FindViewById<LinearLayout>(Resource.Id.CompletedRecordingLL).Click += new EventHandler(CompletedRecordingAudio_Click);
@@ -230,11 +235,11 @@ namespace Project9Android.Activities
                     // The group list is applied from static state before resultCode is checked, so
                     // even a cancelled return from the group picker shows the current selection.
                     // Groups count as selected when F5 is "true".
-                    if (GroupsFilterActivity.FilterGroupsMainActivity.SelectedGroupsList != null)
+                    if (GroupsFilterActivity.FilterGroupsMainActivity.SelectedGroupsList != null && GroupsFilterActivity.FilterGroupsMainActivity.SelectedGroupsList.Any(m => !string.IsNullOrEmpty(m.F5) && m.F5.Equals("true")))
                     {
                         var selectedGroupsNew = GroupsFilterActivity.FilterGroupsMainActivity.SelectedGroupsList.Where(m => !string.IsNullOrEmpty(m.F5) && m.F5.Equals("true")).ToList();
-                        // Leaving when nothing is selected also skips the media handling below,
-                        // whatever the request code was.
+                        // The check above already ensures at least one group is selected, so
+                        // the media handling below is not skipped.
                         if (selectedGroupsNew == null || selectedGroupsNew.Count <= 0)
                             return;
 
@@ -424,8 +429,9 @@ namespace Project9Android.Activities
                             files.Add(audioUrlPath);
                             Activity.FindViewById<LinearLayout>(Resource.Id.linealyVideoandAudio).Visibility = ViewStates.Visible;
                             Activity.FindViewById<LinearLayout>(Resource.Id.CompletedRecordingLL).Visibility = ViewStates.Gone;
-                            // A handler is added every time audio is picked, so picking more than
-                            // once makes one tap start several playbacks.
+                            // The handler is removed before it is added, so picking more than
+                            // once still leaves a single playback handler.
+                            Activity.FindViewById<ImageView>(Resource.Id.btnPlayAnnouncementAudio).Click -= new EventHandler(PlayRecordedViceMessage_Click);
                             Activity.FindViewById<ImageView>(Resource.Id.btnPlayAnnouncementAudio).Click += new EventHandler(PlayRecordedViceMessage_Click);
                         }
                         else if (extensionFile == ".jpg" || extensionFile == ".jpeg" || extensionFile == ".png")
@@ -1399,6 +1405,7 @@ namespace Project9Android.Activities
                     audioDuration = Utility.GetVideoDuration(audioUrlPath, Activity);
                     Activity.FindViewById<LinearLayout>(Resource.Id.linealyVideoandAudio).Visibility = ViewStates.Visible;
                     Activity.FindViewById<LinearLayout>(Resource.Id.CompletedRecordingLL).Visibility = ViewStates.Gone;
+                    Activity.FindViewById<ImageView>(Resource.Id.btnPlayAnnouncementAudio).Click -= new EventHandler(PlayRecordedViceMessage_Click);
                     Activity.FindViewById<ImageView>(Resource.Id.btnPlayAnnouncementAudio).Click += new EventHandler(PlayRecordedViceMessage_Click);
                     Activity.FindViewById<TextView>(Resource.Id.maxDurationAudio).Text = audioDuration;
                     Activity.FindViewById<TextView>(Resource.Id.mesageVoiceRec).Text = Constants.Recorded;
@@ -1456,10 +1463,10 @@ namespace Project9Android.Activities
                         {
                             playAudioTimer.Stop();
                         }
-                        // Reset is called before Stop. After Reset the player is idle, so the Stop
-                        // call that follows is not valid in that state.
-                        mediaPlayer.Reset();
+                        // Stop is called before Reset, so the player ends idle and ready for a
+                        // new data source.
                         mediaPlayer.Stop();
+                        mediaPlayer.Reset();
                         Activity.FindViewById<ImageView>(Resource.Id.btnPlayAnnouncementAudio).SetImageResource(Resource.Drawable.playBTN);
                         progressCount = 0;
                         return;
@@ -1518,9 +1525,9 @@ namespace Project9Android.Activities
                         {
                             Activity.FindViewById<TextView>(Resource.Id.maxDurationAudio).Text = Utility.GetAudioTime((totalDurationInMs - progressCount) / 1000);
                         }
-                        // Playback is treated as finished when the whole seconds match. For 5300
-                        // ms that happens at 5000 ms, so the last part of a second is cut off.
-                        if ((progressCount / 1000) == (totalDurationInMs / 1000))
+                        // Playback is treated as finished on the first tick at or past the clip
+                        // length in milliseconds, so no part of the clip is cut off.
+                        if (progressCount >= totalDurationInMs)
                         {
                             playAudioTimer.Stop();
                             playAudioTimer.AutoReset = false;
@@ -1528,8 +1535,8 @@ namespace Project9Android.Activities
                             Activity.FindViewById<SeekBar>(Resource.Id.mAudioProgress).Progress = 0;
                             Activity.FindViewById<TextView>(Resource.Id.maxDurationAudio).Text = duration;
                             Activity.FindViewById<ImageView>(Resource.Id.btnPlayAnnouncementAudio).SetImageResource(Resource.Drawable.playBTN);
-                            mediaPlayer.Reset();
                             mediaPlayer.Stop();
+                            mediaPlayer.Reset();
                         }
                     }
                     catch (Exception ex)
