@@ -55,6 +55,12 @@ namespace Project9Android.Activities
                 return view;
             }
 
+            public override void OnDestroy()
+            {
+                VALSAVANSocketManager.OnGalleryDataResponse -= CreateOrUpdateGalleryResponse;
+                base.OnDestroy();
+            }
+
             public override void OnActivityCreated(Bundle p0)
             {
                 try
@@ -213,6 +219,14 @@ namespace Project9Android.Activities
                 {
                     // The grid list is removed first; the pager list is a separate collection, so
                     // both must shrink to keep positions in step.
+                    if (deleteIndexItem >= galleryHorizontalSliderAdapter.SimilerProductsList.Count)
+                    {
+                        deleteIndexItem = galleryHorizontalSliderAdapter.SimilerProductsList.Count - 1;
+                    }
+                    if (deleteIndexItem < 0)
+                    {
+                        return;
+                    }
                     albumGridViewAdapter.UserSelectedGroupsList.RemoveAt(deleteIndexItem);
                     galleryHorizontalSliderAdapter.SimilerProductsList.RemoveAt(deleteIndexItem);
                     galleryHorizontalSliderAdapter.NotifyDataSetChanged();

@@ -32,6 +32,7 @@ namespace Android.Support.V4.App
         public virtual View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState) => null;
         public virtual void OnActivityCreated(Bundle savedInstanceState) { }
         public virtual void OnResume() { }
+        public virtual void OnDestroy() { }
         public virtual void OnActivityResult(int requestCode, int resultCode, Intent data) { }
 
         public void StartActivity(Intent intent) => Activity.StartActivity(intent);
@@ -110,6 +111,7 @@ namespace Android.Support.V4.App
                 f.State--;
                 if (s == 3 && f is DialogFragment df) df.Dialog?.Hide();
                 else if (s == 2) DestroyView(f);
+                else if (s == 1) f.OnDestroy();
             }
         }
 
