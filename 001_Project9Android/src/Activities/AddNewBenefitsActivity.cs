@@ -186,6 +186,7 @@ namespace Project9Android.Activities
                         if (structureBaseLevelData != null && structureBaseLevelData.Count == 1)
                         {
                             selectedGroups = structureBaseLevelData[0];
+                            this.customClientGroupsModel.Add(structureBaseLevelData[0]);
                             this.Activity.FindViewById<TextView>(Resource.Id.SelectGroup).Text = structureBaseLevelData[0].Name;
                         }
 
@@ -274,13 +275,6 @@ namespace Project9Android.Activities
 
                             this.Activity.FindViewById<LinearLayout>(Resource.Id.DeleteSelectedGroups_btn).Visibility = ViewStates.Visible;
 
-                        }
-                        else
-                        {
-                            // If a shared selection list exists but none of its groups are marked,
-                            // the method stops here. Nothing below runs for any request code in
-                            // that case.
-                            return;
                         }
                     }
 
@@ -374,6 +368,10 @@ namespace Project9Android.Activities
                                 this.imgPath = data.Data.Path;
                             }
                         }
+                        else
+                        {
+                            return;
+                        }
 
                         BitmapFactory.Options options = new BitmapFactory.Options();
                         options.InJustDecodeBounds = true;
@@ -431,6 +429,20 @@ namespace Project9Android.Activities
                         Android.Net.Uri contentUri = Android.Net.Uri.FromFile(Utility.CreateFilePathsForImageOrVideo.File);
                         mediaScanIntent.SetData(contentUri);
                         this.Activity.SendBroadcast(mediaScanIntent);
+                        this.imgPath = Utility.CreateFilePathsForImageOrVideo.File.Path;
+                        BitmapFactory.Options cameraOptions = new BitmapFactory.Options();
+                        cameraOptions.InSampleSize = 2;
+                        this.scaledBitmap = BitmapFactory.DecodeFile(this.imgPath, cameraOptions);
+                        if (this.scaledBitmap == null)
+                        {
+                            return;
+                        }
+                        this.scaledBitmap = Bitmap.CreateScaledBitmap(this.scaledBitmap, 300, 300, false);
+                        int cameraOrientation = new ExifInterface(this.imgPath).GetAttributeInt(ExifInterface.TagOrientation, (int)Android.Media.Orientation.Normal);
+                        this.Activity.FindViewById<ImageView>(Resource.Id.Imageupload_Event).Rotation = cameraOrientation == 3 ? 180 : cameraOrientation == 6 ? 90 : cameraOrientation == 8 ? 270 : 0;
+                        entryImageBytes = Utility.GetImageBytesFromBitmap(this.scaledBitmap);
+                        this.Activity.FindViewById<ImageView>(Resource.Id.Imageupload_Event).SetImageBitmap(this.scaledBitmap);
+                        this.Activity.FindViewById<ImageView>(Resource.Id.Imageupload_Event).SetScaleType(ImageView.ScaleType.CenterCrop);
                     }
                 }
                 catch (Exception ex)
@@ -455,6 +467,12 @@ namespace Project9Android.Activities
                     ExceptionHandler.Instance.HandleException(ex, this.Activity);
 
                 }
+            }
+
+            public override void OnDestroy()
+            {
+                VALSAVANSocketManager.OnCreateOrUpdateBenefitResponse -= this.CreateOrUpdateBenefitResponse;
+                base.OnDestroy();
             }
 
             /// <summary>
