@@ -55,6 +55,11 @@ namespace Project9.Tests
                 PickGroup(phone, "editSelectTeams");
                 phone.Do("tap createArticleSave");
                 Assert.Contains("toast: News And Update created Successfully.", phone.WaitFor("toast:"));
+                phone.Do("tap imgSave");                                      // the next news starts with no image
+                phone.Do("tap linearlayout_newslist");
+                phone.Do("type createArticleTitle Road repair photos");
+                PickGroup(phone, "editSelectTeams");
+                Assert.Contains("toast: Please Select an Image...", phone.Do("tap createArticleSave"));
             }
             OnMembersWall("Road repair news");
         }

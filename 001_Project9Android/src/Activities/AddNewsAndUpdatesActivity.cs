@@ -73,10 +73,10 @@ namespace Project9Android.Activities
         public class AddNewsAndUpdatesFragmentActivity : BaseFragment
         {
             /// <summary>
-            /// Static, so the picked image bytes are shared by every instance of this fragment and
-            /// outlive it. Upload sends whatever was stored last.
+            /// Holds the picked image bytes for this fragment instance. Upload sends whatever was
+            /// stored last.
             /// </summary>
-            private static byte[] entryImageBytes;
+            private byte[] entryImageBytes;
             private CategorySpinnerDataAdapter categorySpinnerDataAdapter;
             private List<Category> categoryList;
             private SpinnerItemAdapter spinnerAdapter;
@@ -117,6 +117,12 @@ namespace Project9Android.Activities
                     ExceptionHandler.Instance.HandleException(ex, Activity);
                 }
             }
+
+            public override void OnDestroy()
+            {
+                VALSAVANSocketManager.OnCreateOrUpdateNewsDataResponse -= CreateOrUpdateNewsAndUpdateResponse;
+                base.OnDestroy();
+            }
             private string imgPath = string.Empty;
             /// <summary>
             /// Every result passes through the group-selection block first, including image picks
@@ -130,14 +136,14 @@ namespace Project9Android.Activities
                     // Reads static selection state on GroupsFilterActivity. AddSelectOrTeam_Click
                     // resets it to null before launching, so a null here means no selection was
                     // made in that screen.
-                    if (GroupsFilterActivity.FilterGroupsMainActivity.SelectedGroupsList != null)
+                    if (GroupsFilterActivity.FilterGroupsMainActivity.SelectedGroupsList != null && GroupsFilterActivity.FilterGroupsMainActivity.SelectedGroupsList.Any(m => !string.IsNullOrEmpty(m.F5) && m.F5.Equals("true")))
                     {
                         // Only groups whose F5 is exactly "true" count as chosen. Null or empty F5
                         // values are dropped.
                         var userSelectedGroups = GroupsFilterActivity.FilterGroupsMainActivity.SelectedGroupsList.Where(m => !string.IsNullOrEmpty(m.F5) && m.F5.Equals("true")).ToList();
 
-                        // With an empty selection the method returns here, so the requestCode
-                        // handling below is also skipped for this result.
+                        // The check above already ensures at least one group is selected, so
+                        // the requestCode handling below is not skipped.
                         if (userSelectedGroups == null || userSelectedGroups.Count <= 0)
                         {
                             return;
@@ -243,6 +249,8 @@ namespace Project9Android.Activities
                         Android.Net.Uri imgpath = data.Data;
                         if (imgpath != null)
                             imgPath = string.IsNullOrEmpty(System.IO.Path.GetExtension(data.Data.Path)) ? Utility.GetPathToImage(Activity,imgpath) : data.Data.Path;
+                        else
+                            return;
 
 
                         // InJustDecodeBounds ends up false, so DecodeFile returns pixels rather
@@ -302,6 +310,20 @@ namespace Project9Android.Activities
                         Android.Net.Uri contentUri = Android.Net.Uri.FromFile(Utility.CreateFilePathsForImageOrVideo.File);
                         mediaScanIntent.SetData(contentUri);
                         (Activity as Activity).SendBroadcast(mediaScanIntent);
+                        string cameraPath = Utility.CreateFilePathsForImageOrVideo.File.Path;
+                        BitmapFactory.Options cameraOptions = new BitmapFactory.Options();
+                        cameraOptions.InSampleSize = 2;
+                        scaledBitmap = BitmapFactory.DecodeFile(cameraPath, cameraOptions);
+                        if (scaledBitmap == null)
+                        {
+                            return;
+                        }
+                        scaledBitmap = Bitmap.CreateScaledBitmap(scaledBitmap, 300, 300, false);
+                        int cameraOrientation = new ExifInterface(cameraPath).GetAttributeInt(ExifInterface.TagOrientation, ExifInterface.OrientationNormal);
+                        (Activity as Activity).FindViewById<ImageView>(Resource.Id.addMainMyGroupsImage).Rotation = cameraOrientation == 3 ? 180 : cameraOrientation == 6 ? 90 : cameraOrientation == 8 ? 270 : 0;
+                        entryImageBytes = Utility.GetImageBytesFromBitmap(scaledBitmap);
+                        (Activity as Activity).FindViewById<ImageView>(Resource.Id.addMainMyGroupsImage).SetImageBitmap(scaledBitmap);
+                        (Activity as Activity).FindViewById<ImageView>(Resource.Id.addMainMyGroupsImage).SetScaleType(ImageView.ScaleType.CenterCrop);
                     }
                 }
                 catch (Exception ex)
@@ -340,8 +362,8 @@ namespace Project9Android.Activities
                     string editActivitiData = (Activity as Activity).Intent.GetStringExtra("EditActivitiData");
 
 
-                    // Edit mode returns early. The image click, spinner selection handler, footer
-                    // view and font setup below are not attached for it.
+                    // Edit mode returns early. The spinner selection handler, footer view and font
+                    // setup below are not attached for it.
                     if (!string.IsNullOrEmpty(editActivitiData))
                     {
                         // This local shadows the field of the same name, so the field stays unset.
@@ -383,6 +405,7 @@ namespace Project9Android.Activities
                             }
                             baseAct.Title = "Update Event";
                         }
+                        (Activity as Activity).FindViewById<ImageView>(Resource.Id.addMainMyGroupsImage).Click += File_BrowseClick;
                         // Called even when deserialization returned null. The method itself checks
                         // for null.
                         PopulateNewsDataForEdit(activity2PersonClientModel);
@@ -567,8 +590,7 @@ namespace Project9Android.Activities
 
                         ActivityHelperModel.Activity.RelevantDataDescription = (Activity as Activity).FindViewById<EditText>(Resource.Id.createArticleSubject).Text;
 
-                        // Comes from the static field, so an image picked in an earlier instance
-                        // of this screen can satisfy the image check.
+                        // Comes from the field set when an image is picked in this screen.
                         ActivityHelperModel.ImageBinaries = entryImageBytes;
                         var userSelectedGroups = new List<GroupInfo2Model>();
 
