@@ -115,6 +115,11 @@ namespace Project9Android.Activities
                 }
                 return view;
             }
+            public override void OnDestroy()
+            {
+                Project9Android.Util.VALSAVANSocketManager.OnCreateOrUpdatePulseResponse -= CreateOrUpdatePulseResponse;
+                base.OnDestroy();
+            }
             public override void OnActivityCreated(Bundle p0)
             {
                 try
@@ -431,6 +436,8 @@ namespace Project9Android.Activities
                 try
                 {
                     Activity.FindViewById<TextView>(Resource.Id.txtDescription).Text = activity2PersonClientModel.RelevantDataTitle;
+                    fromDateTime = activity2PersonClientModel.FromDateTime == null ? fromDateTime : activity2PersonClientModel.FromDateTime.Value;
+                    toDateTime = activity2PersonClientModel.ToDateTime == null ? toDateTime : activity2PersonClientModel.ToDateTime.Value;
                     Activity.FindViewById<TextView>(Resource.Id.txtFromDateTime).Text = activity2PersonClientModel.FromDateTime.ToString();
                     Activity.FindViewById<TextView>(Resource.Id.txtToDateTime).Text = activity2PersonClientModel.ToDateTime.ToString();
                     Activity.FindViewById<Switch>(Resource.Id.switchAnonymous).Checked = activity2PersonClientModel.IsAnonymous;
@@ -730,11 +737,11 @@ namespace Project9Android.Activities
                             }
                             if (optionsSqlite != null && optionsSqlite.Count > 0)
                             {
-                                var curOption = optionsSqlite.Where(m => !string.IsNullOrEmpty(m.RecordState) && m.RecordState.Equals(RecordState.Delete.ToString())).ToList();
+                                var curOption = optionsSqlite.Where(m => m.QuestionId == question.Id && !string.IsNullOrEmpty(m.RecordState) && m.RecordState.Equals(RecordState.Delete.ToString())).ToList();
                                 if (curOption != null && curOption.Count > 0)
                                 {
-                                    // Every option marked Delete gets the current question's title
-                                    // written into F1 before it is added to the request.
+                                    // Every option of this question marked Delete gets the question's
+                                    // title written into F1 before it is added to the request.
                                     var deletedOptions = curOption.Select(m => m.F1 = question.SurveyQuestionTitle).ToList();
                                     survey.Options.AddRange(curOption);
                                 }
