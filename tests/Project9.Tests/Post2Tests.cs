@@ -82,9 +82,10 @@ namespace Project9.Tests
 
         // the video recorded by the camera (list row 0) or taken from the phone's video library (row 1), with a thumbnail
         [Theory]
-        [InlineData(0, "Recorded ward meeting")]
-        [InlineData(1, "Library clip of the rally")]
-        public void VideoReachesAMembersWall(int source, string title)
+        [InlineData(0, "Recorded ward meeting", true)]
+        [InlineData(1, "Library clip of the rally", true)]
+        [InlineData(1, "Library clip without a cover", false)]
+        public void VideoReachesAMembersWall(int source, string title, bool cover)
         {
             using (var phone = Compose("linearlayout_video"))
             {
@@ -99,7 +100,7 @@ namespace Project9.Tests
                     Assert.Contains("activity: AddVideoActivity", phone.Do("tap imgShare"));
                 }
                 Assert.Contains("actionBarBackimageview ImageView image=\"blogplayicon\"", phone.Screen);
-                PickPhoto(phone, "ChooseVideoFileFromSource", f.Photo1);
+                if (cover) PickPhoto(phone, "ChooseVideoFileFromSource", f.Photo1);
                 PickGroup(phone, "selectGroupsTv");
                 phone.Do("tap nav_btn");
                 Assert.Contains("toast: Your video sent successfully", phone.WaitFor("toast:"));

@@ -323,13 +323,13 @@ namespace Project9Android.Activities
                     // selection is applied even when the picker was left with back. The fields
                     // stay set until the picker is opened again, so later video results pass
                     // through here too.
-                    if (GroupsFilterActivity.FilterGroupsMainActivity.SelectedGroupsList != null)
+                    if (GroupsFilterActivity.FilterGroupsMainActivity.SelectedGroupsList != null && GroupsFilterActivity.FilterGroupsMainActivity.SelectedGroupsList.Any(m => !string.IsNullOrEmpty(m.F5) && m.F5.Equals("true")))
                     {
                         var updatedSelectionGroups = GroupsFilterActivity.FilterGroupsMainActivity.SelectedGroupsList.Where(m => !string.IsNullOrEmpty(m.F5) && m.F5.Equals("true")).ToList();
                         if (updatedSelectionGroups == null || updatedSelectionGroups.Count <= 0)
                         {
-                            // Returning here also skips the request-code handling below when the
-                            // static list holds no entry whose F5 is "true".
+                            // The outer check only enters this block when the static list holds
+                            // an entry whose F5 is "true".
                             return;
                         }
                         var selectedGroupNewList = updatedSelectionGroups;
@@ -475,6 +475,7 @@ namespace Project9Android.Activities
                             var modelObj = JsonConvert.DeserializeObject<List<CustomGalleryModel>>(videoAsString);
                             // Only the first gallery item is used; any others are ignored.
                             videoUrl = modelObj[0].VideoUrl;
+                            files.Remove(audioUrlPath);
                             audioUrlPath = videoUrl;
                             var duration = Utility.GetVideoDuration(videoUrl, Activity);
 
@@ -497,6 +498,7 @@ namespace Project9Android.Activities
                         Android.Net.Uri contentUri = Android.Net.Uri.FromFile(Utility.CreateFilePathsForImageOrVideo.File);
                         mediaScanIntent.SetData(contentUri);
                         Activity.SendBroadcast(mediaScanIntent);
+                        files.Remove(audioUrlPath);
                         // This value is overwritten on the next line with the absolute path.
                         audioUrlPath = Utility.CreateFilePathsForImageOrVideo.File.ToString();
 
@@ -608,10 +610,12 @@ namespace Project9Android.Activities
                                     if (resultServer != null)
                                     {
                                         // The upload result is read by position: entry 0 becomes
-                                        // the post URL and entry 1 its image URL, so the result
-                                        // needs at least two entries.
+                                        // the post URL and entry 1, when present, its image URL.
                                         mymodel.Activity.URL = resultServer[0].Path;
-                                        mymodel.Activity.ImageURL = resultServer[1].Path;
+                                        if (resultServer.Count > 1)
+                                        {
+                                            mymodel.Activity.ImageURL = resultServer[1].Path;
+                                        }
                                         savedFilesDetails = resultServer;
                                         CreateOrUpdateVideo(mymodel);
                                     }
@@ -789,15 +793,13 @@ namespace Project9Android.Activities
                                 else
                                 {
                                     responseData.Activity.F3 = files[0];
-                                    if (savedFilesDetails != null && savedFilesDetails.Count > 0)
+                                    if (savedFilesDetails != null && savedFilesDetails.Count > 1)
                                     {
-                                        // Here ImageURL takes upload entry 0 and URL takes entry
-                                        // 1, the reverse of the assignment made before publishing.
+                                        // With a cover image, upload entry 0 is the image (files[0])
+                                        // and entry 1 the video; a lone upload is the video, which the
+                                        // post already holds as its URL.
                                         responseData.Activity.ImageURL = savedFilesDetails[0].Path;
-                                        if (savedFilesDetails != null && savedFilesDetails.Count > 1)
-                                        {
-                                            responseData.Activity.URL = savedFilesDetails[1].Path;
-                                        }
+                                        responseData.Activity.URL = savedFilesDetails[1].Path;
                                     }
                                 }
 
