@@ -169,6 +169,8 @@ namespace Project9Android.Activities
 							}
 						}
 
+						if (cursor != null)
+							cursor.Close();
 						// The same field is reused for the internal store, so the external cursor
 						// is no longer referenced after this point.
 						Android.Net.Uri internalUri = Android.Provider.MediaStore.Images.Thumbnails.InternalContentUri;
@@ -188,6 +190,8 @@ namespace Project9Android.Activities
 								cursor.MoveToNext();
 							}
 						}
+						if (cursor != null)
+							cursor.Close();
 						// Paths keep query order, external thumbnails first, then internal; grid
 						// positions index into this same order.
 						albumGridViewAdapter = new GalleryAlbumGridViewAdapter(Activity as BaseActivity, paths);
