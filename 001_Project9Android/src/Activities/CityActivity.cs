@@ -129,14 +129,15 @@ namespace Project9Android.Activities
 							RunOnUiThread (()=> {
 								Utility.DismissProgressDialogWithOutHeader ();
 								Alert dialog = null;
-								// Both buttons only close the dialog; choosing retry does not
-								// start the load again.
+								// "retry" (the second button) starts the screen again, which
+								// repeats the lookup; "ok" only closes the dialog.
 								dialog = new Alert (this, AlertType.ERROR, string.Empty, ex.Message, "ok", "retry", true);
 								dialog.Click += (o, e)=> {
 									AlertResult result = (AlertResult)o;
 									switch (result) {
 									case AlertResult.NEUTRAL: {
 											dialog.Dismiss ();
+											Recreate ();
 											break;
 										}
 									case AlertResult.POSITIVE: {

@@ -50,6 +50,7 @@ namespace Android.App
         public override void StartActivity(Intent intent) => ActivityStack.Start(this, null, intent, -1);
         public virtual void StartActivityForResult(Intent intent, int requestCode) => ActivityStack.Start(this, null, intent, requestCode);
         public virtual void Finish() => ActivityStack.Finish(this);
+        public virtual void Recreate() => Looper.Post(() => ActivityStack.Recreate(this));
         public void SetResult(Result resultCode, Intent data) { ResultCode = resultCode; ResultData = data; }
         public void RunOnUiThread(Action action) => Looper.RunOnUi(action);
         public void RunOnUiThread(Java.Lang.IRunnable action) => Looper.RunOnUi(action.Run);
@@ -178,6 +179,24 @@ namespace Android.App
             a.DoNewIntent(intent);
             if (!a.Started) a.DoStart();
             a.DoResume();
+        }
+
+        // a new instance takes the activity's place, with its intent and caller
+        internal static void Recreate(Activity a)
+        {
+            int i = Stack.IndexOf(a);
+            if (i < 0) return;
+            bool resumed = a.Resumed;
+            if (a.Resumed) a.DoPause();
+            if (a.Started) a.DoStop();
+            a.DoDestroy();
+            var act = (Activity)Activator.CreateInstance(a.GetType());
+            act.Intent = a.Intent; act.Caller = a.Caller; act.CallerFragment = a.CallerFragment; act.RequestCode = a.RequestCode;
+            Stack[i] = act;
+            act.DoCreate();
+            act.DoStart();
+            act.DoPostCreate();
+            if (resumed) act.DoResume();
         }
 
         internal static void Finish(Activity a)
