@@ -128,7 +128,7 @@ namespace Project9Android.Activities
 
             /// <summary>
             /// Order matters here. The activity model must be deserialized before
-            /// GetEngagedDataFromServer, which uses its Id and CommentsCount. The click handlers
+            /// GetEngagedDataFromServer, which uses its Id. The click handlers
             /// are attached before the fetch so the list and submit button work while the request
             /// is pending.
             /// </summary>
@@ -171,9 +171,8 @@ namespace Project9Android.Activities
                         }
                     }
                     Activity.FindViewById<LinearLayout>(Resource.Id.Submit_Comment_Layout).Click += Submit_Comment;
-                    // The stored comment count is passed as the skip count. For example, a model
-                    // with CommentsCount 12 asks the server to skip 12 entries.
-                    int skipCount = Convert.ToInt32(activityModel.CommentsCount);
+                    // The fetch starts from the first comment, so no entries are skipped.
+                    int skipCount = 0;
                     GetEngagedDataFromServer(skipCount);
                 }
                 catch (Exception ex)
@@ -203,6 +202,7 @@ namespace Project9Android.Activities
                     // Unsubscribed before the data checks so a later response for another request
                     // does not reach this screen again.
                     VALSAVANSocketManager.OnGetEngagedDataByActivityResponse -= GetEngagedDataFromServerResponse;
+                    Utility.MainConnection.OnErrorOrCloseResponse -= EngagedDataErrorOrCloseResponse;
 
                     if (responseData == null || responseData.analytics == null)
                     {
@@ -406,6 +406,7 @@ namespace Project9Android.Activities
                 try
                 {
                     VALSAVANSocketManager.OnLetMeEngageWithActivityResponse -= LetMeEngageWithActivityResponse;
+                    Utility.MainConnection.OnErrorOrCloseResponse -= LetMeEngagedDataErrorOrCloseResponse;
                     if (serverEx != null)
                     {
                         // Rethrown so the outer catch reports it on the UI thread together with
