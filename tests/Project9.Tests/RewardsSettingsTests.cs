@@ -144,7 +144,7 @@ namespace Project9.Tests
             phone.Do("back");
             phone.Do("gps 17.7 83.3");
             Drawer(phone, "Contact Us");
-            Assert.Contains("external: android.intent.action.VIEW http://maps.google.com/maps/api/directions/xml?&saddr=17.7,83.3&daddr=16.000000,81.000000", phone.Do("tap lnLocation"));
+            Assert.Contains("external: android.intent.action.VIEW http://maps.google.com/maps?saddr=17.7,83.3&daddr=16.000000,81.000000", phone.Do("tap lnLocation"));
         }
     }
 }

@@ -132,8 +132,8 @@ namespace Project9Android.Activities
                             }
 
                             // The start point is the stored latitude and longitude. The
-                            // destination and the other query parameters are fixed in the string.
-                            Intent Navigate = new Intent(Intent.ActionView, Uri.Parse("http://maps.google.com/maps/api/directions/xml?&saddr=" + BaseFragment.CurrentLoc.Latitude + "," + BaseFragment.CurrentLoc.Longitude + "" + "&daddr=16.000000,81.000000& sensor=false&units=metric&mode=driving"));
+                            // destination is fixed in the string.
+                            Intent Navigate = new Intent(Intent.ActionView, Uri.Parse("http://maps.google.com/maps?saddr=" + BaseFragment.CurrentLoc.Latitude.ToString(System.Globalization.CultureInfo.InvariantCulture) + "," + BaseFragment.CurrentLoc.Longitude.ToString(System.Globalization.CultureInfo.InvariantCulture) + "" + "&daddr=16.000000,81.000000"));
                             base.Activity.StartActivity(Navigate);
                         }
                         catch (Exception ex)
