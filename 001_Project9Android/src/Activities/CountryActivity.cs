@@ -55,7 +55,7 @@ new GeoCountry(){CountryName= "Bosnia and Herzegovina", CountryCode= "BA", TeleC
 new GeoCountry(){CountryName= "Cameroon", CountryCode= "CM", TeleCode= "237"},
 new GeoCountry(){CountryName= "Chile", CountryCode= "CL", TeleCode= "56"},
 new GeoCountry(){CountryName= "Croatia", CountryCode= "HR", TeleCode= "385"},
-new GeoCountry(){CountryName= "Cyprus", CountryCode= "CN", TeleCode= "357"},
+new GeoCountry(){CountryName= "Cyprus", CountryCode= "CY", TeleCode= "357"},
 new GeoCountry(){CountryName= "Czech Republic", CountryCode= "CZ", TeleCode= "420"},
 new GeoCountry(){CountryName= "Ecuador", CountryCode= "EC", TeleCode= "593"},
 new GeoCountry(){CountryName= "El Salvador", CountryCode= "SV", TeleCode= "503"},
@@ -288,8 +288,8 @@ new GeoCountry(){CountryName= "Yemen", CountryCode= "YE", TeleCode= "967"}
                     FindViewById<EditText>(Resource.Id.auto_complete).Hint = "search...";
                     FindViewById<TextView>(Resource.Id.ClearTextButton).Visibility = ViewStates.Gone;
                     HideSoftKeyboard(this);
-                    // The static list is rebuilt from GetCountryModle before rebinding.
-                    countries = GetCountryModle();
+                    // The static list is rebuilt from GetCountryModle and sorted by name before rebinding.
+                    countries = GetCountryModle().OrderBy(m => m.CountryName).ToList();
                     PopulateListData(countries);
                 }
             }
