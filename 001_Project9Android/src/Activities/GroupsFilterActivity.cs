@@ -234,9 +234,10 @@ namespace Project9Android.Activities
                     }
                     else
                     {
+                        var items = new List<Groups>(data);
                         groupSelectionAdapter.GroupsDataList = this.baseGroupsModel;
                         groupSelectionAdapter.GroupsDataList.Clear();
-                        groupSelectionAdapter.GroupsDataList.AddRange(data);
+                        groupSelectionAdapter.GroupsDataList.AddRange(items);
                     }
                     groupSelectionAdapter.NotifyDataSetChanged();
                 }
