@@ -52,6 +52,20 @@ namespace Project9.Tests
         }
 
         [Fact]
+        public void ACodeThatCannotBeSentClosesTheDialogAndSaysSo()
+        {
+            var gone = new Server();
+            gone.Dispose();
+            using var phone = new Device(gone);
+            phone.Do("type editTextMobileNumber 9876500001");
+            phone.Do("type editTextName Ravi");
+            phone.Do("tap buttonLogin");
+            var screen = phone.WaitFor("Ohho");
+            Assert.Contains("activity: LoginActivity", screen);
+            Assert.Contains("lblText TextView text=\"Something went wrong. Please check your connection or try again\"", screen);
+        }
+
+        [Fact]
         public void WrongOtpIsRefusedAndTheUserStaysOnTheOtpScreen()
         {
             using var phone = new Device(server);

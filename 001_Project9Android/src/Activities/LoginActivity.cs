@@ -207,16 +207,29 @@ namespace Project9Android.Activities
 
                 string emailId = UserEmailFetcher.GetEmail(this);
 
-                // The dialog is dismissed only on a successful send or when the UI callback
-                // throws. If the send returns false, nothing dismisses it.
+                // The dialog is dismissed after a successful send, a failed send, or an error.
                 Utility.ShowProgressDialogWithOutHeader(this, "Verifying...", "");
 
                 // The exception handlers below this try only see errors thrown before the work
-                // item is queued. An exception thrown by SendOTP on the pool thread is not caught
-                // by them.
+                // item is queued. An exception thrown by SendOTP on the pool thread is handled
+                // inside the work item.
                 ThreadPool.QueueUserWorkItem(x =>
                 {
-                    bool status = CommunicationEngine.SendOTP(mobileNumber, userName, emailId);
+                    bool status;
+                    try
+                    {
+                        status = CommunicationEngine.SendOTP(mobileNumber, userName, emailId);
+                    }
+                    catch (Exception sendEx)
+                    {
+                        RunOnUiThread(() =>
+                        {
+                            Utility.DismissProgressDialogWithOutHeader();
+                            Utility.ShowGlobalException(this);
+                            ExceptionHandler.Instance.HandleException(sendEx, this);
+                        });
+                        return;
+                    }
 
                     RunOnUiThread(() =>
                     {
@@ -258,6 +271,11 @@ namespace Project9Android.Activities
                                 // Finishes the login screen so that Back from the code screen does
                                 // not return here.
                                 Finish();
+                            }
+                            else
+                            {
+                                Utility.DismissProgressDialogWithOutHeader();
+                                Utility.ShowGlobalException(this);
                             }
                         }
                         catch (Exception ex)
