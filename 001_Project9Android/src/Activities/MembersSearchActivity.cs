@@ -74,13 +74,12 @@ namespace Project9Android.Activities
                 SetContentView(Resource.Layout.Searchmembers);
                 Fragments.BaseFragment.CurrentActivity = this;
                 Title = string.Empty;
-                SupportActionBar.SetDisplayHomeAsUpEnabled(true);
 
                 Android.Support.V7.Widget.Toolbar toolbar = (Android.Support.V7.Widget.Toolbar)FindViewById(Resource.Id.toolbar_group_list);
                 toolbar.SetTitleTextColor(Color.ParseColor("#D9195A"));
-                // Replaces the action bar set up above with this toolbar. The Up flag was applied
-                // to the earlier bar.
+                // Installs this toolbar as the action bar, then enables the Up button on it.
                 SetSupportActionBar(toolbar);
+                SupportActionBar.SetDisplayHomeAsUpEnabled(true);
 
                 FindViewById<ImageView>(Resource.Id.imageViewBack).SetColorFilter(Color.ParseColor("#D9195A"));
 
@@ -115,9 +114,13 @@ namespace Project9Android.Activities
         {
             try
             {
-                // Indexes the adapter's current list. A tap on the "No matches found" placeholder
-                // opens details with the default Id, and that lookup fails on the details screen.
+                // Indexes the adapter's current list. A tap on the "No matches found" placeholder,
+                // which carries the default Id, is ignored.
                 PeopleClientModel selectedItem = groupSelectionAdapter.MembersDataList[e.Position];
+                if (object.Equals(selectedItem.Id, new PeopleClientModel().Id))
+                {
+                    return;
+                }
 
                 Intent myIntent = new Intent(this, typeof(MemberDetailsActivity));
                 myIntent.PutExtra("PersonId", selectedItem.Id.ToString());
