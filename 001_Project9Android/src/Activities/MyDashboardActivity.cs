@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Threading;
 using Android.App;
 using Android.Content;
@@ -206,6 +207,17 @@ namespace Project9Android.Activities
                         var file = Android.Net.Uri.FromFile(Utility.CreateFilePathsForImageOrVideo.File);
                         mediaScanIntent.SetData(file);
                         Activity.SendBroadcast(mediaScanIntent);
+                        ImageView profilePic = (ImageView)Activity.FindViewById(Resource.Id.personPhoto);
+                        Bitmap photo = Utility.GetThumbnailBitmap(Utility.CreateFilePathsForImageOrVideo.File.Path, Activity);
+                        if (photo == null)
+                        {
+                            profilePic.SetBackgroundResource(Resource.Drawable.person_default_img);
+                        }
+                        else
+                        {
+                            imageBytes = Utility.GetImageBytesFromBitmap(photo);
+                            profilePic.SetImageBitmap(Utility.GetRoundedShape(photo));
+                        }
 
                     }
 
@@ -272,9 +284,9 @@ namespace Project9Android.Activities
                         if (String.IsNullOrEmpty(addressDialog.FindViewById<TextView>(Resource.Id.txtCity).Text) || String.IsNullOrEmpty(addressDialog.FindViewById<TextView>(Resource.Id.txtPinCode).Text))
                         {
                             // Latitude and longitude are sent as one "lat,lng" string, for example
-                            // "12.97,77.59". ToString uses the current culture, so a comma decimal
-                            // separator would change this format.
-                            GetUserCurrentAddress(CurrentLoc.Latitude.ToString()+ ","+ CurrentLoc.Longitude.ToString());
+                            // "12.97,77.59". ToString uses the invariant culture, so the decimal
+                            // separator is always a dot.
+                            GetUserCurrentAddress(CurrentLoc.Latitude.ToString(CultureInfo.InvariantCulture)+ ","+ CurrentLoc.Longitude.ToString(CultureInfo.InvariantCulture));
                         }
 
                     }
@@ -359,8 +371,7 @@ namespace Project9Android.Activities
                     {
                         try
                         {
-                            // This toast has no Show call.
-                            Toast.MakeText(Activity, "Something went wrong unable to get the wall data. Please try again later.", ToastLength.Long);
+                            Toast.MakeText(Activity, "Something went wrong unable to update your profile. Please try again later.", ToastLength.Long).Show();
                         }
                         catch (Exception ex)
                         {
@@ -412,14 +423,13 @@ namespace Project9Android.Activities
                             // this cache the next time.
                             if (responseData != null)
                             {
-                                // This toast and the one below have no Show call.
-                                Toast.MakeText(Activity, "Succesfully updated.", ToastLength.Long);
+                                Toast.MakeText(Activity, "Succesfully updated.", ToastLength.Long).Show();
                                 Utility.SetUserPreferences("PERSONDATA", JsonConvert.SerializeObject(responseData));
                                 Utility.SetUserPreferences("CURRENTPERSONIMAGE", responseData.ImageURL);
                             }
                             else
                             {
-                                Toast.MakeText(Activity, "Unable to update your profile. Please try again later.", ToastLength.Long);
+                                Toast.MakeText(Activity, "Unable to update your profile. Please try again later.", ToastLength.Long).Show();
                             }
                         }
                         catch (Exception ex)
@@ -520,12 +530,15 @@ namespace Project9Android.Activities
                             {
                                 try
                                 {
-                                    // A null result leaves the "Locating" progress dialog open,
-                                    // because nothing on this path dismisses it.
+                                    // A null result only closes the "Locating" progress dialog.
                                     if (personAddressModel != null)
                                     {
                                         Utility.ShowProgressDialogWithOutHeader(Activity, "Populating your address...", "");
                                         PopulateUserAddress();
+                                        Utility.DismissProgressDialogWithOutHeader();
+                                    }
+                                    else
+                                    {
                                         Utility.DismissProgressDialogWithOutHeader();
                                     }
 
@@ -716,9 +729,9 @@ namespace Project9Android.Activities
                                     {
                                         submissionHelper.ImageBinaries = imageBytes;
                                     }
-                                    // This success toast is shown before the request is sent, not
-                                    // when the reply arrives.
-                                    Toast.MakeText(Activity, "Your Profile updated Successfully", ToastLength.Long).Show();
+                                    // This toast only tells that the request is being sent; the
+                                    // result is reported when the reply arrives.
+                                    Toast.MakeText(Activity, "Updating your profile...", ToastLength.Long).Show();
                                     // The send is asynchronous. The error/close handler is
                                     // attached right after it, so a failure reported before that
                                     // point would not reach this fragment.
@@ -1360,20 +1373,23 @@ namespace Project9Android.Activities
             }
 
             /// <summary>
-            /// The alert opens when there is no location, or when street, state, city and pin code
-            /// are all filled. Since &amp;&amp; binds tighter than ||, the four checks group
-            /// together, and with a known location and any empty field nothing happens.
+            /// The alert opens when there is no location. With a known location and any empty
+            /// field among street, state, city and pin code, the address is looked up.
             /// </summary>
             private void TakeCurrentAddres_Click(Object sender, EventArgs e)
             {
                 try
                 {
-                    if (BaseActivity.CurrentLoc == null || !string.IsNullOrEmpty(addressDialog.FindViewById<TextView>(Resource.Id.txtAddress).Text)
-                         && !string.IsNullOrEmpty(addressDialog.FindViewById<TextView>(Resource.Id.txtState).Text)
-                         && !string.IsNullOrEmpty(addressDialog.FindViewById<TextView>(Resource.Id.txtCity).Text)
-                         && !String.IsNullOrEmpty(addressDialog.FindViewById<TextView>(Resource.Id.txtPinCode).Text))
+                    if (BaseActivity.CurrentLoc == null)
                     {
                        ShowGpsOffDialog();
+                    }
+                    else if (string.IsNullOrEmpty(addressDialog.FindViewById<TextView>(Resource.Id.txtAddress).Text)
+                         || string.IsNullOrEmpty(addressDialog.FindViewById<TextView>(Resource.Id.txtState).Text)
+                         || string.IsNullOrEmpty(addressDialog.FindViewById<TextView>(Resource.Id.txtCity).Text)
+                         || String.IsNullOrEmpty(addressDialog.FindViewById<TextView>(Resource.Id.txtPinCode).Text))
+                    {
+                       GetUserCurrentAddress(BaseActivity.CurrentLoc.Latitude.ToString(CultureInfo.InvariantCulture) + "," + BaseActivity.CurrentLoc.Longitude.ToString(CultureInfo.InvariantCulture));
                     }
 
                 }
