@@ -130,6 +130,7 @@ namespace Project9Android.Activities
                     if (!string.IsNullOrEmpty(userDetailsJson))
                     {
                         this.userDetails = JsonConvert.DeserializeObject<ISCUser>(userDetailsJson);
+                        VALSAVANSocketManager.OnGetPersonByIdResponse -= new VALSAVANSocketManager.GetPersonByIdDataCallBack(GetPersonIdFromServerResponse);
                         this.PopulateUserDetails();
                     }
                     else if (this.userDetails == null && !string.IsNullOrEmpty(personid))
