@@ -155,8 +155,8 @@ namespace Project9Android.Activities
 			}
 
 			/// <summary>
-			/// Deletes only items whose F7 is "true", and only from the list the grid currently
-			/// shows.
+			/// Deletes only items whose F7 is "true", from the list the grid currently shows and
+			/// from the full list.
 			/// </summary>
 			private void DeleteChatMessages_Clcik(object sender, EventArgs e)
 			{
@@ -183,6 +183,7 @@ namespace Project9Android.Activities
 							// customGalleryModel when the "all" tab is showing, because both names
 							// refer to the same list.
 							albumGridViewAdapter.UserSelectedGroupsList.RemoveAll(i => itemList.Contains(i));
+							customGalleryModel.RemoveAll(i => itemList.Contains(i));
 							albumGridViewAdapter.NotifyDataSetChanged();
 						}
 					}
@@ -239,10 +240,10 @@ namespace Project9Android.Activities
 					if (!string.IsNullOrEmpty(currentMode.ToString()) && currentMode.ToString().ToLower().Equals("select"))
 					{
 						Android.Content.Intent intent = new Android.Content.Intent();
-						// Passes the grid position under the key "0"; ShowMediaActivity uses it as
-						// a ViewPager page index on the unfiltered list, so positions match only
-						// on the "all" tab.
-						intent.PutExtra("0", e.Position.ToString());
+						// Passes the item's position in the unfiltered list under the key "0";
+						// ShowMediaActivity uses it as a ViewPager page index on the unfiltered
+						// list.
+						intent.PutExtra("0", customGalleryModel.IndexOf(activity).ToString());
 						Activity.SetResult(Result.Ok, intent);
 						intent.SetFlags(Android.Content.ActivityFlags.SingleTop | Android.Content.ActivityFlags.ClearTop);
 						Activity.SetResult(Result.Ok, intent);
