@@ -125,13 +125,11 @@ namespace Project9Android.Activities
 				}
 				if (requestCode == 1001)
 				{
-					// Reloads after possible deletions but never gives the new list to the
-					// adapter, so the pager keeps showing the old items.
+					// Reloads after possible deletions and rebuilds the pager from the new list.
 					customGalleryModel = SQLiteDB.Instance.GetAllMediaMessages(personId, 0, 100);
 					var currentData = data.GetStringExtra("0");
-					// The position arrives as a string extra and is parsed back here; viewPager is
-					// null if the list was empty when the activity was created.
-					viewPager.SetCurrentItem(Convert.ToInt32(currentData), true);
+					// The position arrives as a string extra and is parsed back here.
+					PopulateViewPager(Convert.ToInt32(currentData));
 				}
 			}
 			catch (Exception ex)
