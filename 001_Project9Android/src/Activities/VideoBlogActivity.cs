@@ -215,8 +215,8 @@ namespace Project9Android.Activities
                                     StartActivity(new Intent(Android.Provider.Settings.ActionWirelessSettings));
                                     break;
                                 default:
-                                    // webView is never assigned in this class, so the retry path
-                                    // reaches the catch block in LoadBlogData.
+                                    // LoadBlogData creates webView on first use, so the retry path
+                                    // can show the link.
                                     LoadBlogData(blogURL);
                                     dialog.Dismiss();
                                     break;
@@ -285,6 +285,11 @@ namespace Project9Android.Activities
         {
             try
             {
+                if (webView == null)
+                {
+                    webView = new WebView(this);
+                    SetContentView(webView);
+                }
                 webView.Settings.LoadWithOverviewMode = true;
                 webView.Settings.UseWideViewPort = true;
                 float width = Utility.GetScreenSize(this);
@@ -329,8 +334,8 @@ namespace Project9Android.Activities
                     {
                         playAudioTimer.Stop();
                     }
-                    mediaPlayer.Reset();
                     mediaPlayer.Stop();
+                    mediaPlayer.Reset();
                 }
                 else
                 {
