@@ -190,6 +190,7 @@ namespace Project9Android.Activities
                 }
                 catch (System.Exception ex)
                 {
+                    Utility.MarshmollPermisstions(Activity);
                     Log.Error("ERROR::", ex.Message);
                     ExceptionHandler.Instance.HandleException(ex, Activity);
                 }
