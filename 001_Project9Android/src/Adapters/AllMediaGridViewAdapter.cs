@@ -114,6 +114,7 @@ namespace Project9Android.Adapters
 
                 if (media.ContentTypeId == 5)
                 {
+                    picassoInstance.CancelRequest(holder.ImageMedia);
                     holder.ImageMedia.SetImageResource(Resource.Drawable.audio_placeholder);
                     holder.ImageMedia.SetScaleType(ImageView.ScaleType.CenterCrop);
                     // Only audio items set this tag. A view recycled from an audio item to another

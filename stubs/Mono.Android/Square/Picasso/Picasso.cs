@@ -30,6 +30,9 @@ namespace Square.Picasso
             return new RequestCreator(this, path);
         }
 
+        // loads finish inside Into, so no request is ever pending here
+        public virtual void CancelRequest(ImageView view) { }
+
         internal Bitmap Fetch(string path)
         {
             var request = new Request(Android.Net.Uri.Parse(path));
