@@ -523,16 +523,17 @@ namespace Project9Android.Adapters
 
                             // F7 equal to "play" marks the message whose audio is currently
                             // playing. A recycled holder may still hold the player from another
-                            // row. When this row is not the one playing, that player is reset,
-                            // stopped and its seek bar zeroed, and its progress timer is stopped
+                            // row. When this row is not the one playing, that player is stopped,
+                            // reset and its seek bar zeroed, and its progress timer is stopped
                             // with auto-reset turned off so it does not fire again.
                             bool isPlaying = !string.IsNullOrEmpty(item.F7) && item.F7.Equals("play");
                             if (!isPlaying && audioHolder.AudiomediaPlayer != null)
                             {
                                 audioHolder.AudioPlayIcon.SetImageResource(2130837605);
+                                if (audioHolder.AudiomediaPlayer.IsPlaying)
+                                    audioHolder.AudiomediaPlayer.Stop();
                                 audioHolder.AudiomediaPlayer.Reset();
                                 audioHolder.AudioSeekBar.Progress = 0;
-                                audioHolder.AudiomediaPlayer.Stop();
                                 if (audioHolder.PlayAudioTimer != null)
                                 {
                                     audioHolder.PlayAudioTimer.Stop();
