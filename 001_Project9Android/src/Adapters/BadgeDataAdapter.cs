@@ -104,12 +104,15 @@ namespace Project9Android.Adapters
                 }
                 viewHolder.Description.Text = item.Description;
                 viewHolder.BadgTitle.Text = item.Name;
-                // With no image URL the download is skipped, so a reused row can keep the previous
-                // badge's picture.
+                // With no image URL the download is skipped and the row's picture is cleared.
                 if (!string.IsNullOrEmpty(item.ImageUrl))
                 {
                     // The stored value is relative and gets the CDN prefix.
                     context.BeginDownloadingImage(viewHolder.ImageItem, LibraryConstants.IMAGECDNPATH + item.ImageUrl, context);
+                }
+                else
+                {
+                    viewHolder.ImageItem.SetImageDrawable(null);
                 }
             }
             catch (Exception ex)

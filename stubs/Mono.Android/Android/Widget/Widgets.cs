@@ -113,6 +113,8 @@ namespace Android.Widget
         internal Android.Graphics.Color? ColorFilter;
         public virtual void SetColorFilter(Android.Graphics.Color color) { ColorFilter = color; }
         public virtual void SetImageBitmap(Android.Graphics.Bitmap bm) { Image = bm; ImageResource = 0; }
+        public virtual Android.Graphics.Drawables.Drawable Drawable => Image as Android.Graphics.Drawables.Drawable;
+        public virtual void SetImageDrawable(Android.Graphics.Drawables.Drawable drawable) { Image = drawable; ImageResource = 0; }
         public virtual void SetImageResource(int resId) { ImageResource = resId; Image = null; }
         public virtual void SetImageURI(Android.Net.Uri uri) { Image = uri; ImageResource = 0; }
         public virtual void SetMaxHeight(int maxHeight) { }
