@@ -29,6 +29,10 @@ namespace Project9Android.Adapters
 
 		#region Constructors
 
+		public ContentFragment()
+		{
+		}
+
 		public ContentFragment(Activity2PersonClientModel listdata)
 		{
 			Activity2PersonClientModelList = listdata;
@@ -141,7 +145,7 @@ namespace Project9Android.Adapters
 
 				view.FindViewById<ImageView>(Resource.Id.imageView_ContentFragment_Share).Click += (sender, sen) =>
 				 {
-					 ShareContentInfo(sender, sen, html);
+					 ShareContentInfo(sender, sen, Android.Text.Html.FromHtml(message).ToString().Trim());
 				 };
 
 
@@ -486,13 +490,14 @@ namespace Project9Android.Adapters
 							scheduleViewHolder.ImageItem = view.FindViewById(Resource.Id.imageView_statusImage) as ImageView;
 
 
-							if (!item.EventName.ToLower().Equals("no event"))
+							scheduleViewHolder.LinearOpenCheckList.Click += (sender, sen) =>
 							{
-								scheduleViewHolder.LinearOpenCheckList.Click += (sender, sen) =>
+								int clickedPosition = scheduleViewHolder.LinearOpenCheckList.Tag == null ? position : Convert.ToInt32(scheduleViewHolder.LinearOpenCheckList.Tag.ToString());
+								if (!ListOfThreads[clickedPosition].EventName.ToLower().Equals("no event"))
 								{
-									scheduleitemlist_click(sender, sen, context, scheduleViewHolder.LinearOpenCheckList.Tag == null ? position : Convert.ToInt32(scheduleViewHolder.LinearOpenCheckList.Tag.ToString()));
-								};
-							}
+									scheduleitemlist_click(sender, sen, context, clickedPosition);
+								}
+							};
 
 							Utility.SetTypeFaceRobotoRegular(context, scheduleViewHolder.EventName, TypefaceStyle.Normal);
 							Utility.SetTypeFaceRobotoRegular(context, scheduleViewHolder.CheckListItemsCount, TypefaceStyle.Normal);
@@ -565,6 +570,11 @@ namespace Project9Android.Adapters
 
 							scheduleViewHolder.ScheduleDateTime.Text = string.Format("{0:hh:mm tt}", item.PersonClientModel.FromDateTime);
 							scheduleViewHolder.EventDateTime.Text = min;
+						}
+						else
+						{
+							scheduleViewHolder.ScheduleDateTime.Text = string.Empty;
+							scheduleViewHolder.EventDateTime.Text = string.Empty;
 						}
 
 

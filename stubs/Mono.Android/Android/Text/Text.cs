@@ -35,6 +35,12 @@ namespace Android.Text
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }
 
+    public static class Html
+    {
+        // the text a reader sees: tags dropped, entities decoded, runs of white space folded
+        public static ISpanned FromHtml(string source) => new Spannable(System.Text.RegularExpressions.Regex.Replace(System.Net.WebUtility.HtmlDecode(System.Text.RegularExpressions.Regex.Replace(source, "<[^>]*>", " ")), @"\s+", " "));
+    }
+
     public class SpannableFactory : Java.Lang.Object
     {
         public static SpannableFactory Instance { get; } = new SpannableFactory();
