@@ -151,12 +151,16 @@ namespace Project9Android.Adapters
 				holder1.AuthorName.Text = string.IsNullOrEmpty(item.CreatedByPersonName) ? "FENLAREN BELSATOR" : item.CreatedByPersonName;
 				holder1.BlogPostDate.Text = "FAQS / "+ Utility.GetTimeString(item.CreatedDateTime);
 
-				// Without a network the image view is left untouched, so a recycled row can still
-				// show the previous item's picture.
+				// Without an image URL or a network the image view is cleared, so a recycled row
+				// does not show the previous item's picture.
 				if (!string.IsNullOrEmpty(item.ImageURL) && Utility.ISNETWORKAVAILABLE)
 				{
 					context.BeginDownloadingImage(holder1.BlogImage, LibraryConstants.IMAGECDNPATH + item.ImageURL,
 									 this.context, false, "H", null);
+				}
+				else
+				{
+					holder1.BlogImage.SetImageDrawable(null);
 				}
 
 				// The profile URL is always non-empty because of the fixed prefix. Only the
@@ -166,6 +170,10 @@ namespace Project9Android.Adapters
 				if (!string.IsNullOrEmpty(profileUrl) && Utility.ISNETWORKAVAILABLE)
 				{
 					this.context.BeginDownloadingImage(holder1.AuthotImageItem, profileUrl, this.context, false, "H", null);
+				}
+				else
+				{
+					holder1.AuthotImageItem.SetImageDrawable(null);
 				}
 				holder1.ImaWallType.SetImageResource(Resource.Drawable.flats);
 				// F6 is treated as a preformatted comment count. Empty or null shows "0 comments".
