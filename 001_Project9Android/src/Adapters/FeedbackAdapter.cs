@@ -72,6 +72,7 @@ namespace Project9Android.Adapters
 					feedbackHolder.PersonTitle = view.FindViewById<TextView>(Resource.Id.PersonTitle);
 
 					feedbackHolder.PendingImage = view.FindViewById<ImageView>(Resource.Id.PendingImage);
+					feedbackHolder.DefaultPendingDrawable = feedbackHolder.PendingImage.Drawable;
 
 					Utility.SetTypeFaceRobotoLight(context,feedbackHolder.FeedbackTitle, "", TypefaceStyle.Normal);
 					Utility.SetTypeFaceRobotoLight(context,feedbackHolder.PersonTitle, "", TypefaceStyle.Normal);
@@ -91,11 +92,14 @@ namespace Project9Android.Adapters
 				feedbackHolder.Description.Text = item.CreatedDateTime.ToString("f"); 
 
 
-				// The tick is only set, never cleared. A recycled row from an answered entry keeps
-				// the tick for an unanswered one.
+				// The tick is set for answered entries; other entries get the row's original image back.
 				if (item.Status != null && item.Status== "MarkedItHasAnswer")
 				{
 					view.FindViewById<ImageView>(Resource.Id.PendingImage).SetImageResource(Resource.Drawable.tick_icon);
+				}
+				else
+				{
+					feedbackHolder.PendingImage.SetImageDrawable(feedbackHolder.DefaultPendingDrawable);
 				}
 					feedbackCount++;
 
@@ -126,6 +130,7 @@ namespace Project9Android.Adapters
 			public TextView FeedbackTitle { get; set; }	
 			public TextView PersonTitle { get; set; }
 			public ImageView PendingImage { get; set; }			
+			public Android.Graphics.Drawables.Drawable DefaultPendingDrawable { get; set; }
 			public TextView Description { get;set;}
 			public TextView FeedbackPostDate { get; set; }
 		}
