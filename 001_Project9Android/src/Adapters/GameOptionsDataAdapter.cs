@@ -151,8 +151,7 @@ namespace Project9Android.Adapters
                 blogHolder.SureryOptionsTitle.Text = string.IsNullOrEmpty(choiceModel.OptionContent) ? string.Empty : choiceModel.OptionContent;
                 blogHolder.SureryOptionsTitle.Hint = "enter Option " + position;
                 // Single choice shows the radio button and mirrors IsSelected; multi choice shows
-                // the checkbox, whose checked state is not reset here, so a recycled row keeps its
-                // previous tick.
+                // the checkbox, whose checked state mirrors IsSelected on every bind.
                 if (choiceModel.IsMultiChoice == false)
                 {
                     blogHolder.MultipleQuetion.Visibility = ViewStates.Gone;
@@ -166,6 +165,7 @@ namespace Project9Android.Adapters
                 {
                     blogHolder.MultipleQuetion.Visibility = ViewStates.Visible;
                     blogHolder.SingleQuetion.Visibility = ViewStates.Gone;
+                    blogHolder.MultipleQuetion.Checked = choiceModel.IsSelected;
                 }
                 //Setting Focus for last element.
                 if (position == SurveyChooseModelList.Count - 1)
@@ -222,9 +222,8 @@ namespace Project9Android.Adapters
         {
             try
             {
-                // Any checked change, including unchecking, marks the option selected; nothing
-                // here sets IsSelected back to false.
-                SurveyChooseModelList[position].IsSelected = true;
+                // The option's selection follows the checkbox's checked state.
+                SurveyChooseModelList[position].IsSelected = e.IsChecked;
                 this.NotifyDataSetChanged();
 
             }
