@@ -368,8 +368,8 @@ namespace Project9Android.Adapters
                     {
                         if (playAudioTimer != null) playAudioTimer.Stop();
                         progressCount = 0;
-                        mediaPlayer.Reset();
                         mediaPlayer.Stop();
+                        mediaPlayer.Reset();
                         view.FindViewById<ImageView>(Resource.Id.img_addtolist).SetImageResource(Resource.Drawable.collapseicon);
                         return;
                     }
@@ -424,6 +424,11 @@ namespace Project9Android.Adapters
 
         private void StopPlaying()
         {
+            if (playAudioTimer != null)
+            {
+                playAudioTimer.Stop();
+            }
+            progressCount = 0;
             if (mediaPlayer != null)
             {
                 mediaPlayer.Stop();
@@ -443,19 +448,18 @@ namespace Project9Android.Adapters
                         // The counter is only changed inside RunOnUiThread, so ticks from the
                         // timer thread are applied one at a time on the UI thread.
                         progressCount = progressCount + 100;
-                        // progressCount advances 100 ms per tick and is compared in whole seconds
-                        // by integer division. For a 5300 ms clip, 5300/1000 is 5, so playback is
-                        // treated as finished on the 50th tick, when the counter reaches 5000. Any
-                        // counter value from 5000 to 5900 matches, so the check cannot skip past
-                        // the end between ticks.
-                        if (progressCount / 1000 == totalDurationInMs / 1000)
+                        // progressCount advances 100 ms per tick and is compared with the clip
+                        // length in milliseconds. Playback is treated as finished on the first
+                        // tick at or past the end, so the check cannot skip past the end between
+                        // ticks.
+                        if (progressCount >= totalDurationInMs)
                         {
                             playAudioTimer.Stop();
                             playAudioTimer.AutoReset = false;
                             progressCount = 0;
                             view.FindViewById<ImageView>(Resource.Id.img_addtolist).SetImageResource(Resource.Drawable.collapseicon);
-                            mediaPlayer.Reset();
                             mediaPlayer.Stop();
+                            mediaPlayer.Reset();
                         }
                     }
                     catch (Exception ex)
