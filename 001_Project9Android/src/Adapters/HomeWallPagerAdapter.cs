@@ -53,12 +53,18 @@ namespace Project9Android.Adapters
             return PagerAdapter.PositionNone;
         }
 
+        public override void DestroyItem(ViewGroup container, int position, Object @object)
+        {
+            if (this.listOfFrag != null && position < this.listOfFrag.Count)
+                this.listOfFrag[position] = null;
+            base.DestroyItem(container, position, @object);
+        }
+
         public Android.Support.V4.App.Fragment GetCurrentFragment(int position)
         {
-            if (this.listOfFrag == null)
+            if (this.listOfFrag == null || position >= this.listOfFrag.Count)
                 return null;
-            // Pages are appended in the order GetItem is called, so this index matches a position
-            // only when pages were created in position order.
+            // Pages are stored at their own position, so this index always matches a position.
             var frag = this.listOfFrag[position];
             return frag;
         }
@@ -88,9 +94,11 @@ namespace Project9Android.Adapters
                         break;
 
                 }
-                // listOfFrag grows on every GetItem call, including when the pager recreates a
+                // listOfFrag holds one fragment per position, replaced when the pager recreates a
                 // page.
-                this.listOfFrag.Add(this.Fragment);
+                while (this.listOfFrag.Count <= position)
+                    this.listOfFrag.Add(null);
+                this.listOfFrag[position] = this.Fragment;
             }
             catch (System.Exception ex)
             {
