@@ -138,8 +138,8 @@ namespace Project9Android.Adapters
                     {
                         AddorUpdateSurveyOption_AfterTextChange(obj, evt, blogHolder.RadioQuestionType.Tag == null ? position : System.Convert.ToInt32(blogHolder.RadioQuestionType.Tag.ToString()), view);
                     };
-                    // Setting Checked from code would fire this handler too. Only a user toggle
-                    // reaches it, because the bind code never sets this box's Checked.
+                    // Setting Checked from code fires this handler too. The bind code sets it from
+                    // the model, so that write-back stores the value the model already holds.
                     blogHolder.MultipleQuetion.CheckedChange += delegate (object obj, CompoundButton.CheckedChangeEventArgs evt)
                     {
 
@@ -183,6 +183,7 @@ namespace Project9Android.Adapters
                 {
                     blogHolder.MultipleQuetion.Visibility = ViewStates.Visible;
                     blogHolder.SingleQuetion.Visibility = ViewStates.Gone;
+                    blogHolder.MultipleQuetion.Checked = item.IsSelected;
                 }
 
                 // The last row takes focus, so a newly appended option is ready for input.
