@@ -196,12 +196,12 @@ namespace Project9Android.Adapters
                     blogHolder.MultipleQuetion.Checked = true;
                     // The flag is pushed onto each option so the option rows show a checkbox or a
                     // radio button to match. ToList forces the lazy Select to run.
-                    blogHolder.SureryOptionsdataAdapter.SurveyChooseModelList.Select(m => m.IsMultiChoice = true).ToList();
+                    item.InnerOptions?.Select(m => m.IsMultiChoice = true).ToList();
                 }
                 else
                 {
                     blogHolder.SingleQuetion.Checked = true;
-                    blogHolder.SureryOptionsdataAdapter.SurveyChooseModelList.Select(m => m.IsMultiChoice = false).ToList();
+                    item.InnerOptions?.Select(m => m.IsMultiChoice = false).ToList();
                 }
                 // This row may be recycled, so its options adapter is pointed at the current
                 // question's list before it refreshes.
@@ -263,10 +263,9 @@ namespace Project9Android.Adapters
                 }
                 if ((this.SurveyQuetionsList != null && this.SurveyQuetionsList.Count > 0 && item != null))
                 {
-                    // Only the first question's match is returned; matches in later questions are
-                    // never reached. A question whose InnerOptions is null throws here, and the
-                    // catch hands that to ExceptionHandler.
-                    var model = this.SurveyQuetionsList.Select(m => m.InnerOptions.Where(t => t.Id.Equals(item.Id)).FirstOrDefault()).FirstOrDefault();
+                    // The first match across all questions is returned. A question whose
+                    // InnerOptions is null is skipped.
+                    var model = this.SurveyQuetionsList.SelectMany(m => m.InnerOptions ?? Enumerable.Empty<ChoiceModel>()).Where(t => t.Id.Equals(item.Id)).FirstOrDefault();
                     if (model != null)
                         model.RecordState = RecordState.Delete.ToString();
                 }         
