@@ -334,9 +334,9 @@ namespace Project9Android.Adapters
 				// tapping the chosen option again does not unselect it.
 				OptionsListModel[position].IsSelectedAsAnswer = !string.IsNullOrEmpty(OptionsListModel[position].IsSelectedAsAnswer) && OptionsListModel[position].IsSelectedAsAnswer.Equals("true") ? string.Empty : "true";
 
-				// F1 is cleared on every option in the whole list, not only this question's,
-				// before the tapped option's F1 is set.
-				OptionsListModel.Where(m=>m.OptionDataModel!=null).Select(o => o.OptionDataModel.F1 = string.Empty).ToList();
+				// F1 is cleared on every option of this question before the tapped option's F1
+				// is set.
+				filterItems.Where(m=>m.OptionDataModel!=null).Select(o => o.OptionDataModel.F1 = string.Empty).ToList();
 				// After the clear above F1 is always empty here, so it ends up "true".
 				OptionsListModel[position].OptionDataModel.F1 = !string.IsNullOrEmpty(OptionsListModel[position].OptionDataModel.F1) && OptionsListModel[position].OptionDataModel.F1.Equals("true") ? string.Empty : "true";
 
