@@ -721,14 +721,14 @@ namespace Project9Android
                        Utility.ShowDebugMessage(Utility.MainConnection.IsAlive.ToString(), this);
                        break;
                    case 5:
-                       // Open is moved off the UI thread to keep the screen responsive, but the
-                       // colour change after it also runs on that worker thread.
+                       // Open is moved off the UI thread to keep the screen responsive, and the
+                       // colour change after it is posted back to the UI thread.
                        ThreadPool.QueueUserWorkItem(x =>
                        {
                            try
                            {
                                Utility.MainConnection.Open();
-                               FindViewById<ImageView>(Resource.Id.imgconnectstatus).SetColorFilter(Android.Graphics.Color.Green);
+                               this.RunOnUiThread(() => FindViewById<ImageView>(Resource.Id.imgconnectstatus).SetColorFilter(Android.Graphics.Color.Green));
                            }
                            catch (Exception ex)
                            { ExceptionHandler.Instance.HandleException(ex, null); }
