@@ -142,7 +142,7 @@ namespace Project9Android.Fragments
                     }
                     QuestionsList = SQLiteDB.Instance.GetQuestions(null);
                     OptionsList = SQLiteDB.Instance.GetOptions(null);
-                    PopulateTableViewData(a2plist, false);
+                    PopulateTableViewData(a2plist ?? new List<Activity2PersonClientModel>(), false);
                 }
                 catch (Exception ex)
                 {
@@ -189,10 +189,14 @@ namespace Project9Android.Fragments
                 }
                 catch (ConnectivityException ex)
                 {
+                    isWallServiceCallGoingOn = false;
+                    view.FindViewById<SwipeRefreshLayout>(Resource.Id.swipe_container).Refreshing = false;
                     ExceptionHandler.Instance.HandleException(ex, Activity);
                 }
                 catch (Exception ex)
                 {
+                    isWallServiceCallGoingOn = false;
+                    view.FindViewById<SwipeRefreshLayout>(Resource.Id.swipe_container).Refreshing = false;
                     ExceptionHandler.Instance.HandleException(ex, Activity);
                 }
             }
@@ -322,7 +326,7 @@ namespace Project9Android.Fragments
                 }
                 catch (NoDataFoundException nodataEx)
                 {
-                    Utility.ShowDebugMessage(nodataEx.Message, Activity);
+                    Activity.RunOnUiThread(() => { Utility.ShowDebugMessage(nodataEx.Message, Activity); });
                 }
                 catch (BadRequestException badRequest)
                 {
