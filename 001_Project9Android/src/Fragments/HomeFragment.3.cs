@@ -113,6 +113,7 @@ namespace Project9Android.Fragments
 					else
 					{
 						isLoadMoreEnabled = false;
+						wallsList = new List<Activity2PersonClientModel>();
 					}
 
 					// Once no more pages exist, a single Born item is appended at most once to
