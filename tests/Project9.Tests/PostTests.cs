@@ -139,11 +139,14 @@ namespace Project9.Tests
             foreach (var picker in new[] { "layoutFromDate", "layoutToDate" })
             {
                 admin.Do("tap " + picker);
-                admin.Do("type datePicker 2017-01-30");                          // a day the Schedule tab lists
+                admin.Do("type datePicker 2017-01-30");
                 admin.Do("tap button1");
             }
             Assert.Contains("toast: Schedule created Successfully.", admin.Do("tap imgOption"));
             admin.Do("tap third_home_tab_button_layout");
+            admin.Do("tap ll_SchedulewallFilter");
+            admin.Do("type datePicker 2017-01-28");
+            admin.Do("tap button1");
             var edit = admin.Do("tap linear_ChecklistContainer#2");           // Monday, January 30
             Assert.Contains("activity: AddNewScheduleActivity \"Update Event\"", edit);
             Assert.Contains("txtLocation EditText text=\"School ground\"", edit);

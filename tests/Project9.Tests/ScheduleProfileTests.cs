@@ -10,7 +10,7 @@ namespace Project9.Tests
         readonly Server server;
         public ScheduleProfileTests(ServerFixture f) { server = f.Server; }
 
-        // the seed's "Health camp" (5 Feb 2017, by 9876543210 for Guntur) is the only event in the tab's fixed days
+        // the seed's "Health camp" (5 Feb 2017, by 9876543210 for Guntur) is the only event from the picked 30 January 2017
         [Theory]
         [InlineData("9876500003", "activity: ScheduleDetailsActivity \"Schedule\"")]
         [InlineData("9876543210", "activity: AddNewScheduleActivity")]
@@ -18,7 +18,13 @@ namespace Project9.Tests
         {
             using var phone = new Device(server);
             StartTests.SignIn(phone, server, mobile, "Member");
-            Assert.Contains("listview_schedule ListView rows=63", phone.Do("item HomeViewPagerContainerLayout_Viewpager 1"));
+            phone.Do("item HomeViewPagerContainerLayout_Viewpager 1");
+            phone.Do("tap ll_SchedulewallFilter");
+            phone.Do("type datePicker 2017-01-30");
+            var days = phone.Do("tap button1");
+            Assert.Contains("listview_schedule ListView rows=63", days);
+            Assert.DoesNotContain("JANUARY 28", days);
+            Assert.Contains("SUNDAY, FEBRUARY 05", days);
             var found = phone.Do("type searchView camp");
             Assert.Contains("listview_schedule ListView rows=2", found);
             Assert.Contains("textView_EventName_ScheduleItems TextView text=\"Health Camp\"", found);

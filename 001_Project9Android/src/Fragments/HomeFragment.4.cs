@@ -464,15 +464,9 @@ namespace Project9Android.Fragments
                     // is never called on null.
                     var activity2PersonsData = LocalDB.SQLiteDB.Instance.GetActivity2PersonsData().Where(x => !string.IsNullOrEmpty(x.ActionType) && x.ActionType.ToLowerInvariant().Equals(ActivityType.ScheduleCreated.ToString().ToLowerInvariant())).ToList();
 
-                    // Whatever the caller passes is ignored here: year, month and day are always
-                    // overwritten, so every call builds the same range starting on 28 January
-                    // 2017.
-                    currentYear = 2017;
-                    currentMonth = 01;
-                    currentDay = 28;
-                    // The day count comes from the overwritten month, so 31 headers are built.
-                    // Starting on the 28th, the range runs past the month end: 28 January plus 30
-                    // days reaches 27 February.
+                    // The range starts on the year, month and day passed by the caller.
+                    // The day count comes from the requested month. Starting after the 1st, the
+                    // range runs past the month end into the following month.
                     var numberOfDaysInMonth = DateTime.DaysInMonth(currentYear, currentMonth);
                     if (customScheduleModelList == null)
                     {
@@ -492,19 +486,14 @@ namespace Project9Android.Fragments
                         var date = new Project9Android.Models.CustomScheduleModel();
                         string monthName = " ";
                         var currentMonthDate = monthStartDate.AddDays(i);
-                        // The month name is taken from the start date, not from the current day.
-                        // Days that roll into the next month keep the first month's name, while
-                        // the day number keeps counting (January 01, January 02 ...).
-                        var nameofthemonth = CultureInfo.CurrentCulture.DateTimeFormat.GetMonthName(monthStartDate.Month);
+                        // The month name is taken from the current day, so days that roll into
+                        // the next month show that month's name.
+                        var nameofthemonth = CultureInfo.CurrentCulture.DateTimeFormat.GetMonthName(currentMonthDate.Month);
                         var day = currentMonthDate.Day.ToString("00");
                         var nameOfTheDay = currentMonthDate.DayOfWeek.ToString();
-                        var intToday = DateTime.Now.Day;
-                        // TODAY, YESTERDAY and TOMORROW are chosen by comparing the loop position
-                        // plus one with today's day of month, not the real date. The year and
-                        // month check below then has to match the current month as well, so with
-                        // the fixed values above these labels appear only when the current month
-                        // is January 2017.
-                        if ((i + 1) == intToday)
+                        // TODAY, YESTERDAY and TOMORROW are chosen by the day's date, and only
+                        // when the requested month is the current one.
+                        if (currentMonthDate.Date == DateTime.Today)
                         {
                             if (currentYear == DateTime.Now.Year && currentMonth == DateTime.Now.Month)
                             {
@@ -515,14 +504,14 @@ namespace Project9Android.Fragments
                                 date.Indexpathfortoday = i;
                             }
                         }
-                        else if ((i + 1) == intToday - 1)
+                        else if (currentMonthDate.Date == DateTime.Today.AddDays(-1))
                         {
                             if (currentYear == DateTime.Now.Year && currentMonth == DateTime.Now.Month)
                             {
                                 monthName = "YESTERDAY • ";
                             }
                         }
-                        else if ((i + 1) == intToday + 1)
+                        else if (currentMonthDate.Date == DateTime.Today.AddDays(1))
                         {
                             if (currentYear == DateTime.Now.Year && currentMonth == DateTime.Now.Month)
                             {
