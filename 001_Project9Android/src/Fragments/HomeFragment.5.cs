@@ -198,7 +198,7 @@ namespace Project9Android.Fragments
                     {
                         // The coordinates are passed as one "latitude,longitude" string, for
                         // example 12.97 and 77.59 become "12.97,77.59".
-                        GetUserCurrentAddress(CurrentLoc.Latitude.ToString() + "," + CurrentLoc.Longitude.ToString());
+                        GetUserCurrentAddress(CurrentLoc.Latitude.ToString(System.Globalization.CultureInfo.InvariantCulture) + "," + CurrentLoc.Longitude.ToString(System.Globalization.CultureInfo.InvariantCulture));
                     }
                     else
                     {
@@ -242,9 +242,9 @@ namespace Project9Android.Fragments
                                         submissionHelper.ImageBinaries = imageBytes;
                                     }
 
-                                    // The toast appears when the request is handed to the
-                                    // connection, before any server reply arrives.
-                                    Toast.MakeText(Activity, "Your Profile updated Successfully", ToastLength.Long).Show();
+                                    // This toast only tells that the request is being sent; the
+                                    // result is reported when the reply arrives.
+                                    Toast.MakeText(Activity, "Updating your profile...", ToastLength.Long).Show();
 
                                     Utility.MainConnection.CreateOrUpdatePersonAsync(submissionHelper);
 
@@ -602,6 +602,7 @@ namespace Project9Android.Fragments
                             qt.Add(noQuery);
                         }
 
+                        adapter.Feedbacklist = qt;
                         adapter.NotifyDataSetChanged();
                     }
                 }
