@@ -213,7 +213,7 @@ namespace Project9Android.Fragments
             /// <summary>
             /// Copies the edited fields into userDetails, checks that name and email are present,
             /// then sends the update on a pool thread. userDetails must already be set by
-            /// PopulateUserDetails, or the DOB line throws.
+            /// PopulateUserDetails, or the assignments below throw.
             /// </summary>
             private void UpdateProfileDetails()
             {
@@ -227,7 +227,7 @@ namespace Project9Android.Fragments
                     submissionHelper.PeopleData.Email = view.FindViewById<TextView>(Resource.Id.txt_email).Text;                    
                     // DOB keeps the value already on userDetails. The date picker, not the text
                     // view, is where this value is expected to change.
-                    submissionHelper.PeopleData.DOB = userDetails.DOB.ToString();
+                    submissionHelper.PeopleData.DOB = userDetails.DOB;
                     submissionHelper.PeopleData.Gender = view.FindViewById<TextView>(Resource.Id.txt_gender).Text;
                     submissionHelper.PeopleData.MobileNumber = view.FindViewById<TextView>(Resource.Id.txt_mobilenumber).Text;
                     submissionHelper.ImageBinaries = imageBytes;
@@ -282,7 +282,7 @@ namespace Project9Android.Fragments
                     {
                         try
                         {
-                            Toast.MakeText(this.Activity, "Something went wrong unable to get the wall data. Please try again later.", ToastLength.Long).Show();                      
+                            Toast.MakeText(this.Activity, "Something went wrong unable to update your profile. Please try again later.", ToastLength.Long).Show();                      
 
                         }
                         catch (Exception ex)
@@ -788,7 +788,7 @@ namespace Project9Android.Fragments
                             // from CurrentLoc. Both are expected to refer to the same location.
                             // Coordinates are sent as "lat,lng", for example "12.97,77.59".
                             if (BaseActivity.CurrentLoc != null)
-                                GetUserCurrentAddress(CurrentLoc.Latitude.ToString() + "," + CurrentLoc.Longitude.ToString());                                                                                  
+                                GetUserCurrentAddress(CurrentLoc.Latitude.ToString(System.Globalization.CultureInfo.InvariantCulture) + "," + CurrentLoc.Longitude.ToString(System.Globalization.CultureInfo.InvariantCulture));                                                                                  
                             else
                                 ShowGpsOffDialog();
                             break;
