@@ -149,7 +149,7 @@ namespace Project9Android.Fragments
                                         image.SetImageBitmap(Utility.GetRoundedShape(bitmap));
                                     }
                                 }
-                                else
+                                else if (data != null && data.Data != null)
                                 {
                                     var cameraPath = data.Data;
                                     Intent mediaScanIntent = new Intent(Intent.ActionMediaScannerScanFile);
@@ -273,7 +273,7 @@ namespace Project9Android.Fragments
                     {
                         if (BaseActivity.CurrentLoc != null)
                         {
-                            GetUserCurrentAddress(CurrentLoc.Latitude + "," + CurrentLoc.Longitude);
+                            GetUserCurrentAddress(CurrentLoc.Latitude.ToString(System.Globalization.CultureInfo.InvariantCulture) + "," + CurrentLoc.Longitude.ToString(System.Globalization.CultureInfo.InvariantCulture));
                         }
                         else
                         {
