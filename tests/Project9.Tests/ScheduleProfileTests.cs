@@ -38,6 +38,7 @@ namespace Project9.Tests
                 Assert.Contains("authorname TextView text=\"Ravi Kumar\"", details);
                 phone.Do("back");
                 Assert.Contains("textView_EventName_ScheduleItems TextView text=\"No Matches Found\"", phone.Do("type searchView xyz"));
+                Assert.Contains("textView_EventName_ScheduleItems TextView text=\"Health Camp\"", phone.Do("type searchView camp"));
             }
         }
 

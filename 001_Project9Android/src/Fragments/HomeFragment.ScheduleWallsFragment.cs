@@ -34,9 +34,6 @@ namespace Project9Android.Fragments
             {
                 try
                 {
-                    currentYear = 2017;
-                    currentMonth = 1;
-                    currentMonth = 28;
                     if (!string.IsNullOrEmpty(Utility.GetUserPreference("ISADMIN")))
                     {
                         view.FindViewById<ImageView>(Resource.Id.fabAdd).Visibility = ViewStates.Visible;
@@ -183,7 +180,7 @@ namespace Project9Android.Fragments
 
                         if (!string.IsNullOrEmpty(searchPlate.Text))
                         {
-                            filteredList = customListviewDataAdapter.ListOfThreads.Where(m => !string.IsNullOrEmpty(m.EventName) && m.EventName.ToLower().Contains(searchPlate.Text.ToLower())).ToList();
+                            filteredList = customScheduleModelList.Where(m => !string.IsNullOrEmpty(m.EventName) && m.EventName.ToLower().Contains(searchPlate.Text.ToLower())).ToList();
                         }
                         else
                         {
