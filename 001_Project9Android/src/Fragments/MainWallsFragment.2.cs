@@ -133,7 +133,7 @@ namespace Project9Android.Fragments
                     {
                     });
                     SQLiteDB.Instance.DeleteAndInsertActivity2PersonClient(allWallDataInfo.Activity2Person);
-                    if (activity2PersonList != null && activity2PersonList.Count > 0)
+                    if (allWallDataInfo.Activity2Person != null && allWallDataInfo.Activity2Person.Any())
                     {
                         // Reads the first page, offset 0 and size 50, and also makes it the cached
                         // wall data.
