@@ -342,11 +342,10 @@ namespace Project9Android
                 // When called from ValidateOTP this rewrites the same text. The change still fires
                 // AfterTextChanged, which saves the code to OTPCODE.
                 this.FindViewById<EditText>(Resource.Id.Edit_yellow).Text = pwd;
-                // Both handlers are attached before the connection opens, so the login result or
-                // an error reaches this screen; the -= before += keeps one after a failed attempt.
+                // The login result handler is attached before the connection opens; the -= before
+                // += keeps one after a failed attempt. The error handler goes on the new connection.
                 VALSAVANSocketManager.OnLoginCompleted -= LoginCallback;
                 VALSAVANSocketManager.OnLoginCompleted += LoginCallback;
-                Utility.MainConnection.OnErrorOrCloseResponse += LoginErrorOrCloseResponse;
                 Utility.ShowProgressDialogWithOutHeader(this, "Verifying...", "");
 
                 // The queued work posts straight back to the UI thread, so Open itself runs on the
@@ -357,7 +356,9 @@ namespace Project9Android
                     {
                         try
                         {
+                            Utility.MainConnection.OnErrorOrCloseResponse -= LoginErrorOrCloseResponse;
                             Utility.MainConnection = new VALSAVANSocketManager();
+                            Utility.MainConnection.OnErrorOrCloseResponse += LoginErrorOrCloseResponse;
                             // The typed code is never sent as is. Only its keyed hash goes out,
                             // URL-encoded so reserved characters in the hash survive transport.
                             Utility.MainConnection.Open(mobileNumber, WebUtility.UrlEncode(BILHMAC.CreateHMAC(pwd)));
@@ -436,6 +437,14 @@ namespace Project9Android
         {
             try
             {
+                // After a sign-in, LoginResponse stores the user, then closes and reopens the socket
+                // itself before it reports the result; that close is no failure, so only this
+                // handler leaves and LoginCallback still gets the result.
+                if (type == ErrorType.CLOSE && !string.IsNullOrEmpty(Utility.GetUserPreference("UserUniqueId")))
+                {
+                    Utility.MainConnection.OnErrorOrCloseResponse -= LoginErrorOrCloseResponse;
+                    return;
+                }
                 // Both handlers are detached so a later attempt, which adds them again, does not
                 // get duplicate callbacks.
                 VALSAVANSocketManager.OnLoginCompleted -= LoginCallback;
@@ -610,6 +619,11 @@ namespace Project9Android
                             try
                             {
                                 Utility.DismissProgressDialogWithOutHeader();
+                                if (!isSmsSent)
+                                {
+                                    StopTimerProgress();
+                                    Utility.ShowGlobalException(this);
+                                }
                             }
                             catch (System.Exception ex)
                             {
@@ -621,6 +635,7 @@ namespace Project9Android
                     {
                         RunOnUiThread(() =>
                         {
+                            Utility.DismissProgressDialogWithOutHeader();
                             // Stopping the countdown re-enables "resend" at once, since the send
                             // failed.
                             StopTimerProgress();
@@ -643,6 +658,7 @@ namespace Project9Android
                     {
                         RunOnUiThread(() =>
                         {
+                            Utility.DismissProgressDialogWithOutHeader();
                             StopTimerProgress();
                             var dialog = new Alert(this, AlertType.INFO, string.Empty, ex.Message.Replace("username", Utility.GetUserPreference("UserName")), "ok", "retry", true);
                             dialog.Click += delegate (object o, System.EventArgs e)
@@ -691,6 +707,8 @@ namespace Project9Android
                         RunOnUiThread(() =>
                         {
                             StopTimerProgress();
+                            Utility.DismissProgressDialogWithOutHeader();
+                            Utility.ShowGlobalException(this);
                             Android.Util.Log.Error("FENLAREN BELSATOR", ex.Message);
                         });
                     }
@@ -740,7 +758,7 @@ namespace Project9Android
 				// the remaining time.
 				this.FindViewById<TextView>(Resource.Id.remainingTimeText).Text = "trying to send sms..";
 
-				this.FindViewById<TextView>(Resource.Id.countview).Clickable = false;
+				this.FindViewById<TextView>(Resource.Id.txtResendVerifyCode).Clickable = false;
 				// Any earlier timer is stopped so that only one countdown updates the label.
 				if (timer != null)
 				{
