@@ -41,9 +41,7 @@ namespace Project9Android
             try
             {
                 String myPath = dataBasePath;
-                using (myDataBase = SQLiteDatabase.OpenDatabase(myPath, null, Android.Database.Sqlite.DatabaseOpenFlags.OpenReadonly))
-                {
-                }
+                myDataBase = SQLiteDatabase.OpenDatabase(myPath, null, Android.Database.Sqlite.DatabaseOpenFlags.OpenReadonly);
             }
             catch (Exception exc)
             {
