@@ -1314,7 +1314,7 @@ namespace Project9Android.Util
         /// ParseExact tries these patterns in order and succeeds on the first that fits the whole
         /// string, using the invariant culture.
         /// </summary>
-        private static string[] formats = { "MM/dd/yyyy HH:mm:ss tt", "MM/dd/yyyy hh:mm:ss tt", "MM/dd/yyyy HH:mm:ss", "M/dd/yyyy H:mm:ss tt", "M/dd/yyyy H:mm:ss", "dd/MM/yyyy hh:mm tt", "dd/MM/yyyy HH:mm", "dd/MM/yyyy HH:mm tt", "dd-MM-yyyy hh:mm tt", "dd-MM-yyyy HH:mm:ss", "MM-dd-yyyy hh:mm:ss tt", "MM-dd-yyyy HH:mm:ss tt", "dd/MM/YYYY", "DD/MM/YYYY", "dd/mm/yyyy", "DD/mm/yyyy", "mm/dd/yyyy" };
+        private static string[] formats = { "MM/dd/yyyy HH:mm:ss tt", "MM/dd/yyyy hh:mm:ss tt", "MM/dd/yyyy HH:mm:ss", "M/dd/yyyy H:mm:ss tt", "M/dd/yyyy H:mm:ss", "dd/MM/yyyy hh:mm tt", "dd/MM/yyyy HH:mm", "dd/MM/yyyy HH:mm tt", "dd-MM-yyyy hh:mm tt", "dd-MM-yyyy HH:mm:ss", "MM-dd-yyyy hh:mm:ss tt", "MM-dd-yyyy HH:mm:ss tt", "dd/MM/YYYY", "DD/MM/YYYY", "dd/MM/yyyy", "DD/mm/yyyy", "MM/dd/yyyy" };
         private static DateTime ParseDate(string input)
         {
             return DateTime.ParseExact(input, formats, CultureInfo.InvariantCulture, DateTimeStyles.None);
@@ -1344,9 +1344,9 @@ namespace Project9Android.Util
             string str = string.Empty;
             try
             {
-                // Only day-of-month numbers are subtracted; a negative result shows as 0 days,
-                // e.g. a date on the 2nd seen on the 30th gives "Starts in 0 Days".
-                str = (toDate.Day - DateTime.Now.Day).ToString().Contains("-") ? "0" : (toDate.Day - DateTime.Now.Day).ToString() + string.Empty;
+                // Whole calendar days between today and the target date are counted; a negative
+                // result shows as 0 days.
+                str = (toDate.Date - DateTime.Now.Date).Days.ToString().Contains("-") ? "0" : (toDate.Date - DateTime.Now.Date).Days.ToString() + string.Empty;
                 // Exactly one day gets the singular wording; every other count, including 0, uses
                 // "Days".
                 str = str == "1" ? "Starts in 1 Day " : "Starts in " + str + " Days ";
@@ -2169,10 +2169,8 @@ namespace Project9Android.Util
                         matrix.PostRotate(-90);
                     else if (orientation == 8)
                         matrix.PostRotate(270);
-                    // The source area is a fixed 300x300 from the top-left corner, so the input
-                    // bitmap must be at least that size in both dimensions or CreateBitmap throws
-                    // and the original is returned.
-                    rotatedBitmap = Bitmap.CreateBitmap(bitmap, 0, 0, 300, 300, matrix, true);
+                    // The source area is the whole input bitmap, so the full image is rotated.
+                    rotatedBitmap = Bitmap.CreateBitmap(bitmap, 0, 0, bitmap.Width, bitmap.Height, matrix, true);
                     // CreateBitmap may hand back the same instance; recycling it then would
                     // destroy the result.
                     if (rotatedBitmap != bitmap)
