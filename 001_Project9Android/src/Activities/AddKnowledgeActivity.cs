@@ -209,7 +209,7 @@ namespace Project9Android.Activities
                     {
                         // The coordinates are passed as a single "latitude,longitude" string, for
                         // example "17.38,78.48".
-                        GetUserCurrentAddress(CurrentLoc.Latitude.ToString() + "," + CurrentLoc.Longitude.ToString());
+                        GetUserCurrentAddress(CurrentLoc.Latitude.ToString(System.Globalization.CultureInfo.InvariantCulture) + "," + CurrentLoc.Longitude.ToString(System.Globalization.CultureInfo.InvariantCulture));
                     }
                     Activity.FindViewById<LinearLayout>(Resource.Id.title_layout).Click += OpenSettingDialog;
                     addressDialog.FindViewById<TextView>(Resource.Id.state).Click += AddressEvent_Click;
@@ -1077,7 +1077,7 @@ namespace Project9Android.Activities
                         if (string.IsNullOrEmpty(addressDialog.FindViewById<TextView>(Resource.Id.address).Text) || string.IsNullOrEmpty(addressDialog.FindViewById<TextView>(Resource.Id.state).Text)
                             || string.IsNullOrEmpty(addressDialog.FindViewById<TextView>(Resource.Id.city).Text) || string.IsNullOrEmpty(addressDialog.FindViewById<TextView>(Resource.Id.pincode).Text))
                         {
-                            GetUserCurrentAddress(BaseActivity.CurrentLoc.Latitude.ToString() + "," + BaseActivity.CurrentLoc.Longitude.ToString());
+                            GetUserCurrentAddress(BaseActivity.CurrentLoc.Latitude.ToString(System.Globalization.CultureInfo.InvariantCulture) + "," + BaseActivity.CurrentLoc.Longitude.ToString(System.Globalization.CultureInfo.InvariantCulture));
                         }
                     }
                     else
@@ -1127,7 +1127,7 @@ namespace Project9Android.Activities
                                     string.IsNullOrEmpty(addressDialog.FindViewById<TextView>(Resource.Id.city).Text)
                                     || string.IsNullOrEmpty(addressDialog.FindViewById<TextView>(Resource.Id.pincode).Text))
                                 {
-                                    GetUserCurrentAddress(BaseActivity.CurrentLoc.Latitude.ToString() + "," + BaseActivity.CurrentLoc.Longitude.ToString());
+                                    GetUserCurrentAddress(BaseActivity.CurrentLoc.Latitude.ToString(System.Globalization.CultureInfo.InvariantCulture) + "," + BaseActivity.CurrentLoc.Longitude.ToString(System.Globalization.CultureInfo.InvariantCulture));
                                 }
                                 dialog.Dismiss();
                             }
@@ -1165,6 +1165,10 @@ namespace Project9Android.Activities
                                     {
                                         Utility.ShowProgressDialogWithOutHeader(Activity, "Populating your address...", "");
                                         PopulateUserAddress();
+                                        Utility.DismissProgressDialogWithOutHeader();
+                                    }
+                                    else
+                                    {
                                         Utility.DismissProgressDialogWithOutHeader();
                                     }
                                 }
