@@ -198,6 +198,7 @@ namespace Project9Android.Activities
                 try
                 {
                     VALSAVANSocketManager.OnGetEngagedDataByActivityResponse -= new VALSAVANSocketManager.GetEngagedDataByActivityDataCallBack(GetEngagedDataFromServerResponse);
+                    Utility.MainConnection.OnErrorOrCloseResponse -= new VALSAVANSocketManager.OnErrorOrCloseCallBack(EngagedDataErrorOrCloseResponse);
                     if (serverEx != null)
                         throw serverEx;
                     // An empty or missing list ends here: the progress dialog is dismissed and

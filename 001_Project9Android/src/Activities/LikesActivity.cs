@@ -141,6 +141,7 @@ namespace Project9Android.Activities
                 try
                 {
                     VALSAVANSocketManager.OnGetEngagedDataByActivityResponse -= new VALSAVANSocketManager.GetEngagedDataByActivityDataCallBack(GetEngagedDataFromServerResponse);
+                    Utility.MainConnection.OnErrorOrCloseResponse -= new VALSAVANSocketManager.OnErrorOrCloseCallBack(EngagedDataErrorOrCloseResponse);
                     if (serverEx != null)
                     {
                         // Rethrowing routes the server error into the typed catch blocks below,
