@@ -207,8 +207,8 @@ namespace Project9Android.Adapters
 						playAudioTimer.Stop ();
 					}
 					play.SetImageResource (Resource.Drawable.microphone);
-					mediaPlayer.Reset ();
 					mediaPlayer.Stop ();
+					mediaPlayer.Reset ();
 				} else {
 					// This inner check is always false, because the outer branch only runs when
 					// nothing is playing.
