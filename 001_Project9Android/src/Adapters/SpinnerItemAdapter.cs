@@ -98,12 +98,16 @@ namespace Project9Android.Adapters
 				}
 
 				holder.GroupName.Text = item.Name;
-				// An image is requested only when ImageUrl is non-empty. Otherwise a recycled row
-				// keeps the previous item's image. The URL is the CDN path constant followed by
-				// ImageUrl, and the context must be a BaseActivity.
+				// An image is requested only when ImageUrl is non-empty. Otherwise the row's image
+				// is cleared. The URL is the CDN path constant followed by ImageUrl, and the
+				// context must be a BaseActivity.
 				if(!string.IsNullOrEmpty(item.ImageUrl))
 				{
 					(context as BaseActivity).BeginDownloadingImage(holder.ImageItem, LibraryConstants.IMAGECDNPATH + item.ImageUrl, context, true, "H");
+				}
+				else
+				{
+					holder.ImageItem.SetImageDrawable(null);
 				}
 			}
 			catch (Exception exception)
