@@ -828,7 +828,7 @@ namespace Project9Android
 				// Only an empty field is rejected. Length and content are left to the server.
 				if (string.IsNullOrEmpty(oTPCode.Text))
 				{
-					oTPCode.SetError("please enter OTP code", this.Resources.GetDrawable(17301624));
+					oTPCode.SetError("please enter OTP code", this.Resources.GetDrawable(Android.Resource.Drawable.StatNotifyError));
 					oTPCode.RequestFocus();
 					return;
 				}

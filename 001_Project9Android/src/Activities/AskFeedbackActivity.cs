@@ -106,7 +106,7 @@ namespace Project9Android.Activities
                 string text = input.Text.Trim();
                 if (string.IsNullOrEmpty(text))
                 {
-                    input.SetError(conversation != null ? "please enter message" : isQuery ? "please enter your question" : "please enter your feedback", Resources.GetDrawable(17301624));
+                    input.SetError(conversation != null ? "please enter message" : isQuery ? "please enter your question" : "please enter your feedback", Resources.GetDrawable(Android.Resource.Drawable.StatNotifyError));
                     input.RequestFocus();
                     Utility.VibrateMe(this);
                     return;

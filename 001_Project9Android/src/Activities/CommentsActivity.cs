@@ -44,7 +44,7 @@ namespace Project9Android.Activities
             try
             {
                 int id = item.ItemId;
-                if (id == 16908332)
+                if (id == Android.Resource.Id.Home)
                 {
                     Finish();
                     return true;

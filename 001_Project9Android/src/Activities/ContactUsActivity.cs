@@ -32,7 +32,7 @@ namespace Project9Android.Activities
             try
             {
                 int itemId = item.ItemId;
-                if (16908332 == itemId)
+                if (Android.Resource.Id.Home == itemId)
                 {
                     Finish();
                     return true;

@@ -126,7 +126,7 @@ new GeoCountry(){CountryName= "Yemen", CountryCode= "YE", TeleCode= "967"}
         public override bool OnOptionsItemSelected(IMenuItem item)
         {
             int itemId = item.ItemId;
-            if (16908332 == itemId)
+            if (Android.Resource.Id.Home == itemId)
             {
                 this.Finish();
             }

@@ -165,7 +165,7 @@ namespace Project9Android.Activities
 
                 if (string.IsNullOrEmpty(mobileNumber))
                 {
-                    FindViewById<EditText>(Resource.Id.editTextMobileNumber).SetError("please enter mobile number", this.Resources.GetDrawable(17301624));
+                    FindViewById<EditText>(Resource.Id.editTextMobileNumber).SetError("please enter mobile number", this.Resources.GetDrawable(Android.Resource.Drawable.StatNotifyError));
                     FindViewById<EditText>(Resource.Id.editTextMobileNumber).RequestFocus();
                     Utility.VibrateMe(this);
                     return;
@@ -175,7 +175,7 @@ namespace Project9Android.Activities
                 {
                     if (!Utility.ValidateMobileNumber(mobileNumber))
                     {
-                        FindViewById<EditText>(Resource.Id.editTextMobileNumber).SetError("please enter valid mobile number", this.Resources.GetDrawable(17301624));
+                        FindViewById<EditText>(Resource.Id.editTextMobileNumber).SetError("please enter valid mobile number", this.Resources.GetDrawable(Android.Resource.Drawable.StatNotifyError));
                         FindViewById<EditText>(Resource.Id.editTextMobileNumber).RequestFocus();
                         Utility.VibrateMe(this);
                         return;
@@ -188,7 +188,7 @@ namespace Project9Android.Activities
                 {
                     if (mobileNumber.Length < 10)
                     {
-                        FindViewById<EditText>(Resource.Id.editTextMobileNumber).SetError("please enter valid mobile number", this.Resources.GetDrawable(17301624));
+                        FindViewById<EditText>(Resource.Id.editTextMobileNumber).SetError("please enter valid mobile number", this.Resources.GetDrawable(Android.Resource.Drawable.StatNotifyError));
                         FindViewById<EditText>(Resource.Id.editTextMobileNumber).RequestFocus();
                         Utility.VibrateMe(this);
                         return;
@@ -197,7 +197,7 @@ namespace Project9Android.Activities
 
                 if (string.IsNullOrEmpty(userName))
                 {
-                    FindViewById<EditText>(Resource.Id.editTextName).SetError("please enter name", this.Resources.GetDrawable(17301624));
+                    FindViewById<EditText>(Resource.Id.editTextName).SetError("please enter name", this.Resources.GetDrawable(Android.Resource.Drawable.StatNotifyError));
                     FindViewById<EditText>(Resource.Id.editTextName).RequestFocus();
                     Utility.VibrateMe(this);
                     return;

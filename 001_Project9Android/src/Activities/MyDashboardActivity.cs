@@ -67,7 +67,7 @@ namespace Project9Android.Activities
 
         public class MyDashBoardMainFragment : BaseFragment, DatePickerDialog.IOnDateSetListener
         {
-            private const int InputErrorIconId = 17301624;
+            private const int InputErrorIconId = Android.Resource.Drawable.StatNotifyError;
             private const int GenderDialogThemeId = 16973939;
 
             private static bool isUpdatedWall;

@@ -33,9 +33,9 @@ namespace Project9Android.Activities
             {
                 var id = item.ItemId;
 
-                // 16908332 is the framework id of the action bar's home/up button; pressing it
+                // Home is the framework id of the action bar's home/up button; pressing it
                 // closes this activity.
-                if (id == 16908332)
+                if (id == Android.Resource.Id.Home)
                 {
                     Finish();
                     return true;

@@ -37,9 +37,9 @@ namespace Project9Android.Activities
             {
                 var id = item.ItemId;
 
-                // 16908332 is the framework id of the home/up button; it closes the profile
+                // Home is the framework id of the home/up button; it closes the profile
                 // screen.
-                if (id == 16908332)
+                if (id == Android.Resource.Id.Home)
                 {
                     Finish();
                     return true;

@@ -26,9 +26,9 @@ namespace Project9Android.Activities
             {
                 var id = item.ItemId;
 
-                // 16908332 is the home/up button; the fade transition is applied after Finish so
+                // Home is the home/up button; the fade transition is applied after Finish so
                 // that it runs on the way out.
-                if (id == 16908332)
+                if (id == Android.Resource.Id.Home)
                 {
                     Finish();
                     this.OverridePendingTransition(Resource.Animation.FadeOutLeft, Resource.Animation.FadeInRight);

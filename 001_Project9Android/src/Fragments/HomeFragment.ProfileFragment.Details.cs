@@ -235,14 +235,14 @@ namespace Project9Android.Fragments
                     //Validation..             
                     if (string.IsNullOrEmpty(submissionHelper.PeopleData.Name))
                     {                        
-                        Activity.FindViewById<EditText>(Resource.Id.txt_personName).SetError("please enter name", Resources.GetDrawable(17301624));
+                        Activity.FindViewById<EditText>(Resource.Id.txt_personName).SetError("please enter name", Resources.GetDrawable(Android.Resource.Drawable.StatNotifyError));
                         Activity.FindViewById<EditText>(Resource.Id.txt_personName).RequestFocus();
                         Utility.VibrateMe(Activity);
                         return;
                     }
                     else if (string.IsNullOrEmpty(submissionHelper.PeopleData.Email))
                     {                        
-                        Activity.FindViewById<TextView>(Resource.Id.txt_email).SetError("please enter email", Resources.GetDrawable(17301624));
+                        Activity.FindViewById<TextView>(Resource.Id.txt_email).SetError("please enter email", Resources.GetDrawable(Android.Resource.Drawable.StatNotifyError));
                         Activity.FindViewById<TextView>(Resource.Id.txt_email).RequestFocus();
                         Utility.VibrateMe(Activity);
                         return;
@@ -671,7 +671,7 @@ namespace Project9Android.Fragments
                             // after a real state has been selected.
                             if (string.IsNullOrEmpty(selectedState) || selectedState.Equals("choose state"))
                             {                                
-                                addressDialog.FindViewById<EditText>(Resource.Id.edtState).SetError("please select state.", Resources.GetDrawable(17301624));
+                                addressDialog.FindViewById<EditText>(Resource.Id.edtState).SetError("please select state.", Resources.GetDrawable(Android.Resource.Drawable.StatNotifyError));
                                 addressDialog.FindViewById<EditText>(Resource.Id.edtState).RequestFocus();
                                 addressDialog.FindViewById<EditText>(Resource.Id.edtState).SetTextColor(Color.Red);                                
                             }
