@@ -350,7 +350,7 @@ namespace Project9Android.Activities
                     }
                     // Choosing a new country clears state, city, pincode and address, because each
                     // of those depends on the level above it.
-                    if (requestCode == 15)
+                    if (requestCode == Constants.COUNTRYCODEIDENTITY)
                     {
                         var CountryDataResult = data.GetStringExtra("SelectedCountryCode");
                         var SelectedCountryName = data.GetStringExtra("SelectedCountryName");
@@ -368,7 +368,7 @@ namespace Project9Android.Activities
 
 
                     }
-                    else if (requestCode == 12)
+                    else if (requestCode == Constants.STATECODEIDENTITY)
                     {
                         TextView stateTextView = addressDialog.FindViewById<TextView>(Resource.Id.state) as TextView;
                         stateTextView.Text = data.GetStringExtra("STATE");
@@ -389,7 +389,7 @@ namespace Project9Android.Activities
                         addressDialog.FindViewById<TextView>(Resource.Id.citytext).SetTextColor(Color.Gray);
                         addressDialog.FindViewById<TextView>(Resource.Id.address).Text = string.Empty;
                     }
-                    else if (requestCode == 13)
+                    else if (requestCode == Constants.CITYCODEIDENTITY)
                     {
                         // A new city invalidates the pincode and street address, so both are
                         // cleared.
@@ -1314,7 +1314,7 @@ namespace Project9Android.Activities
                         case "COUNTRY":
                             Intent cointent = new Intent(Activity, typeof(CountryActivity));
                             cointent.PutExtra("SelectedCountryName", addressDialog.FindViewById<TextView>(Resource.Id.country).Text);
-                            StartActivityForResult(cointent, 15);
+                            StartActivityForResult(cointent, Constants.COUNTRYCODEIDENTITY);
                             break;
                         case "STATE":
                             Intent intent = new Intent(Activity, typeof(StatesActivity));
@@ -1322,7 +1322,7 @@ namespace Project9Android.Activities
                             // whatever country is shown in the dialog.
                             string countryCode = "IN";
                             intent.PutExtra("COUNTRY", countryCode);
-                            StartActivityForResult(intent, 12);
+                            StartActivityForResult(intent, Constants.STATECODEIDENTITY);
                             break;
                         case "CITY":
                             // Need to show error message when user leave the field as
@@ -1366,7 +1366,7 @@ namespace Project9Android.Activities
                                                 string state = stateModels.Find(m => m.StateName.Equals(selectedState)).StateCode;
                                                 intent1.PutExtra("COUNTRY", countryCode1);
                                                 intent1.PutExtra("STATECODE", state);
-                                                StartActivityForResult(intent1, 13);
+                                                StartActivityForResult(intent1, Constants.CITYCODEIDENTITY);
                                             }
 
                                             catch (Exception ex)
@@ -1410,7 +1410,7 @@ namespace Project9Android.Activities
                                 string state = stateModels.Find(m => m.StateName.Equals(selectedState)).StateCode;
                                 intent1.PutExtra("COUNTRY", countryCode1);
                                 intent1.PutExtra("STATECODE", state);
-                                StartActivityForResult(intent1, 13);
+                                StartActivityForResult(intent1, Constants.CITYCODEIDENTITY);
                             }
                             break;
                     }

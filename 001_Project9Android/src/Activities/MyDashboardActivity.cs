@@ -113,7 +113,7 @@ namespace Project9Android.Activities
                     // Request code 15 is the country picker started from AddressEvent_Click. A new
                     // country invalidates state, city, pin code and street, so all four are
                     // cleared and state and city are greyed out again.
-                    if (requestCode == 15)
+                    if (requestCode == Constants.COUNTRYCODEIDENTITY)
                     {
                         var countryCode = data.GetStringExtra("SelectedCountryCode");
                         var countryName = data.GetStringExtra("SelectedCountryName");
@@ -129,7 +129,7 @@ namespace Project9Android.Activities
                     }
                     // Request code 12 is the state picker. Picking a state clears city, pin code
                     // and street, because a city chosen earlier may not belong to the new state.
-                    if (requestCode == 12)
+                    if (requestCode == Constants.STATECODEIDENTITY)
                     {
                         TextView state = addressDialog.FindViewById<TextView>(Resource.Id.txtState);
                         state.Text = data.GetStringExtra("STATE");
@@ -153,7 +153,7 @@ namespace Project9Android.Activities
                     }
                     // Request code 13 is the city picker. Pin code and street are cleared because
                     // they belonged to the previous city.
-                    if (requestCode == 13)
+                    if (requestCode == Constants.CITYCODEIDENTITY)
                     {
                         addressDialog.FindViewById<TextView>(Resource.Id.txtCity).Text = data.GetStringExtra("CITY");
                         addressDialog.FindViewById<EditText>(Resource.Id.txtCity).SetError(null,null);
@@ -1042,7 +1042,7 @@ namespace Project9Android.Activities
                         case "COUNTRY":
                             Intent countryIntent = new Intent(Activity, typeof(CountryActivity));
                             countryIntent.PutExtra("SelectedCountryName", addressDialog.FindViewById<TextView>(Resource.Id.txtCountry).Text);
-                            StartActivityForResult(countryIntent, 15);
+                            StartActivityForResult(countryIntent, Constants.COUNTRYCODEIDENTITY);
                             break;
                         case "STATE":
                             Intent stateIntent = new Intent(Activity, typeof(StatesActivity));
@@ -1050,7 +1050,7 @@ namespace Project9Android.Activities
                             // shown in the dialog.
                             var countryCode = "IN";
                             stateIntent.PutExtra("COUNTRY", countryCode);
-                            StartActivityForResult(stateIntent, 12);
+                            StartActivityForResult(stateIntent, Constants.STATECODEIDENTITY);
                             break;
                         case "CITY":
                             var state =
@@ -1091,7 +1091,7 @@ namespace Project9Android.Activities
                                                     stateModels.Find(m => m.StateName.Equals(state)).StateCode;
                                                 cityIntent.PutExtra("COUNTRY", countryCode1);
                                                 cityIntent.PutExtra("STATECODE", selectedStateCode);
-                                                StartActivityForResult(cityIntent, 13);
+                                                StartActivityForResult(cityIntent, Constants.CITYCODEIDENTITY);
                                             }
                                             catch (Exception ex)
                                             {
@@ -1141,7 +1141,7 @@ namespace Project9Android.Activities
                                         .StateCode;
                                 cityIntent.PutExtra("COUNTRY", countryCode1);
                                 cityIntent.PutExtra("STATECODE", selectedStateCode);
-                                StartActivityForResult(cityIntent, 13);
+                                StartActivityForResult(cityIntent, Constants.CITYCODEIDENTITY);
                             }
                             break;
                     }

@@ -656,14 +656,14 @@ namespace Project9Android.Fragments
                              intent.PutExtra("SelectedCountryName" , addressDialog.FindViewById<TextView>(Resource.Id.txt_country).Text);
                              // Request codes are 15 for country, 12 for state and 13 for city. The
                              // result handler tells the pickers apart by these codes.
-                             StartActivityForResult(intent, 15);
+                             StartActivityForResult(intent, Constants.COUNTRYCODEIDENTITY);
                             break;
                         case "STATE":                            
                             var statesIntent = new Intent(Activity, typeof(StatesActivity));
                             // The state list is always requested for "IN", whatever country was
                             // picked in the dialog.
                             statesIntent.PutExtra("COUNTRY", "IN");                            
-                            StartActivityForResult(statesIntent, 12);
+                            StartActivityForResult(statesIntent, Constants.STATECODEIDENTITY);
                             break;
                         case "CITY":
                             var selectedState = addressDialog.FindViewById<TextView>(Resource.Id.txtState).Text;
@@ -704,7 +704,7 @@ namespace Project9Android.Fragments
                                                     var cityIntent = new Intent(Activity, typeof(CityActivity));                                                   
                                                     cityIntent.PutExtra("COUNTRY", countryCode);
                                                     cityIntent.PutExtra("STATECODE", selectedStateCode);
-                                                    StartActivityForResult(cityIntent, 13);
+                                                    StartActivityForResult(cityIntent, Constants.CITYCODEIDENTITY);
                                                 }
                                                 catch (Exception ex)
                                                 {
@@ -750,7 +750,7 @@ namespace Project9Android.Fragments
                                     var cityIntent = new Intent(Activity, typeof(CityActivity));
                                     cityIntent.PutExtra("COUNTRY", countryCode);
                                     cityIntent.PutExtra("STATECODE", selectedStateCode);
-                                    StartActivityForResult(cityIntent, 13);
+                                    StartActivityForResult(cityIntent, Constants.CITYCODEIDENTITY);
                                 }
                             }
                             break;

@@ -78,7 +78,7 @@ namespace Project9Android.Fragments
                     switch (requestCode)
                     {
 
-                        case 15:
+                        case Constants.COUNTRYCODEIDENTITY:
                             string selectedCode = data.GetStringExtra("SelectedCountryCode");
                             string selectedCountry = data.GetStringExtra("SelectedCountryName");
                             addressDialog.FindViewById<TextView>(Resource.Id.createNotesTxt).Text = selectedCountry;
@@ -93,7 +93,7 @@ namespace Project9Android.Fragments
                             addressDialog.FindViewById<EditText>(Resource.Id.edtCity).SetTextColor(Color.Gray);
                             addressDialog.FindViewById<EditText>(Resource.Id.edtPostal).Text = string.Empty;
                             break;
-                        case 12:
+                        case Constants.STATECODEIDENTITY:
                             TextView tvState = addressDialog.FindViewById<TextView>(Resource.Id.txtState);
                             tvState.Text = data.GetStringExtra("STATE");
                             addressDialog.FindViewById<TextView>(Resource.Id.txtCity).Text = string.Empty;
@@ -112,7 +112,7 @@ namespace Project9Android.Fragments
                             addressDialog.FindViewById<EditText>(Resource.Id.edtPostal).Text = string.Empty;
                             break;
 
-                        case 13:
+                        case Constants.CITYCODEIDENTITY:
 
                             addressDialog.FindViewById<TextView>(Resource.Id.txtCity).Text = data.GetStringExtra("CITY");
                             addressDialog.FindViewById<EditText>(Resource.Id.edtCity).SetError(null, null);
