@@ -201,7 +201,7 @@ namespace Project9Android.Activities
                                 // used only to visit each item; every lambda returns true.
                                 TempGroupsList.All(m =>
                                 {
-                                    baseGroupsModel.Where(n => n.Id == m.Id).All(aa => { aa.F5 = "true"; aa.F6 = m.F6; return true; });
+                                    baseGroupsModel.Where(n => n.Id == m.Id).All(group => { group.F5 = "true"; group.F6 = m.F6; return true; });
                                     return true;
                                 });
                             }

@@ -78,13 +78,7 @@ namespace Project9Android.Activities
                     // "1234567890". Any other non-empty value is copied into the field unchanged.
                     if (lineNumber.Contains("+") && lineNumber.Length >= 13)
                     {
-                        // ss, s12 and s2 are computed but never used. Only s3 is assigned back.
-                        string ss = lineNumber.Substring(0, 3);
-                        string s12 = ss.Substring(0, 1);
-                        string s2 = lineNumber.Substring(1, 2);
-                        string s3 = lineNumber.Substring(3, 10);
-
-                        lineNumber = s3;
+                        lineNumber = lineNumber.Substring(3, 10);
                     }
 
                     FindViewById<EditText>(Resource.Id.editTextMobileNumber).Text = lineNumber;
@@ -97,10 +91,10 @@ namespace Project9Android.Activities
                     VerifyUserLoginCredentials();
                 };
 
-                EditText EditMyApp = (EditText)FindViewById<EditText>(Resource.Id.editTextMobileNumber);
+                EditText mobileNumberEdit = FindViewById<EditText>(Resource.Id.editTextMobileNumber);
                 // Pressing Done on the number field's keyboard runs the same check as tapping the
                 // login button.
-                EditMyApp.EditorAction += EditDone_EditorAction;
+                mobileNumberEdit.EditorAction += EditDone_EditorAction;
             }
             catch (Exception ex)
             {

@@ -58,8 +58,7 @@ namespace Project9Android.Adapters
 			bundle.PutString("Activity2PersonClientModel", Newtonsoft.Json.JsonConvert.SerializeObject(listdata));
 			Activity2PersonClientModelList = listdata;
 
-			var ContentFragmentItem = new ContentFragment(listdata) { Arguments = bundle };
-			return ContentFragmentItem;
+			return new ContentFragment(listdata) { Arguments = bundle };
 		}
 
 
@@ -107,25 +106,25 @@ namespace Project9Android.Adapters
 			{
 
 
-				var aa = GetArticleData();
+				var articleJson = GetArticleData();
 
-				var ss = Newtonsoft.Json.JsonConvert.DeserializeObject<Activity2PersonClientModel>(aa);
+				var article = Newtonsoft.Json.JsonConvert.DeserializeObject<Activity2PersonClientModel>(articleJson);
 
 
 				string imageurl = string.Empty;
 
-				if (string.IsNullOrEmpty(ss.ImageURL))
+				if (string.IsNullOrEmpty(article.ImageURL))
 				{
 					imageurl = LibraryConstants.IMAGECDNPATH + "/Images/default-logo.png";
 				}
 				else
 				{
-					imageurl = LibraryConstants.IMAGECDNPATH + ss.ImageURL;
+					imageurl = LibraryConstants.IMAGECDNPATH + article.ImageURL;
 				}
 
 				string fontFace = string.Empty;
 
-				Match isEnglish = Regex.Match(ss.RelevantDataTitle, @"(?i)^[a-z]+");
+				Match isEnglish = Regex.Match(article.RelevantDataTitle, @"(?i)^[a-z]+");
 
 				if (isEnglish != null && isEnglish.Success)
 				{
@@ -137,7 +136,7 @@ namespace Project9Android.Adapters
 				}
 
 
-				string message = " <div style = 'width : 100%; overflow-x : hidden;'> <img src='" + Android.Text.TextUtils.HtmlEncode(imageurl) + "' style = 'width : 100%; height: auto' /> <div style= 'padding: 5px; text-align: justify;'> <h2 style = 'font-family:" + fontFace + "'> " + Android.Text.TextUtils.HtmlEncode(ss.RelevantDataTitle) + " </h2>  <p> " + ss.F10 + "</p> </div></div>";
+				string message = " <div style = 'width : 100%; overflow-x : hidden;'> <img src='" + Android.Text.TextUtils.HtmlEncode(imageurl) + "' style = 'width : 100%; height: auto' /> <div style= 'padding: 5px; text-align: justify;'> <h2 style = 'font-family:" + fontFace + "'> " + Android.Text.TextUtils.HtmlEncode(article.RelevantDataTitle) + " </h2>  <p> " + article.F10 + "</p> </div></div>";
 				var html = "<html> <body style = 'margin : 0px; width : 100%; overflow-x : hidden; font-family:" + fontFace + "'> " + message + " </body> </html>";
 
 

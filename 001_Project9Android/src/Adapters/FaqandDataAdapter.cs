@@ -34,10 +34,10 @@ namespace Project9Android.Adapters
 	{
 		private BaseActivity context;
 
-		public FaqandDataAdapter(BaseActivity activity, List<Activity2PersonClientModel> donorsList)
+		public FaqandDataAdapter(BaseActivity activity, List<Activity2PersonClientModel> wallItems)
 		{
 			this.context = activity;
-			this.AdapterWallsList = donorsList;
+			this.AdapterWallsList = wallItems;
 		}
 
 		public List<Activity2PersonClientModel> AdapterWallsList { get; set; }

@@ -27,10 +27,10 @@ namespace Project9Android.Adapters
 	{
 		private BaseActivity context;
 
-		public FeedbackAdapter(BaseActivity activity, List<Activity2PersonClientModel> donorsList)
+		public FeedbackAdapter(BaseActivity activity, List<Activity2PersonClientModel> feedbackList)
 		{
 			this.context = activity;
-			this.Feedbacklist = donorsList;
+			this.Feedbacklist = feedbackList;
 		}
 
 		public List<Activity2PersonClientModel> Feedbacklist { get; set; }

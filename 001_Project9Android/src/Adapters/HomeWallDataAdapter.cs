@@ -34,10 +34,10 @@ namespace Project9Android.Adapters
 		private int lastPosition = -1;
 		private MediaPlayer mediaPlayer = new MediaPlayer();
 
-		public HomeWallDataAdapter(BaseActivity activity, List<Activity> donorsList, View view, ViewPager pager, bool isFav = false)
+		public HomeWallDataAdapter(BaseActivity activity, List<Activity> wallItems, View view, ViewPager pager, bool isFav = false)
 		{
 			this.context = activity;
-			this.AdapterWallsList = donorsList;
+			this.AdapterWallsList = wallItems;
 			this.isFavourites = isFav;
 			this.wallView = view;
 			this.pager = pager;

@@ -311,9 +311,8 @@ namespace Project9Android.LocalDB
         {
             try
             {
-                var resultModel = new Guid(messageId);
-                 var result = conn.Table<Message>().Where(m => m.Id == resultModel).FirstOrDefaultAsync().Result;
-                return result;
+                var messageGuid = new Guid(messageId);
+                return conn.Table<Message>().Where(m => m.Id == messageGuid).FirstOrDefaultAsync().Result;
             }
             catch(Exception ex)
             {
