@@ -170,9 +170,9 @@ namespace Project9Android.Activities
                         this.Activity.FindViewById<TextView>(Resource.Id.textViewModeratorCount).Text = moderators.Count.ToString();
                         this.Activity.FindViewById<TextView>(Resource.Id.textViewAdminCount).Text = admins.Count.ToString();
 
-                        ((LinearLayout)this.Activity.FindViewById<LinearLayout>(Resource.Id.linearLayoutAdmin)).Click += ShowGroupMembers_Click;
-                        ((LinearLayout)this.Activity.FindViewById<LinearLayout>(Resource.Id.linearLayoutModerators)).Click += ShowGroupMembers_Click;
-                        ((LinearLayout)this.Activity.FindViewById<LinearLayout>(Resource.Id.linearLayoutMember)).Click += ShowGroupMembers_Click;
+                        this.Activity.FindViewById<LinearLayout>(Resource.Id.linearLayoutAdmin).Click += ShowGroupMembers_Click;
+                        this.Activity.FindViewById<LinearLayout>(Resource.Id.linearLayoutModerators).Click += ShowGroupMembers_Click;
+                        this.Activity.FindViewById<LinearLayout>(Resource.Id.linearLayoutMember).Click += ShowGroupMembers_Click;
 
                         // Tags are how ShowGroupMembers_Click tells the three sections apart; it
                         // reads them back with Tag.ToString(), so each linked layout must keep a

@@ -68,7 +68,7 @@ namespace Project9Android.Adapters
                         {
                             badgeViewHolder = (BadgeViewHolder)row.Tag;
                         }
-                        ((LinearLayout)row.FindViewById<LinearLayout>(Resource.Id.contextMenu)).Tag = position;
+                        row.FindViewById<LinearLayout>(Resource.Id.contextMenu).Tag = position;
                         // ImgDownArrow.Tag carries the bound position. Click handlers read it at
                         // click time, and fall back to the captured position only while it is
                         // still null.
@@ -113,7 +113,7 @@ namespace Project9Android.Adapters
                             blogViewHolder.LinearBlogView = row.FindViewById<LinearLayout>(Resource.Id.linearBlogView);
                             blogViewHolder.ReadMore = row.FindViewById<TextView>(Resource.Id.ReadMore);
                             blogViewHolder.BlogTypeImageView = row.FindViewById<ImageView>(Resource.Id.blogs_type_icon);
-                            ((LinearLayout)row.FindViewById<LinearLayout>(Resource.Id.contextMenu)).Tag = ((LinearLayout)row.FindViewById<LinearLayout>(Resource.Id.contextMenu)).Tag == null ? position : Convert.ToInt32(((LinearLayout)row.FindViewById<LinearLayout>(Resource.Id.contextMenu)).Tag.ToString());
+                            row.FindViewById<LinearLayout>(Resource.Id.contextMenu).Tag = row.FindViewById<LinearLayout>(Resource.Id.contextMenu).Tag == null ? position : Convert.ToInt32(row.FindViewById<LinearLayout>(Resource.Id.contextMenu).Tag.ToString());
                             // Handlers are attached only once, when the row is inflated. Handlers
                             // that read ImgDownArrow.Tag act on the position bound most recently,
                             // because that Tag is rewritten on every bind. Handlers that pass

@@ -65,8 +65,7 @@ namespace Project9Android.Adapters
             if (this.listOfFrag == null || position >= this.listOfFrag.Count)
                 return null;
             // Pages are stored at their own position, so this index always matches a position.
-            var frag = this.listOfFrag[position];
-            return frag;
+            return this.listOfFrag[position];
         }
 
         public override Android.Support.V4.App.Fragment GetItem(int position)
