@@ -238,10 +238,6 @@ namespace Project9Android.Activities
                     if (GroupsFilterActivity.FilterGroupsMainActivity.SelectedGroupsList != null && GroupsFilterActivity.FilterGroupsMainActivity.SelectedGroupsList.Any(m => !string.IsNullOrEmpty(m.F5) && m.F5.Equals("true")))
                     {
                         var selectedGroupsNew = GroupsFilterActivity.FilterGroupsMainActivity.SelectedGroupsList.Where(m => !string.IsNullOrEmpty(m.F5) && m.F5.Equals("true")).ToList();
-                        // The check above already ensures at least one group is selected, so
-                        // the media handling below is not skipped.
-                        if (selectedGroupsNew == null || selectedGroupsNew.Count <= 0)
-                            return;
 
                         List<Project9Entities.Entities.Groups> userGroupsList = selectedGroupsNew;
                         if (allGroupsDataAdapter == null)

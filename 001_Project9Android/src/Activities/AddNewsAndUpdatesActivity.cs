@@ -141,13 +141,6 @@ namespace Project9Android.Activities
                         // Only groups whose F5 is exactly "true" count as chosen. Null or empty F5
                         // values are dropped.
                         var userSelectedGroups = GroupsFilterActivity.FilterGroupsMainActivity.SelectedGroupsList.Where(m => !string.IsNullOrEmpty(m.F5) && m.F5.Equals("true")).ToList();
-
-                        // The check above already ensures at least one group is selected, so
-                        // the requestCode handling below is not skipped.
-                        if (userSelectedGroups == null || userSelectedGroups.Count <= 0)
-                        {
-                            return;
-                        }
                         var temList = userSelectedGroups;
 
 

@@ -326,12 +326,6 @@ namespace Project9Android.Activities
                     if (GroupsFilterActivity.FilterGroupsMainActivity.SelectedGroupsList != null && GroupsFilterActivity.FilterGroupsMainActivity.SelectedGroupsList.Any(m => !string.IsNullOrEmpty(m.F5) && m.F5.Equals("true")))
                     {
                         var updatedSelectionGroups = GroupsFilterActivity.FilterGroupsMainActivity.SelectedGroupsList.Where(m => !string.IsNullOrEmpty(m.F5) && m.F5.Equals("true")).ToList();
-                        if (updatedSelectionGroups == null || updatedSelectionGroups.Count <= 0)
-                        {
-                            // The outer check only enters this block when the static list holds
-                            // an entry whose F5 is "true".
-                            return;
-                        }
                         var selectedGroupNewList = updatedSelectionGroups;
                         if (allGroupsDataAdapter == null)
                         {
