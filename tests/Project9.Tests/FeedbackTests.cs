@@ -84,6 +84,8 @@ namespace Project9.Tests
             Assert.Contains("Subject TextView text=\"The street lights are off\"", screen);
             Assert.Contains("txtSenderName TextView text=\"Anita Rao\"", screen);
             Assert.Contains("activity: HomeActivity", phone.Do("back"));
+            OpenQueries(phone);
+            Assert.DoesNotContain("toast:", phone.Do("type searchView zzz"));   // no queries of one's own to search
         }
     }
 }

@@ -87,6 +87,10 @@ namespace Project9.Tests
             Assert.Contains("Remove from Important List", phone.Screen);
             Assert.Contains("Are you sure you want to hide this post?", phone.Do("item listView_context_menu_items 1"));
             Assert.DoesNotContain("Independence Day celebrations", phone.Do("tap button1"));
+
+            phone.Do("tap LinInboxTabs");
+            phone.Do("tap " + On(phone.Screen, "Free health check-up camp", "ImgDownArrow"));
+            Assert.DoesNotContain("Free health check-up camp", phone.Do("item listView_context_menu_items 0"));   // Remove from Important List
         }
 
         [Fact]

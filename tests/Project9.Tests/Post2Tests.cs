@@ -166,6 +166,16 @@ namespace Project9.Tests
         }
 
         [Fact]
+        public void AGameAddressCityTappedBeforeItsStateAsksForTheState()
+        {
+            using var phone = Compose("linearlayout_knowledge");
+            phone.Do("tap title_layout");
+            var screen = phone.Do("tap city");
+            Assert.Contains("statetext TextView error=\"please select state.\"", screen);
+            Assert.DoesNotContain("CityActivity", screen);
+        }
+
+        [Fact]
         public void GameAddressComesFromTheNearestPlaceAndAPickedStateListsOnlyItsCities()
         {
             using var phone = f.Phone("9876543210");

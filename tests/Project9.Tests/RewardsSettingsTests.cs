@@ -93,6 +93,19 @@ namespace Project9.Tests
         }
 
         [Fact]
+        public void ClearedLogsAreNeitherFilteredNorSynced()
+        {
+            using var phone = new Device(server);
+            StartTests.SignIn(phone, server, "9876500003", "Sita");
+            Drawer(phone, "Logger");
+            phone.Do("tap blackbox_back_arrow_icon");
+            Assert.Contains("blackbox_norecords_layout", phone.Do("tap button1"));
+            Assert.Contains("toast: No data to filter", phone.Do("tap blackbox_filter_options_imageview"));
+            Assert.Contains("toast: There is no pending items sync.", phone.Do("tap blackbox_sync_to_server_imageview"));
+            Assert.DoesNotContain("toast:", phone.Do("wait 1"));
+        }
+
+        [Fact]
         public void TheHelpSwitchChoosesTheNextStartScreenAndAScanBeeps()
         {
             string data;

@@ -59,7 +59,7 @@ namespace Project9.Tests
         }
 
         [Fact]
-        public void EventRepliesAreCountedOncePerPersonAndAChangedReplyReplacesTheFirst()
+        public void EventRepliesAreCountedOncePerPersonAndAnAnsweredEventTakesNoSecondReply()
         {
             using var server = new Server();
             using var lakshmi = Member(server, "9876500001", "Lakshmi");
@@ -67,7 +67,7 @@ namespace Project9.Tests
             Assert.Contains("toast: Thank you for voting.", lakshmi.WaitFor("Thank you for voting."));
             Assert.Contains("AnsweredOn TextView text=\"You answered this on", lakshmi.Screen);
             lakshmi.Do("tap " + On(lakshmi.Screen, "Ward meeting", "linearLayout3"));
-            lakshmi.WaitFor("Thank you for voting.");
+            Assert.DoesNotContain("toast:", lakshmi.Do("wait 2"));
 
             using var kiran = Member(server, "9876500101", "Kiran");
             kiran.Do("tap " + On(kiran.Screen, "Ward meeting", "linearLayout1"));
@@ -78,9 +78,9 @@ namespace Project9.Tests
             var counts = db.Query<OptionModel>("select o.Name, o.TotalVotesCount from OptionModel o join Activity2PersonClientModel a on a.Id = o.ActivityId where a.RelevantDataTitle = ?", "Ward meeting")
                 .ToDictionary(o => o.Name, o => o.TotalVotesCount);
             db.Close();
-            Assert.Equal(0, counts["accept"]);
+            Assert.Equal(1, counts["accept"]);
             Assert.Equal(1, counts["tentative"]);
-            Assert.Equal(1, counts["decline"]);
+            Assert.Equal(0, counts["decline"]);
         }
     }
 }

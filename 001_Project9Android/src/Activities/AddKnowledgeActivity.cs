@@ -1332,9 +1332,9 @@ namespace Project9Android.Activities
                             // the state label shows an error and takes focus.
                             if (string.IsNullOrEmpty(selectedState) || selectedState.Equals("choose state"))
                             {
-                                (Activity.FindViewById<TextView>(Resource.Id.statetext) as TextView).SetError("please select state.", Resources.GetDrawable(Android.Resource.Drawable.StatNotifyError));
-                                Activity.FindViewById<TextView>(Resource.Id.statetext).RequestFocus();
-                                (Activity.FindViewById<TextView>(Resource.Id.statetext) as TextView).SetTextColor(Color.Red);
+                                (addressDialog.FindViewById<TextView>(Resource.Id.statetext) as TextView).SetError("please select state.", Resources.GetDrawable(Android.Resource.Drawable.StatNotifyError));
+                                addressDialog.FindViewById<TextView>(Resource.Id.statetext).RequestFocus();
+                                (addressDialog.FindViewById<TextView>(Resource.Id.statetext) as TextView).SetTextColor(Color.Red);
                                 return;
                             }
 

@@ -599,11 +599,9 @@ namespace Project9Android.Activities
                         }
 
                         List<Question> questionData = SQLiteDB.Instance.GetQuestions(activity2Person.Id.ToString());
-                        // FirstOrDefault() returns null on an empty list, and reading .Title from
-                        // it then throws. The stored title is compared as it stands against the
-                        // lower-cased entered title, so a title with any capital letter always
-                        // counts as changed and is re-sent.
-                        if (questionData != null && !questionData.FirstOrDefault().Title.ToString().Equals(this.Activity.FindViewById<EditText>(Resource.Id.txtTitle).Text.ToLower()))
+                        // The stored question is re-sent only when the entered title differs from
+                        // its title; an event with no stored question sends none.
+                        if (questionData != null && questionData.Count > 0 && !questionData.FirstOrDefault().Title.ToString().Equals(this.Activity.FindViewById<EditText>(Resource.Id.txtTitle).Text))
                         {
                             // NumberOfOptions takes the count built above. That count is zero
                             // unless the anonymity switch left old options marked for deletion.
@@ -713,10 +711,6 @@ namespace Project9Android.Activities
                             // This flag tells the home wall to refresh after this activity closes.
                             HomeFragment.MainWallsFragment.IsUpdatedWall = true;
                             this.Activity.Finish();
-                            // This insert runs after Finish() and for both branches, so a created
-                            // event is inserted twice and an updated one is inserted after its
-                            // delete-and-insert.
-                            SQLiteDB.Instance.InsertActivity2PersonClient(responseData);
                         }
                         catch (Exception ex)
                         {

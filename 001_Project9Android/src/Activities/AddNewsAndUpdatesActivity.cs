@@ -359,8 +359,8 @@ namespace Project9Android.Activities
                     // setup below are not attached for it.
                     if (!string.IsNullOrEmpty(editActivitiData))
                     {
-                        // This local shadows the field of the same name, so the field stays unset.
-                        var activity2PersonClientModel = JsonConvert.DeserializeObject<Activity2PersonClientModel>(editActivitiData);
+                        // Kept in the field, so a save updates this post instead of creating one.
+                        activity2PersonClientModel = JsonConvert.DeserializeObject<Activity2PersonClientModel>(editActivitiData);
                         if (activity2PersonClientModel != null)
                         {
                             (Activity as Activity).FindViewById<EditText>(Resource.Id.createArticleTitle).Text = activity2PersonClientModel.RelevantDataTitle;
@@ -569,6 +569,8 @@ namespace Project9Android.Activities
                     else
                     {
                         ActivityHelperModel.Activity = new Project9Entities.Entities.Activity2Person();
+                        if (activity2PersonClientModel != null)
+                            ActivityHelperModel.Activity.Id = activity2PersonClientModel.Id;
                         ActivityHelperModel.Activity.CreatedDateTime = System.DateTime.Now;
                         // new Guid throws if the stored user id is missing or malformed. The outer
                         // catch handles it.

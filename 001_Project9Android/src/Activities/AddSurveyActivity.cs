@@ -855,7 +855,6 @@ namespace Project9Android.Activities
                                 // A new survey goes to index 0 so it appears at the top of the
                                 // wall.
                                 HomeFragment.HomeWallActivity2PersonsData.Insert(0, responseData.Activity);
-                                SQLiteDB.Instance.InsertActivity2PersonClient(responseData);
                                 HomeFragment.MainWallsFragment.PrepareAndUpdateActivityItem(responseData, responseData.Options, responseData.Questions);
                             }
                             else

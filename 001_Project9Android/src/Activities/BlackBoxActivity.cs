@@ -314,6 +314,7 @@ namespace Project9Android.Activities
                     {
                         try
                         {
+                            Utility.DismissProgressDialogWithOutHeader();
                             // The device logs are changed only when the server reports success; a
                             // false response leaves them as they are.
                             if (responseData)
@@ -418,6 +419,7 @@ namespace Project9Android.Activities
                     {
                         try
                         {
+                            Utility.DismissProgressDialogWithOutHeader();
                             // The message mentions wall data, but this callback only runs for the
                             // log sync started on this screen.
                             Toast.MakeText(Activity, "Something went wrong unable to get the wall data. Please try again later.", ToastLength.Long).Show();
@@ -470,8 +472,9 @@ namespace Project9Android.Activities
                             {
                                 Utility.VibrateMe(Activity);
                                 confirmDialog.Dismiss();
-                                // The database is cleared first; the list then gets an empty
-                                // collection so the UI matches the emptied store.
+                                // The database is cleared first; the lists then get empty
+                                // collections so the UI, the filter and the sync match the
+                                // emptied store.
                                 SQLiteDB.Instance.ClearAllLogs();
                                 Activity.FindViewById<RelativeLayout>(Resource.Id.blackbox_norecords_layout).Visibility = ViewStates.Visible;
                                 Activity.FindViewById<ListView>(Resource.Id.blackbox_view_listview).Visibility = ViewStates.Gone;
@@ -479,6 +482,8 @@ namespace Project9Android.Activities
                                 Activity.FindViewById<TextView>(Resource.Id.blacbox_norecords_text).Text = "all logger data will be shown here";
 
                                 blackBoxDataAdapter.ErrorsOrWarnnigsList = new List<BlackBoxModel>();
+                                filterErrorsList = new List<BlackBoxModel>();
+                                logs = new List<BlackBoxModel>();
                                 blackBoxDataAdapter.NotifyDataSetChanged();
                             }
                             else
@@ -505,7 +510,8 @@ namespace Project9Android.Activities
                 try
                 {
                     // The progress dialog is shown on the UI thread before the background work
-                    // starts; each exit path below dismisses it.
+                    // starts; the empty check, the failures below and the reply handlers dismiss
+                    // it.
                     Utility.ShowProgressDialogWithOutHeader(Activity, "Syncing..", "");
 
                     // Gathering the logs and calling the socket run on a pool thread; every UI
@@ -529,11 +535,11 @@ namespace Project9Android.Activities
                                     Toast.MakeText(Activity, "There is no pending items sync.", ToastLength.Long).Show();
                                     return;
                                 }
-                                else
-                                {
-                                    Utility.DismissProgressDialogWithOutHeader();
-                                }
                             });
+                            // The return above only leaves the posted action; this one stops the
+                            // send when nothing is pending.
+                            if (temp.Count <= 0)
+                                return;
                             // Removing before adding keeps exactly one subscription, so tapping
                             // sync twice does not run StoreExceptionResponse twice for one
                             // response.

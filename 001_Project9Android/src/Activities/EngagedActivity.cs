@@ -202,11 +202,14 @@ namespace Project9Android.Activities
                     if (serverEx != null)
                         throw serverEx;
                     // An empty or missing list ends here: the progress dialog is dismissed and
-                    // nothing else is posted to the UI thread.
+                    // the toast is shown, both on the UI thread.
                     if (responseData == null || responseData.analytics == null || responseData.analytics.Count <= 0)
                     {
-                        ((Activity)this.Activity).RunOnUiThread(() => Utility.DismissProgressDialogWithOutHeader());
-                        Toast.MakeText(this.Activity, "response data is null || responseData.analytics count is zero || responseData.analytics.Count is zero", ToastLength.Long).Show();
+                        ((Activity)this.Activity).RunOnUiThread(() =>
+                        {
+                            Utility.DismissProgressDialogWithOutHeader();
+                            Toast.MakeText(this.Activity, "response data is null || responseData.analytics count is zero || responseData.analytics.Count is zero", ToastLength.Long).Show();
+                        });
                         return;
                     }
 

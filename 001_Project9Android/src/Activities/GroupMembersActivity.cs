@@ -656,9 +656,11 @@ namespace Project9Android.Activities
                     if (isIncremental)
                     {
                         // membersList and the adapter list are both extended, so clearing the
-                        // search brings back every page loaded so far.
+                        // search brings back every page loaded so far. After a cleared search the
+                        // adapter list is membersList itself and is extended only once.
                         membersList.AddRange(data);
-                        membersTableSource.MembersDataList.AddRange(data);
+                        if (membersTableSource.MembersDataList != membersList)
+                            membersTableSource.MembersDataList.AddRange(data);
                         membersTableSource.NotifyDataSetChanged();
                         Utility.DismissProgressDialogWithOutHeader();
                     }

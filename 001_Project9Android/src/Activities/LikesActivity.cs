@@ -150,11 +150,15 @@ namespace Project9Android.Activities
                     }
                     else
                     {
-                        // An empty result returns without touching the database or the title, and
-                        // this path does not dismiss the progress dialog.
+                        // An empty result returns without touching the database or the title; the
+                        // progress dialog is dismissed and the toast shown on the UI thread.
                         if (responseData == null || responseData.analytics == null || responseData.analytics.Count == 0)
                         {
-                            Toast.MakeText(this.Activity, "response data is null || responseData.analytics count is zero || responseData.analytics.Count is zero", ToastLength.Long).Show();
+                            this.Activity.RunOnUiThread(() =>
+                            {
+                                Utility.DismissProgressDialogWithOutHeader();
+                                Toast.MakeText(this.Activity, "response data is null || responseData.analytics count is zero || responseData.analytics.Count is zero", ToastLength.Long).Show();
+                            });
                             return;
                         }
                         else

@@ -205,7 +205,9 @@ namespace Project9Android.Activities
             {
                 try
                 {
-                    if (myConversations != null)
+                    // The adapter is made only when a non-empty query list is shown, so a user
+                    // with no queries has no list to filter.
+                    if (myConversations != null && adapter != null)
                     {
 
                         var searchView = Activity.FindViewById<SearchView>(Resource.Id.searchView); // For Get EditText Inside SearchView

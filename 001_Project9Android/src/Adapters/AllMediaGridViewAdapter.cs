@@ -20,21 +20,22 @@ using Android.Webkit;
 namespace Project9Android.Adapters
 {
     /// <summary>
-    /// Grid adapter for chat media. It uses its own Picasso instance with a video request handler
-    /// added, so video thumbnails can be loaded through that handler's scheme.
+    /// Grid adapter for chat media. It uses one Picasso instance, built by the first adapter and
+    /// shared by all later ones, with a video request handler added, so video thumbnails can be
+    /// loaded through that handler's scheme.
     /// </summary>
     public class AllMediaGridViewAdapter : BaseAdapter<Chat2Person>
     {
         private BaseActivity activity;
         public Utility.VideoRequestHandler videoRequestHandler;
-        public Picasso picassoInstance;
+        public static Picasso picassoInstance;
 
         public AllMediaGridViewAdapter(BaseActivity context, List<Chat2Person> placesList)
         {
             activity = context;
             UserSelectedGroupsList = placesList;
-            videoRequestHandler = new Utility.VideoRequestHandler(context);
-            picassoInstance = new Picasso.Builder(context.ApplicationContext).AddRequestHandler(videoRequestHandler).Build();
+            videoRequestHandler = new Utility.VideoRequestHandler(context.ApplicationContext);
+            picassoInstance = picassoInstance ?? new Picasso.Builder(context.ApplicationContext).AddRequestHandler(videoRequestHandler).Build();
         }
 
         public List<Chat2Person> UserSelectedGroupsList { get; set; }

@@ -37,7 +37,7 @@ namespace Project9Android.Adapters
         private List<Message> listOfMessages;
         private SparseBooleanArray selectedMessagesIds;
         public VideoRequestHandler videoRequestHandler;
-        public Picasso picassoInstance;
+        public static Picasso picassoInstance;
         /// <summary>
         /// This value is read once, when the adapter is built. IsChatOutGoing reads the preference
         /// again on every call, so the two can disagree if the stored id changes while this adapter
@@ -57,12 +57,12 @@ namespace Project9Android.Adapters
             // progress updates.
             AskFeedbackActivity.FeedbackProgressChanged = new Action<object, int,HttpClient,int>(UpdateProgressBar);
 
-            videoRequestHandler = new VideoRequestHandler(context);
+            videoRequestHandler = new VideoRequestHandler(context.ApplicationContext);
 
             // A separate Picasso instance is needed because only this one has the video request
-            // handler. Video frames load through it, while plain images and thumbnails use the
-            // default Picasso.
-            picassoInstance = new Picasso.Builder(context.ApplicationContext).AddRequestHandler(videoRequestHandler).Build();
+            // handler; the first adapter builds it and the later ones reuse it. Video frames load
+            // through it, while plain images and thumbnails use the default Picasso.
+            picassoInstance = picassoInstance ?? new Picasso.Builder(context.ApplicationContext).AddRequestHandler(videoRequestHandler).Build();
         }
 
         #endregion

@@ -67,10 +67,11 @@ namespace Project9Android.Adapters
                             var importantList = Utility.GetUserPreference("ImportantList");
                             if (!string.IsNullOrEmpty(importantList))
                             {
-                                var importantPersonList = JsonConvert.DeserializeObject<List<string>>(importantList);
-                                // The wall is narrowed to posts whose author id is in the stored
-                                // important list. It is then limited to templates for the empty
-                                // role string and sorted newest first.
+                                var importantPersonList = importnatPersonList;
+                                // The wall is narrowed to posts whose author id is in the updated
+                                // important list, which no longer holds the removed person. It is
+                                // then limited to templates for the empty role string and sorted
+                                // newest first.
                                 AdapterWallsList = AdapterWallsList.Where(m => importantPersonList.Contains(m.CreatedByPersonId.ToString())).ToList();
                                 AdapterWallsList = AdapterWallsList.Where(x => Utility.GetWallTemplatesBasedOnRole("").Contains(x.ActionType)).OrderByDescending(x => x.CreatedDateTime).ToList();
                             }

@@ -121,7 +121,7 @@ namespace Project9Android.Adapters
                             // inflated.
                             blogViewHolder.LinearBlogView.Click += (object obj, EventArgs sen) =>
                             {
-                                OpenBlogPost_Click(obj, sen, context, position);
+                                OpenBlogPost_Click(obj, sen, context, (blogViewHolder.ImgDownArrow.Tag) == null ? position : Convert.ToInt32(blogViewHolder.ImgDownArrow.Tag.ToString()));
                             };
                             blogViewHolder.ImgDownArrow.Click += (object obj, EventArgs sen) =>
                             {
@@ -137,7 +137,7 @@ namespace Project9Android.Adapters
                             };
                             row.FindViewById<LinearLayout>(Resource.Id.contextMenu).Click += (object obj, EventArgs sen) =>
                             {
-                                ShareContentInfo(obj, sen, context, position, "blogpost");
+                                ShareContentInfo(obj, sen, context, (blogViewHolder.ImgDownArrow.Tag) == null ? position : Convert.ToInt32(blogViewHolder.ImgDownArrow.Tag.ToString()), "blogpost");
                             };
                             row.FindViewById<LinearLayout>(Resource.Id.favLinearlayout).Click += (object obj, EventArgs sen) =>
                             {
@@ -1000,16 +1000,11 @@ namespace Project9Android.Adapters
                             {
                                 scheduleAssignViewHolder.AnsweredByMe.Visibility = ViewStates.Visible;
                                 scheduleAssignViewHolder.AnsweredByMe.Text = "You answered this on " + isanswered.FirstOrDefault().F8;
-                                scheduleAssignViewHolder.LinearAcceptance.Click -= (object obj, EventArgs sen) =>
-                                {
-                                    ScheduleVoteSelectoption(obj, sen, row, (scheduleAssignViewHolder.ImgDownArrow.Tag) == null ? position : Convert.ToInt32(scheduleAssignViewHolder.ImgDownArrow.Tag.ToString()));
-                                }; scheduleAssignViewHolder.LinearDecline.Click -= (object obj, EventArgs sen) =>
-                                {
-                                    ScheduleVoteSelectoption(obj, sen, row, (scheduleAssignViewHolder.ImgDownArrow.Tag) == null ? position : Convert.ToInt32(scheduleAssignViewHolder.ImgDownArrow.Tag.ToString()));
-                                }; scheduleAssignViewHolder.LinearTentative.Click -= (object obj, EventArgs sen) =>
-                                {
-                                    ScheduleVoteSelectoption(obj, sen, row, (scheduleAssignViewHolder.ImgDownArrow.Tag) == null ? position : Convert.ToInt32(scheduleAssignViewHolder.ImgDownArrow.Tag.ToString()));
-                                };
+                                // The vote handlers are attached once at inflation, so an
+                                // answered event disables the options instead of detaching them.
+                                scheduleAssignViewHolder.LinearAcceptance.Enabled = false;
+                                scheduleAssignViewHolder.LinearDecline.Enabled = false;
+                                scheduleAssignViewHolder.LinearTentative.Enabled = false;
                             }
                             else
                             {
@@ -1017,6 +1012,9 @@ namespace Project9Android.Adapters
                                 // items.
                                 scheduleAssignViewHolder.LinearOptionView.Visibility = (item.IsAnonymous) ? ViewStates.Visible : ViewStates.Gone;
                                 scheduleAssignViewHolder.AnsweredByMe.Visibility = ViewStates.Gone;
+                                scheduleAssignViewHolder.LinearAcceptance.Enabled = true;
+                                scheduleAssignViewHolder.LinearDecline.Enabled = true;
+                                scheduleAssignViewHolder.LinearTentative.Enabled = true;
                             }
 
                         }
@@ -1243,6 +1241,14 @@ namespace Project9Android.Adapters
                             {
                                 OpenAuthorsDetailsCard_Click(obj, sen, (announcementViewHolder.ImgDownArrow.Tag) == null ? position : Convert.ToInt32(announcementViewHolder.ImgDownArrow.Tag.ToString()));
                             };
+                            // The PDF handler is attached once here and reads the bound position;
+                            // it acts only when that announcement has a title.
+                            announcementViewHolder.AnnouncementInfo.Click += (object obj, EventArgs sen) =>
+                            {
+                                int pdfPosition = (announcementViewHolder.ImgDownArrow.Tag) == null ? position : Convert.ToInt32(announcementViewHolder.ImgDownArrow.Tag.ToString());
+                                if (!string.IsNullOrEmpty(AdapterWallsList[pdfPosition].RelevantDataTitle))
+                                    OpenPdf(obj, sen, pdfPosition);
+                            };
                             announcementViewHolder.SPoints = row.FindViewById<TextView>(Resource.Id.SPointss);
                             row.FindViewById<LinearLayout>(Resource.Id.contextMenu).Click += (object obj, EventArgs sen) =>
                             {
@@ -1318,13 +1324,6 @@ namespace Project9Android.Adapters
                         else
                         {
                              announcementViewHolder = (AnnouncementViewHolder)row.Tag;
-                        }
-                        // The PDF handler is attached only when the announcement has a title.
-                        if(!string.IsNullOrEmpty(item.RelevantDataTitle)){
-                            announcementViewHolder.AnnouncementInfo.Click += (object obj, EventArgs sen) =>
-                            {
-                                OpenPdf(obj, sen, position);
-                            };
                         }
                         if (item.CreatedByPersonId.Equals(new Guid(Utility.GetUserPreference("UserUniqueId"))))
                         {

@@ -596,8 +596,8 @@ namespace Project9Android.Adapters
                 }
 
                 List<MenuOptionModel> menuOptionsList = null;
-                // For posts that carry F7, the menu list is not filled on this path. A parse
-                // failure of F7 is reported but does not stop the dialog from opening.
+                // F7 is parsed first; the menu list is then filled below as for any other post. A
+                // parse failure of F7 is reported but does not stop the dialog from opening.
                 if (!string.IsNullOrEmpty(wallModel.F7))
                 {
                     try
@@ -611,7 +611,7 @@ namespace Project9Android.Adapters
                         ExceptionHandler.Instance.HandleException(ex, context);
                     }
                 }
-                else if (wallModel.CreatedByPersonId.Equals(new Guid(Utility.GetUserPreference("UserUniqueId"))))
+                if (wallModel.CreatedByPersonId.Equals(new Guid(Utility.GetUserPreference("UserUniqueId"))))
                 {
                     var parsedType = Utility.ParseEnum<ActivityType>(wallModel.ActionType);
                     switch (parsedType)

@@ -644,10 +644,16 @@ namespace Project9Android.Adapters
 
                     var analytic = new Analytic2ActivityServiceRequestor();
 
-                    // Runs on the pool thread and blocks it until the server responds. An
-                    // exception here is not caught by the surrounding try, which only covers
-                    // queuing the work.
-                    analytic.AddActivity2Person(activityModel, Analytic2ActionType.Answered.ToString());
+                    // Runs on the pool thread and blocks it until the server responds. The
+                    // surrounding try only covers queuing the work, so a failure is caught here.
+                    try
+                    {
+                        analytic.AddActivity2Person(activityModel, Analytic2ActionType.Answered.ToString());
+                    }
+                    catch (System.Exception ex)
+                    {
+                        ((Activity)context).RunOnUiThread(() => ExceptionHandler.Instance.HandleException(ex, context));
+                    }
 
                     ((Activity)context).RunOnUiThread(() =>
                 {

@@ -34,15 +34,15 @@ namespace Project9Android.Adapters
 		private MediaPlayer mediaPlayer;
 		public VideoRequestHandler videoRequestHandler;
 		private Timer playAudioTimer;
-		public Picasso picassoInstance;
+		public static Picasso picassoInstance;
 		public MediaDataAdapter (Android.App.Activity act,List<Chat2Person> productsList )
 		{ 
 			this.MultiMedialMessageList = productsList;
 			activity = act;
-			videoRequestHandler = new VideoRequestHandler(activity);
-			// A dedicated Picasso instance with the video handler is needed to load frames from
-			// video files; plain images use the shared instance.
-			picassoInstance = new Picasso.Builder (activity.ApplicationContext)
+			videoRequestHandler = new VideoRequestHandler(activity.ApplicationContext);
+			// One Picasso instance with the video handler, built by the first adapter and kept for
+			// the later ones, loads frames from video files; plain images use the shared instance.
+			picassoInstance = picassoInstance ?? new Picasso.Builder (activity.ApplicationContext)
 					.AddRequestHandler (videoRequestHandler)   // To add the video loading library
 					.Build ();
 		}
@@ -106,7 +106,7 @@ namespace Project9Android.Adapters
 					holder.ProductImage.Visibility = ViewStates.Visible;
 				} else if (productData.ContentTypeId == 3) {
 					holder.PlayVideoIcon.Visibility = ViewStates.Visible;
-					this.picassoInstance.Load (videoRequestHandler.SCHEME_VIDEO + ":" + productData.F6)
+					picassoInstance.Load (videoRequestHandler.SCHEME_VIDEO + ":" + productData.F6)
 						.Resize (300, 300)
 						.CenterCrop ()
 						.NoFade ()

@@ -351,6 +351,9 @@ namespace Project9Android.Util
                                 case "muteorunmutegroupbyidresponse":
                                     MuteOrUnMuteGroupByIdResponse(innerData["A"]);
                                     break;
+                                case "synccontactsresponse":
+                                    SyncContactsResponse(innerData["A"]);
+                                    break;
                                 case "pushnotificationviasocket":
                                     Pushnotificationviasocket(innerData["A"]);
                                     break;
