@@ -375,7 +375,7 @@ namespace Project9Android.Adapters
                             row.FindViewById<LinearLayout>(Resource.Id.contextMenu).Tag = (row.FindViewById<LinearLayout>(Resource.Id.contextMenu).Tag == null) ? position : (Convert.ToInt32(row.FindViewById<LinearLayout>(Resource.Id.contextMenu).Tag.ToString()));
                             row.FindViewById<LinearLayout>(Resource.Id.contextMenu).Click += (object obj, EventArgs sen) =>
                             {
-                                ShareContentInfo(obj, sen, context, position, "blogpost");
+                                ShareContentInfo(obj, sen, context, (surveryViewHolder.ImgDownArrow.Tag) == null ? position : Convert.ToInt32(surveryViewHolder.ImgDownArrow.Tag.ToString()), "blogpost");
                             };
                             row.FindViewById<LinearLayout>(Resource.Id.contextMenu).Tag = (row.FindViewById<LinearLayout>(Resource.Id.contextMenu).Tag == null) ? position : (Convert.ToInt32(row.FindViewById<LinearLayout>(Resource.Id.contextMenu).Tag.ToString()));
                             row.FindViewById<LinearLayout>(Resource.Id.SpointsLinearLayout).Click += (object obj, EventArgs sen) =>
@@ -616,7 +616,7 @@ namespace Project9Android.Adapters
                             row = ((Activity)context).LayoutInflater.Inflate(Resource.Layout.GalleryHomeCardView, parent, false);
                             row.FindViewById<LinearLayout>(Resource.Id.contextMenu).Click += (object obj, EventArgs sen) =>
                             {
-                                ShareContentInfo(obj, sen, context, position, "ImageGallery");
+                                ShareContentInfo(obj, sen, context, (galleryViewHolder.ImgDownArrow.Tag) == null ? position : Convert.ToInt32(galleryViewHolder.ImgDownArrow.Tag.ToString()), "ImageGallery");
                             };
                             galleryViewHolder.GalleryReached = row.FindViewById<TextView>(Resource.Id.galleryReached);
                             galleryViewHolder.GalleryReachedCount = row.FindViewById<TextView>(Resource.Id.galleryReachedCount);
@@ -879,7 +879,7 @@ namespace Project9Android.Adapters
                             };
                             row.FindViewById<LinearLayout>(Resource.Id.contextMenu).Click += (object obj, EventArgs sen) =>
                             {
-                                ShareContentInfo(obj, sen, context, position, "ScheduleCreated");
+                                ShareContentInfo(obj, sen, context, (scheduleAssignViewHolder.ImgDownArrow.Tag) == null ? position : Convert.ToInt32(scheduleAssignViewHolder.ImgDownArrow.Tag.ToString()), "ScheduleCreated");
                             };
                             row.FindViewById<LinearLayout>(Resource.Id.favLinearlayout).Click += (object obj, EventArgs sen) =>
                             {
@@ -1444,7 +1444,7 @@ namespace Project9Android.Adapters
                             row.FindViewById<LinearLayout>(Resource.Id.contextMenu).Tag = (row.FindViewById<LinearLayout>(Resource.Id.contextMenu).Tag == null) ? position : (Convert.ToInt32(row.FindViewById<LinearLayout>(Resource.Id.contextMenu).Tag.ToString()));
                             row.FindViewById<LinearLayout>(Resource.Id.contextMenu).Click += (object obj, EventArgs sen) =>
                             {
-                                ShareContentInfo(obj, sen, context, position, "assignment");
+                                ShareContentInfo(obj, sen, context, (knowledgeGameViewHolder.ImgDownArrow.Tag) == null ? position : Convert.ToInt32(knowledgeGameViewHolder.ImgDownArrow.Tag.ToString()), "assignment");
                             };
                             row.FindViewById<LinearLayout>(Resource.Id.contextMenu).Tag = (row.FindViewById<LinearLayout>(Resource.Id.contextMenu).Tag == null) ? position : (Convert.ToInt32(row.FindViewById<LinearLayout>(Resource.Id.contextMenu).Tag.ToString()));
                             row.FindViewById<LinearLayout>(Resource.Id.SpointsLinearLayout).Click += (object obj, EventArgs sen) =>
