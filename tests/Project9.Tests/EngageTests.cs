@@ -73,6 +73,7 @@ namespace Project9.Tests
         public void AuthorSeesWhoEngagedAndWasReachedAndAVoterSeesTheVotersOfAnOption()
         {
             using var server = new Server();
+            using var ravi = Member(server, "9876543210", "Ravi");       // his cards are bound before anyone is reached
             using var lakshmi = Member(server, "9876500001", "Lakshmi");
             lakshmi.Do("tap " + On(lakshmi.Screen, "Community survey", "singlechk"));
             lakshmi.Do("tap " + On(lakshmi.Screen, "Community survey", "BtnCastMyVote"));
@@ -82,7 +83,10 @@ namespace Project9.Tests
             Assert.Contains("activity: EngagedActivity \"1 Vote Count\"", voters);
             Assert.Contains("userNameTV TextView text=\"Lakshmi Devi\"", voters);
 
-            using var ravi = Member(server, "9876543210", "Ravi");
+            ravi.Do("scroll swipe_container 0");
+            ravi.Do("wait 4");                                           // the new counts reach the rows already bound
+            Assert.Matches("\"Free health check-up camp\"[^\\[]*blogReachedCount TextView text=\"1\"", ravi.Screen);
+            Assert.Matches("\"What is the capital of Andhra Pradesh\\?\"[^\\[]*knowledgeGameReachedCount TextView text=\"1\"", ravi.Screen);
             ravi.Do("tap " + On(ravi.Screen, "Community survey", "LinearEngaged"));
             var engaged = ravi.WaitFor("Engaged Count");
             Assert.Contains("activity: EngagedActivity \"1 Engaged Count\"", engaged);
@@ -94,6 +98,30 @@ namespace Project9.Tests
             ravi.Do("back");
             ravi.Do("tap " + On(ravi.Screen, "Community survey", "LinearPotential"));
             Assert.Contains("toast: Potential Reach not provided yet", ravi.Screen);
+        }
+
+        [Fact]
+        public void ARowThatShowedTheAuthorsInsightsShowsNoneForAnotherAuthorsCard()
+        {
+            using var server = new Server();
+            using var meena = new Device(server);
+            StartTests.SignIn(meena, server, "9000000001", "Meena");             // the admin of India Network
+            meena.WaitFor("blogpostdate");
+            meena.Do("tap imgSave");
+            meena.Do("tap linearlayout_announcements");
+            meena.Do("tap addGroup");
+            meena.Do("tap searchlayout");
+            meena.Do("type txtSearchQuestions India Network");
+            meena.Do("tap checkBoxGroup");
+            meena.Do("item FilterListview 0");
+            meena.Do("back");
+            meena.Do("tap optionsButtonImage");
+            meena.Do("type titleAnnoucement Road closure notice");
+            meena.Do("tap PostAnnouncement");
+            Assert.Contains("announcementPotentialCount", meena.Do("type search_src_text Road closure"));
+            var other = meena.Do("type search_src_text How to use");            // Ravi's card in the same row
+            Assert.Contains("\"How to use the community app\"", other);
+            Assert.DoesNotContain("announcementPotentialCount", other);
         }
     }
 }

@@ -33,7 +33,7 @@ namespace Project9.Tests
         {
             using var receiver = f.Phone("9876500002");                // Suresh Reddy
             f.Phone("9876500001").Dispose();                           // Lakshmi signs in; her token talks below
-            using var lakshmi = new HubClient(f.Server, TokenOf("9876500001"));
+            using var lakshmi = new HubClient(f.Server, TokenOf(f, "9876500001"));
             var id = Guid.NewGuid();
             lakshmi.Call("SendMessageAsync", new JsonObject { ["Id"] = id, ["ToPersonId"] = "3a000000-0000-0000-0000-000000000003", ["IsGroupMessage"] = false, ["Content"] = "Meeting at 5?", ["ContentTypeId"] = 1 });
             var saved = (string)lakshmi.Receive("SendMessageResponse")[2]["Id"];
@@ -93,7 +93,7 @@ namespace Project9.Tests
         {
             using var member = f.Phone("9876500002");                  // Hyderabad
             // the server pushes to the member's newest connection, this one: the phone gets the post by push only
-            using var socket = new HubClient(f.Server, TokenOf("9876500002"));
+            using var socket = new HubClient(f.Server, TokenOf(f, "9876500002"));
             using var admin = f.Phone("9876543210");
             PostTests.Compose(admin, "linearlayout_announcements", "addGroup", "Hyderabad");
             admin.Do("type titleAnnoucement Ward meeting on Sunday");
@@ -103,7 +103,7 @@ namespace Project9.Tests
             Assert.Contains("labelAnnouncementInfo TextView text=\"Ward meeting on Sunday\"", member.Do("push " + post + "{:PUSH:}ActivityFound"));
         }
 
-        string TokenOf(string mobile)
+        internal static string TokenOf(HomeFixture f, string mobile)
         {
             var prefs = Directory.GetFiles(f.DataOf(mobile), "YUVA KERATALU.json", SearchOption.AllDirectories)[0];
             return (string)JsonNode.Parse(File.ReadAllText(prefs))["AccessToken"];

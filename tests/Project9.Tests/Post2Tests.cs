@@ -62,6 +62,10 @@ namespace Project9.Tests
                 Assert.Contains("toast: Please Select an Image...", phone.Do("tap createArticleSave"));
             }
             OnMembersWall("Road repair news");
+            using var socket = new HubClient(f.Server, LiveUpdateTests.TokenOf(f, "9876543210"));
+            socket.Call("GetWallDataAsync", "");
+            Assert.Matches("\"DetailedData\":\"Work starts on Monday.\"[^}]*\"Category\":\"1e000000-0000-0000-0000-000000000001\"",
+                socket.Receive("GetWallDataResponse")[1]["Articles"].ToJsonString());   // Local News, the category shown first
         }
 
         [Fact]

@@ -92,6 +92,7 @@ namespace Project9Android.Activities
             private Groups selectedGroups;
             private AllGroupsDataAdapter allGroupsDataAdapter;
             private Bitmap scaledBitmap;
+            private Activity2PersonClientModel editnewsData;
 
             public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
             {
@@ -138,7 +139,7 @@ namespace Project9Android.Activities
 
                     if (!string.IsNullOrEmpty(eventData))
                     {
-                        Activity2PersonClientModel editnewsData = JsonConvert.DeserializeObject<Activity2PersonClientModel>(eventData);
+                        editnewsData = JsonConvert.DeserializeObject<Activity2PersonClientModel>(eventData);
                         if (editnewsData != null)
                         {
                             // updating the data to the UI controls
@@ -386,9 +387,9 @@ namespace Project9Android.Activities
                         options.InTempStorage = new byte[16 * 1024];
 
                         this.scaledBitmap = BitmapFactory.DecodeFile(this.imgPath, options);
-                        // Forced to 300x300 whatever the source aspect ratio. With filtering off,
-                        // a 2000x1500 decode is stretched vertically.
-                        this.scaledBitmap = Bitmap.CreateScaledBitmap(this.scaledBitmap, 300, 300, false);
+                        // Scaled to 300 wide with the aspect ratio kept, so a 2000x1500 decode
+                        // becomes 300x225. Filtering is off.
+                        this.scaledBitmap = Bitmap.CreateScaledBitmap(this.scaledBitmap, 300, this.scaledBitmap.Height * 300 / this.scaledBitmap.Width, false);
 
                         //Imagerotating from gallery
                         ExifInterface exif = new ExifInterface(this.imgPath);
@@ -437,7 +438,7 @@ namespace Project9Android.Activities
                         {
                             return;
                         }
-                        this.scaledBitmap = Bitmap.CreateScaledBitmap(this.scaledBitmap, 300, 300, false);
+                        this.scaledBitmap = Bitmap.CreateScaledBitmap(this.scaledBitmap, 300, this.scaledBitmap.Height * 300 / this.scaledBitmap.Width, false);
                         int cameraOrientation = new ExifInterface(this.imgPath).GetAttributeInt(ExifInterface.TagOrientation, (int)Android.Media.Orientation.Normal);
                         this.Activity.FindViewById<ImageView>(Resource.Id.Imageupload_Event).Rotation = cameraOrientation == 3 ? 180 : cameraOrientation == 6 ? 90 : cameraOrientation == 8 ? 270 : 0;
                         entryImageBytes = Utility.GetImageBytesFromBitmap(this.scaledBitmap);
@@ -579,6 +580,8 @@ namespace Project9Android.Activities
                         return;
                     }
 
+                    if (editnewsData != null)
+                        webBlogHelper.Activity.Id = editnewsData.Id;
                     webBlogHelper.ImageBinaries = this.entryImageBytes;
                     webBlogHelper.Activity.FromDateTime = System.DateTime.Now;
                     webBlogHelper.Article = new Project9Web.Entities.Article();

@@ -110,6 +110,12 @@ namespace Project9Android.Activities
                 return view;
             }
 
+            public override void OnDestroy()
+            {
+                VALSAVANSocketManager.OnCreateOrUpdatePulseResponse -= CreateOrUpdatePulseResponse;
+                base.OnDestroy();
+            }
+
             public override void OnActivityCreated(Bundle p0)
             {
 

@@ -260,9 +260,9 @@ namespace Project9Android.Activities
                         options.InTempStorage = new byte[16 * 1024];
 
                         scaledBitmap = BitmapFactory.DecodeFile(imgPath, options);
-                        // Forces 300x300 regardless of aspect ratio, so a 2000x1500 decode is
-                        // squeezed horizontally. Filtering is off.
-                        scaledBitmap = Bitmap.CreateScaledBitmap(scaledBitmap, 300, 300, false);
+                        // Scaled to 300 wide with the aspect ratio kept, so a 2000x1500 decode
+                        // becomes 300x225. Filtering is off.
+                        scaledBitmap = Bitmap.CreateScaledBitmap(scaledBitmap, 300, scaledBitmap.Height * 300 / scaledBitmap.Width, false);
 
 
                         // Camera images often store pixels unrotated and record the intended
@@ -287,7 +287,7 @@ namespace Project9Android.Activities
                                 break;
                         }
                         (Activity as Activity).FindViewById<ImageView>(Resource.Id.addMainMyGroupsImage).Rotation = rotation;
-                        // These 300x300 bytes replace any thumbnail bytes stored earlier and are
+                        // These scaled bytes replace any thumbnail bytes stored earlier and are
                         // what the upload sends.
                         entryImageBytes = Utility.GetImageBytesFromBitmap(scaledBitmap);
                         (Activity as Activity).FindViewById<ImageView>(Resource.Id.addMainMyGroupsImage).SetImageBitmap(scaledBitmap);
@@ -311,7 +311,7 @@ namespace Project9Android.Activities
                         {
                             return;
                         }
-                        scaledBitmap = Bitmap.CreateScaledBitmap(scaledBitmap, 300, 300, false);
+                        scaledBitmap = Bitmap.CreateScaledBitmap(scaledBitmap, 300, scaledBitmap.Height * 300 / scaledBitmap.Width, false);
                         int cameraOrientation = new ExifInterface(cameraPath).GetAttributeInt(ExifInterface.TagOrientation, ExifInterface.OrientationNormal);
                         (Activity as Activity).FindViewById<ImageView>(Resource.Id.addMainMyGroupsImage).Rotation = cameraOrientation == 3 ? 180 : cameraOrientation == 6 ? 90 : cameraOrientation == 8 ? 270 : 0;
                         entryImageBytes = Utility.GetImageBytesFromBitmap(scaledBitmap);
@@ -580,6 +580,8 @@ namespace Project9Android.Activities
 
                         ActivityHelperModel.Article = new Article();
                         ActivityHelperModel.Article.DetailedData = (Activity as Activity).FindViewById<EditText>(Resource.Id.addMainMygroupLocationValue).Text;
+                        if (selectedCategoryData != null)
+                            ActivityHelperModel.Article.Category = selectedCategoryData.Id.ToString();
                         ActivityHelperModel.Activity.RelevantDataTitle = (Activity as Activity).FindViewById<EditText>(Resource.Id.createArticleTitle).Text; // Activity.Title
 
 

@@ -422,14 +422,14 @@ namespace Project9Android.Activities
                         }
                         // InJustDecodeBounds is switched back to false before decoding, so the
                         // decode returns pixels. A sample size of 2 halves each side, so 1200x800
-                        // decodes as 600x400, which is then scaled to 300x300.
+                        // decodes as 600x400, which is then scaled to 300x200.
                         BitmapFactory.Options options = new BitmapFactory.Options();
                         options.InJustDecodeBounds = true;
                         options.InSampleSize = 2;
                         options.InJustDecodeBounds = false;
                         options.InTempStorage = new byte[16 * 1024];
                         avintBitmap = BitmapFactory.DecodeFile(videoUrl, options);
-                        avintBitmap = Android.Graphics.Bitmap.CreateScaledBitmap(avintBitmap, 300, 300, false);
+                        avintBitmap = Android.Graphics.Bitmap.CreateScaledBitmap(avintBitmap, 300, avintBitmap.Height * 300 / avintBitmap.Width, false);
                         ExifInterface exif = new ExifInterface(videoUrl);
                         int rotation = 0;
                         // This is the EXIF orientation tag: 3, 6 and 8 map to 180, 90 and 270

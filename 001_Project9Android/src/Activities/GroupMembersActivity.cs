@@ -278,8 +278,7 @@ namespace Project9Android.Activities
                 }
                 catch (NoDataFoundException)
                 {
-                    // The key passed here is "0", not "MembersPaginCount".
-                    TokenManager.SetToken(0, "0");
+                    TokenManager.SetToken(0, "MembersPaginCount");
                     Activity.RunOnUiThread(() =>
                     {
                         Utility.ShowDebugMessage("members data upto date.", Activity);

@@ -179,18 +179,6 @@ namespace Project9Android.Adapters
                                     PlayBlogVideoMessage_Click(obj, sen, (blogViewHolder.ImgDownArrow.Tag) == null ? position : Convert.ToInt32(blogViewHolder.ImgDownArrow.Tag.ToString()), row);
                                 };
                             }
-                            // This owner check sits inside the inflation block, so the reach,
-                            // potential and engaged counts are written only when the row is first
-                            // created. Utility.GetUserPreference must return a valid Guid string.
-                            // Null or malformed text makes the Guid constructor throw, and the
-                            // outer catch handles it.
-                            if (item.CreatedByPersonId.Equals(new Guid(Utility.GetUserPreference("UserUniqueId"))))
-                            {
-                                row.FindViewById<LinearLayout>(Resource.Id.LinearLayout1).Visibility = ViewStates.Visible;
-                                blogViewHolder.BlogPotentialCount.Text = item.PotentialReachCount.ToString();
-                                blogViewHolder.BlogReachedCount.Text = item.ActualReachCount.ToString();
-                                blogViewHolder.BlogEngagedCount.Text = item.ActualEngagedCount.ToString();
-                            }
                             Utility.SetTypeFacePoppinsLight(context, blogViewHolder.BlogReached, TypefaceStyle.Normal);
                             Utility.SetTypeFacePoppinsLight(context, blogViewHolder.BlogReachedCount, TypefaceStyle.Normal);
                             Utility.SetTypeFacePoppinsLight(context, blogViewHolder.BlogPotential, TypefaceStyle.Normal);
@@ -211,6 +199,19 @@ namespace Project9Android.Adapters
                         {
                             blogViewHolder = (BlogViewHolder)row.Tag;
                         }
+                        // The owner check runs on every bind, because a reused row may hold another
+                        // post. Utility.GetUserPreference must return a valid Guid string. Null or
+                        // malformed text makes the Guid constructor throw, and the outer catch
+                        // handles it.
+                        if (item.CreatedByPersonId.Equals(new Guid(Utility.GetUserPreference("UserUniqueId"))))
+                        {
+                            row.FindViewById<LinearLayout>(Resource.Id.LinearLayout1).Visibility = ViewStates.Visible;
+                            blogViewHolder.BlogPotentialCount.Text = item.PotentialReachCount.ToString();
+                            blogViewHolder.BlogReachedCount.Text = item.ActualReachCount.ToString();
+                            blogViewHolder.BlogEngagedCount.Text = item.ActualEngagedCount.ToString();
+                        }
+                        else
+                            row.FindViewById<LinearLayout>(Resource.Id.LinearLayout1).Visibility = ViewStates.Gone;
 
                         if (Utility.CheckIsTeluguOrEnglishText(item.RelevantDataTitle))
                         {
@@ -500,6 +501,8 @@ namespace Project9Android.Adapters
                             surveryViewHolder.SurveyReachedCount.Text = item.ActualReachCount.ToString();
                             surveryViewHolder.SurveyEngagedCount.Text = item.ActualEngagedCount.ToString();
                         }
+                        else
+                            row.FindViewById<LinearLayout>(Resource.Id.linearPostInsights).Visibility = ViewStates.Gone;
                         ApplyFavouriteAndLikesColor(row, item);
                         surveryViewHolder.ImgDownArrow.Tag = position;
                         surveryViewHolder.Title.Text = item.RelevantDataTitle;
@@ -825,6 +828,8 @@ namespace Project9Android.Adapters
                             galleryViewHolder.GalleryReachedCount.Text = item.ActualReachCount.ToString();
                             galleryViewHolder.GalleryEngagedCount.Text = item.ActualEngagedCount.ToString();
                         }
+                        else
+                            row.FindViewById<LinearLayout>(Resource.Id.linearPostInsights).Visibility = ViewStates.Gone;
                         galleryViewHolder.ImgDownArrow.Tag = position;
                         galleryViewHolder.LinearBlogView.Tag = position;
                         galleryViewHolder.BlogTitle.Text = item.RelevantDataTitle;
@@ -973,6 +978,8 @@ namespace Project9Android.Adapters
                             scheduleAssignViewHolder.ReachedCount.Text = item.ActualReachCount.ToString();
                             scheduleAssignViewHolder.EngagedCount.Text = item.ActualEngagedCount.ToString();
                         }
+                        else
+                            row.FindViewById<LinearLayout>(Resource.Id.linearPostInsights).Visibility = ViewStates.Gone;
                         scheduleAssignViewHolder.ImgDownArrow.Tag = position;
                         // A missing start or end time is replaced by the current time for the
                         // range and remaining-time texts. The day and month texts show a blank
@@ -1332,6 +1339,8 @@ namespace Project9Android.Adapters
                             announcementViewHolder.AnnouncementReachedCount.Text = item.ActualReachCount.ToString();
                             announcementViewHolder.AnnouncementEngagedCount.Text = item.ActualEngagedCount.ToString();
                         }
+                        else
+                            row.FindViewById<LinearLayout>(Resource.Id.LinearPostStatus).Visibility = ViewStates.Gone;
                         ApplyFavouriteAndLikesColor(row, item);
                         announcementViewHolder.ImgDownArrow.Tag = position;
                         announcementViewHolder.AuthorName.Tag = item.CreatedByPersonId.ToString();
@@ -1492,16 +1501,6 @@ namespace Project9Android.Adapters
                             Utility.SetTypeFaceRobotoLight(context, row.FindViewById<TextView>(Resource.Id.commentsTextView), "", TypefaceStyle.Normal);
                             Utility.SetTypeFaceRobotoLight(context, row.FindViewById<TextView>(Resource.Id.likesTextView), "", TypefaceStyle.Normal);
                             knowledgeGameViewHolder.ImaWallType.SetImageResource(Resource.Drawable.gamesicon);
-                            // This owner check also runs only at inflation, against the item bound
-                            // first.
-                            if (item.CreatedByPersonId.Equals(new Guid(Utility.GetUserPreference("UserUniqueId"))))
-                            {
-                                row.FindViewById<LinearLayout>(Resource.Id.linearPostInsights).Visibility = ViewStates.Visible;
-                                knowledgeGameViewHolder.GamePotentialCount.Text = item.PotentialReachCount.ToString();
-                                knowledgeGameViewHolder.GameReachedCount.Text = item.ActualReachCount.ToString();
-                                knowledgeGameViewHolder.GameEngagedCount.Text = item.ActualEngagedCount.ToString();
-                            }
-
                             // This inner list, built at inflation, is replaced by the rebuild
                             // after the holder lookup on every bind.
                             if (HomeFragment.QuestionsList != null && HomeFragment.QuestionsList.Count > 0 && HomeFragment.OptionsList != null && HomeFragment.OptionsList.Count > 0)
@@ -1566,6 +1565,15 @@ namespace Project9Android.Adapters
                         {
                             knowledgeGameViewHolder = (KnowledgeGameViewHolder)row.Tag;
                         }
+                        if (item.CreatedByPersonId.Equals(new Guid(Utility.GetUserPreference("UserUniqueId"))))
+                        {
+                            row.FindViewById<LinearLayout>(Resource.Id.linearPostInsights).Visibility = ViewStates.Visible;
+                            knowledgeGameViewHolder.GamePotentialCount.Text = item.PotentialReachCount.ToString();
+                            knowledgeGameViewHolder.GameReachedCount.Text = item.ActualReachCount.ToString();
+                            knowledgeGameViewHolder.GameEngagedCount.Text = item.ActualEngagedCount.ToString();
+                        }
+                        else
+                            row.FindViewById<LinearLayout>(Resource.Id.linearPostInsights).Visibility = ViewStates.Gone;
                         
                         if (Utility.CheckIsTeluguOrEnglishText(item.RelevantDataTitle))
                         {

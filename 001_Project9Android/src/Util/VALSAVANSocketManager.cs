@@ -1633,7 +1633,7 @@ namespace Project9Android.Util
                         {
                             if (walldatainfo.Activity2Person != null && walldatainfo.Activity2Person.Count > 0)
                             {
-                                walldatainfo.Activity2Person.Where(a => a.Id.Equals(m.ActivityId)).All(aa =>
+                                walldatainfo.Activity2Person.Where(a => a.Id.Equals(m.ActivityId) && (m.AnalyticType.ToLower() == Analytic2ActionType.Like.ToString().ToLower() || m.AnalyticType.ToLower() == Analytic2ActionType.UnLike.ToString().ToLower())).All(aa =>
                                 {
                                     aa.F4 = m.AnalyticType.ToLower() == Analytic2ActionType.Like.ToString().ToLower() ? Analytic2ActionType.Like.ToString() : Analytic2ActionType.UnLike.ToString();
                                     return true;
